@@ -1,0 +1,4 @@
+public interface AttackManagerConnector
+{
+    AttackManager GetManager();
+}

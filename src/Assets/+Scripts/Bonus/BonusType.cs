@@ -1,0 +1,5 @@
+public enum BonusType : int
+{
+    SOUL    = 0,
+    PORSION = 1,
+}

@@ -1,0 +1,7 @@
+public enum ClearRank : int
+{
+    NONE    = 0,
+    BRONZE  = 1,
+    SILVER  = 2,
+    GOLD    = 3,
+}

@@ -1,0 +1,4 @@
+public enum DogState : int
+{
+    ATTACK              = 6,
+}

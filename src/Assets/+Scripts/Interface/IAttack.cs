@@ -1,0 +1,6 @@
+public interface IAttack
+{
+    float GetAttack();
+    bool IsEarth();
+    float GetInvinsible();
+}

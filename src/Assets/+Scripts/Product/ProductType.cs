@@ -1,0 +1,5 @@
+public enum ProductType : int
+{
+    SOUL            = 0,
+    RELEASE_AD      = 1,
+}

@@ -1,0 +1,5 @@
+public enum QuakeType : int
+{
+    RANDOM  = 0,
+    SINE    = 1,
+}

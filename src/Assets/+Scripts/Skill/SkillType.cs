@@ -1,0 +1,5 @@
+public enum SkillType : int
+{
+    PASSIVE = 0,
+    ACTIVE  = 1,
+}

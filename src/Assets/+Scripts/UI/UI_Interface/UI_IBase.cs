@@ -1,0 +1,4 @@
+public interface UI_IBase
+{
+    void OnResolutionAdjustment(float iScaleX);
+}

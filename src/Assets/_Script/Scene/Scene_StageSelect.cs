@@ -1,0 +1,61 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+public class Scene_StageSelect : Scene
+{
+    private const string MENU_NAME = "Menu_StageSelect";
+    private const string MENU_NAME_001 = "Menu_LevelSelect";
+    private const string MENU_NAME_002 = "Menu_ItemSelect";
+
+    protected override IEnumerator SceneInitialize()
+	{
+        yield return MapManager.Load(100);
+		UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME, true);
+
+        yield return null;
+        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_001, true);
+
+        yield return null;
+        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_002, true);
+
+        yield return null;
+        yield return Resources.UnloadUnusedAssets();
+        GC.Collect();
+
+        yield return null;
+		SoundManager.Play(BGM.STAGE_SELECT);
+		SoundManager.Stop();
+
+        yield return null;
+	}
+
+    protected override IEnumerator SceneTerminate()
+	{
+        yield return TerminateMenu(MENU_NAME_002);
+        yield return TerminateMenu(MENU_NAME_001);
+		yield return TerminateMenu(MENU_NAME);
+        yield return MapManager.Release();
+
+        UI_Manager.DestroyMenus();
+        yield return null;
+
+		GameData.Save();
+	}
+
+    public override int Interrupt(int iParameter)
+	{
+		if (iParameter == Game.INTERRUPT_BOOT)
+		{
+			UI_Manager.BootMenu(null, MENU_NAME);
+            TutorialManager.BootTutorial();
+			SoundManager.Play(BGM.STAGE_SELECT);
+		}
+        else
+        if (iParameter == Game.INTERRUPT_EXIT)
+        {
+            SoundManager.Stop(1.0f);
+        }
+		return base.Interrupt(iParameter);
+	}
+}

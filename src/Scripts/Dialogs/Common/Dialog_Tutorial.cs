@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// ã‚³ãƒ¢ãƒ³ãƒ€ã‚¤ã‚¢ãƒ­ã‚°å‹•ä½œã‚¯ãƒ©ã‚¹
+/// </summary>
+public class Dialog_Tutorial : UI_Dialog
+{
+	private const float TAP_WAIT_SECONDS = 0.5f;
+
+	private bool mIsBootFinish;
+	private float mSeconds;
+
+	public bool SetUp(string iMessage)
+	{
+		Message.Text = iMessage;
+		return true;
+	}
+
+	public override void Boot(GameObject iResumeObject)
+	{
+		base.Boot(iResumeObject);
+		mIsBootFinish = false;
+		mSeconds = 0;
+	}
+
+	public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
+	{
+		if (iButton.name == "Background")
+		{
+			Terminate();
+			return true;
+		}
+		return base.OnButtonPressed(iButton);
+	}
+
+	/// <summary>èµ·å‹•çµ‚äº†æ™‚å‡¦ç†</summary>
+	protected override void OnBootFinish()
+	{
+		base.OnBootFinish();
+
+		mIsBootFinish = true;
+		mSeconds = 0;
+	}
+
+	void Update()
+	{
+		if(!IsBoot())
+		{
+			return;
+		}
+
+		if(!IsEnable())
+		{
+			return;
+		}
+
+		if(!mIsBootFinish)
+		{
+			return;
+		}
+
+		mSeconds += Time.deltaTime;
+	}
+
+	private void UpdateStatus()
+	{
+
+	}
+}
