@@ -360,7 +360,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 	{
 		if (iDialog.name == "Dialog_Common" && mIsReviewRequest)
 		{
-			if (iDialog.GetResult() == (int)Dialog_Common.Result.YES)
+			if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				Native.OpenReviews();
 			}

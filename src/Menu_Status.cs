@@ -559,7 +559,7 @@ public class Menu_Status : GARRILIX_Menu
 	{
 		if (mCreateTarget != null)
 		{
-			if (iDialog.GetResult() == (int)Dialog_Common.Result.YES)
+			if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				bool aCreated = mIsCreateSoul ? mCreateTarget.CreateFromSoul() : mCreateTarget.CreateFromMaterial();
 				if (aCreated)
@@ -576,7 +576,7 @@ public class Menu_Status : GARRILIX_Menu
 		}
 		else if (mEquipTarget != null)
 		{
-			if (iDialog.GetResult() == (int)Dialog_Common.Result.YES)
+			if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				Equipped(mEquipTarget.GetItem());
 			}
@@ -584,7 +584,7 @@ public class Menu_Status : GARRILIX_Menu
 		}
 		else if (mSellTarget != null)
 		{
-			if (iDialog.GetResult() == (int)Dialog_Common.Result.YES)
+			if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
 			{
 				mSellTarget.Sell();
 				UpdateStatus();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class Singleton<T_TYPE> : MonoBehaviour
+public abstract class Singleton<T_TYPE> : EL_SingletonBase
 	where T_TYPE : class
 {
 	private static T_TYPE sInstance;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// 課金情報マネージャ.
 /// </summary>
-public class Products : EL_XMLImportSingleton<Products> {
+public class Products : XMLImportSingleton<Products> {
 	//============================================================
 	// <T>課金情報での処理要求クラス。</T>
 	//============================================================
@@ -180,7 +180,7 @@ public class Products : EL_XMLImportSingleton<Products> {
 
 	void OnDestroy() {
 		// インスタンスを消していないならスルー
-		if(EL_Singleton<Products>.GetInstance() != this) {
+		if(Singleton<Products>.GetInstance() != this) {
 			return;
 		}
 
@@ -313,7 +313,7 @@ public class Products : EL_XMLImportSingleton<Products> {
 		}
 		else if(aPurchase.State == PURCHASE_STATE_REFUNDED) {
 			// 返金された
-			if(aProduct.Type == ProductType.CURRENCY) {
+			if(aProduct.Type == ProductType.SOUL) {
 				Player.GetMyself().AddSoul(-aProduct.Count);
 			}
 			else if(aProduct.Type == ProductType.RELEASE_AD) {
@@ -345,7 +345,7 @@ public class Products : EL_XMLImportSingleton<Products> {
 			return;
 		}
 
-		if(aProduct.Type == ProductType.CURRENCY) {
+		if(aProduct.Type == ProductType.SOUL) {
 			Player.GetMyself().AddSoul(aProduct.Count);
 		}
 		else if(aProduct.Type == ProductType.RELEASE_AD) {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// シーン管理.
 /// </summary>
-public class SceneManager : EL_Singleton<SceneManager> {
+public class SceneManager : Singleton<SceneManager> {
 	//============================================================
 	// VARIABLE
 	//============================================================
@@ -102,7 +102,7 @@ public class SceneManager : EL_Singleton<SceneManager> {
 	/// <param name="iScene">シーン</param>
 	/// <param name="iIsReload">リロードを許可するかどうか</param>
 	/// <returns>現在シーン切り替え中ならスルーされる</returns>
-	public static bool RequestSceneNoLoading(Game.Scene iScene, bool iIsReload) {
+	public static bool RequestSceneNoLoading(Game.Scene iScene, bool iIsReload = false) {
 		return RequestScene(iScene, iIsReload, false);
 	}
 
@@ -112,7 +112,7 @@ public class SceneManager : EL_Singleton<SceneManager> {
 	/// <param name="iScene">シーン</param>
 	/// <param name="iIsReload">リロードを許可するかどうか</param>
 	/// <returns>現在シーン切り替え中ならスルーされる</returns>
-	public static bool RequestScene(Game.Scene iScene, bool iIsReload) {
+	public static bool RequestScene(Game.Scene iScene, bool iIsReload = false) {
 		return RequestScene(iScene, iIsReload, true);
 	}
 

@@ -48,7 +48,7 @@ public class HitController : MonoBehaviour
     /// <summary>
     /// 関数のタイミング.
     /// </summary>
-	public void SetUp( Operation[] iOperations )
+	public void SetUp( Operation[] iOperations = null )
     {
         if (mIsSetup) { return; }
         if (iOperations != null) { mOperations.AddRange(iOperations); }

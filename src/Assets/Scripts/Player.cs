@@ -680,7 +680,7 @@ public class Player
 		// スキル
 		foreach (Skill skill in Skills.GetSkills())
 		{
-			if (skill.Type != Skill.FormType.PASSIVED)
+			if (skill.Type != SkillType.PASSIVE)
 			{
 				continue;
 			}

@@ -3,11 +3,13 @@ using System;
 using System.Collections.Generic;
 
 // 地震の種類です。
+/*
 public enum QuakeType
 {
 	RANDOM,
 	SINE,
 }
+*/ // QuakeType is declared in Assets/+Scripts/Quake/QuakeType.cs
 
 // カメラ操作
 public class CameraController : MonoBehaviour

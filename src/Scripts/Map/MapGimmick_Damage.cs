@@ -57,7 +57,7 @@ public class MapGimmick_Damage : MonoBehaviour
         if (tUnit == null) { return; }
 
         // ドラゴのみのダメージ判定
-        if (tUnit.GetKind() != UnitBase.Kind.PLAYER) { return; }
+        if (tUnit.GetKind() != UnitKind.PARTY) { return; }
 
         // その他の判定
         if (mSecondsMap.ContainsKey(tController)) { return; }

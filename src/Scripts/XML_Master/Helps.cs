@@ -7,7 +7,7 @@ using UnityEngine;
 /// XMLファイルが持つ値ときれいに対応するように命名するのでCodingRuleを少し曲げてあります.
 /// ここで取り込んだ値は Helps.GetHelp で取得できます.
 /// </summary>
-public class Helps: EL_XMLImportSingleton<Helps>
+public class Helps: XMLImportSingleton<Helps>
 {
 /*
  * 変数宣言

@@ -30,7 +30,7 @@ public class UI_VirtualStick : MonoBehaviour
 		if(mIsActive){ return; }
 
 		EL_InputManager.Touch lTouch = new EL_InputManager.Touch();
-		if(EL_InputManager.GetTouchFromFingerID(ref lTouch, iFingerID) == false){ return; }
+		if(EL_InputManager.GetTouchFromFingerID(out lTouch, iFingerID) == false){ return; }
 		mIsActive = true;
 		mFingerID = iFingerID;
 		if(IsFixed){
@@ -61,7 +61,7 @@ public class UI_VirtualStick : MonoBehaviour
 		EL_InputManager.Touch lTouch = new EL_InputManager.Touch();
 		if(mIsActive){
 			if(mIsEnabled == false
-			|| EL_InputManager.GetTouchFromFingerID(ref lTouch, mFingerID) == false
+			|| EL_InputManager.GetTouchFromFingerID(out lTouch, mFingerID) == false
 			|| lTouch.Phase == TouchPhase.Ended){
 				mValue = Vector2.zero;
 				mIsActive = false;

@@ -108,7 +108,7 @@ public class UnitBase : AttackManagerConnector
 	public void AddHP(float iHP){ SetHP(GetHP() + iHP); }
 	public void SetMaxHP(float iHP){ mMaxHP = Mathf.Max(iHP, 0.0f); }
 	public void AddMaxHP(float iHP){ SetMaxHP(GetMaxHP() + iHP); }
-	public void Heal(float iRate){ AddHP(GetMaxHP() * iRate); }
+	public void Heal(float iRate = 1.0f){ AddHP(GetMaxHP() * iRate); }
 	protected void SetAttack(float iAttack){ mAttack = iAttack; }
 	protected void SetAttackSpeed(float iRate){ mAttackSpeed = iRate; }
 	protected void SetSpeed(float iSpeed){ mSpeed = iSpeed; }

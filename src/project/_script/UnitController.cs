@@ -57,7 +57,7 @@ public class UnitController : MonoBehaviour
 			mRigidbody.velocity = Vector3.zero;
 		}
 	}
-	public void SetVelocity(Vector3 iVelocity, bool iIsSetDirection)
+	public void SetVelocity(Vector3 iVelocity, bool iIsSetDirection = true)
 	{
 		mVelocity = iVelocity;
 		if(iIsSetDirection && mVelocity != Vector3.zero){ SetDirection(mVelocity); }

@@ -171,7 +171,7 @@ public class PlayerController : UnitController {
 					int tTouchCount = EL_InputManager.GetTouchCount();
 					for ( int i = 0 ; i < tTouchCount ; i++ ) {
 						EL_InputManager.Touch tTouch = new EL_InputManager.Touch();
-						if ( EL_InputManager.GetTouch( ref tTouch, i ) ) {
+						if ( EL_InputManager.GetTouch( out tTouch, i ) ) {
 							if ( tTouch.Phase != TouchPhase.Began ) {
 								continue;
 							}

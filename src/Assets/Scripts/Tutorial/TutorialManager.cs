@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class TutorialManager : EL_Singleton<TutorialManager> {
+public class TutorialManager : Singleton<TutorialManager> {
 	#region 定数
 
 	///<summary>

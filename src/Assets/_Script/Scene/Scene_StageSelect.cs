@@ -40,19 +40,19 @@ public class Scene_StageSelect : Scene
         UI_Manager.DestroyMenus();
         yield return null;
 
-		GameData.Save();
+		GameData.Save(false);
 	}
 
     public override int Interrupt(int iParameter)
 	{
-		if (iParameter == Game.INTERRUPT_BOOT)
+		if (iParameter == INTERRUPT_FADE_IN_START)
 		{
 			UI_Manager.BootMenu(null, MENU_NAME);
             TutorialManager.BootTutorial();
 			SoundManager.Play(BGM.STAGE_SELECT);
 		}
         else
-        if (iParameter == Game.INTERRUPT_EXIT)
+        if (iParameter == INTERRUPT_FADE_OUT_FINISH)
         {
             SoundManager.Stop(1.0f);
         }

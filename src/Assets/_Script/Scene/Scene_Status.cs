@@ -37,18 +37,18 @@ public class Scene_Status : Scene
         UI_Manager.DestroyMenus();
 
         yield return null;
-		GameData.Save();
+		GameData.Save(false);
 	}
 
     public override int Interrupt(int iParameter)
 	{
-		if (iParameter == Game.INTERRUPT_BOOT)
+		if (iParameter == INTERRUPT_FADE_IN_START)
 		{
             TutorialManager.BootTutorial();
 			SoundManager.Play(BGM.STATUS);
 		}
         else
-        if (iParameter == Game.INTERRUPT_EXIT)
+        if (iParameter == INTERRUPT_FADE_OUT_FINISH)
         {
             SoundManager.Stop(1.0f);
         }

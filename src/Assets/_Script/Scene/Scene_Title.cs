@@ -49,14 +49,14 @@ public class Scene_Title : Scene
 
     protected override IEnumerator SceneTerminate()
 	{
-        Destroy(mEdge.gameObject);
+        Object.Destroy(mEdge.gameObject);
         mEdge = null;
 
         yield return null;
         yield return TerminateMenu(MENU_LANGUAGE);
         yield return TerminateMenu(MENU_NAME);
 
-        Destroy(mCamera.gameObject);
+        Object.Destroy(mCamera.gameObject);
         mCamera = null;
 
         yield return null;
@@ -65,12 +65,12 @@ public class Scene_Title : Scene
         UI_Manager.DestroyMenus();
         yield return null;
 
-		GameData.Save();
+		GameData.Save(false);
 	}
 
     public override int Interrupt(int iParameter)
 	{
-		if (iParameter == Game.INTERRUPT_BOOT)
+		if (iParameter == INTERRUPT_FADE_IN_START)
 		{
             if (SceneManager.GetPreviousScene() != Game.Scene.CREDITS)
             {
@@ -82,7 +82,7 @@ public class Scene_Title : Scene
             mEdge.SetUp(mCamera);
 		}
 		else
-        if (iParameter == Game.INTERRUPT_LANGUAGE)
+        if (iParameter == INTERRUPT_FADE_IN_FINISH)
         {
             if (!Game.IsLanguageQuestion())
             {
@@ -91,7 +91,7 @@ public class Scene_Title : Scene
             }
         }
         else
-		if (iParameter == Game.INTERRUPT_EXIT)
+		if (iParameter == INTERRUPT_FADE_OUT_FINISH)
 		{
             if (SceneManager.GetRequestScene() != Game.Scene.CREDITS)
             {

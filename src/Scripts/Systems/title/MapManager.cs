@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 //! マネージャ
-public class MapManager : EL_Singleton<MapManager>
+public class MapManager : Singleton<MapManager>
 {
 	//! マップIDの定義(xxx.yyyの整数XXXが一致)
 	public const int ID_TITLE = 1;

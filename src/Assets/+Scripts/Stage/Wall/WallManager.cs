@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-public class WallManager : EL_Singleton<WallManager>
+public class WallManager : Singleton<WallManager>
 {
     public Transform Parent;
     public Transform WallResource;

@@ -175,7 +175,7 @@ public class WaveController : MonoBehaviour
             resource = Resources.Load(path, typeof(Transform));
 
             // 生成
-            this.mProduction = SceneManager.Instantiate<Transform>(resource as Transform, EL_Singleton<UI_Manager>.GetInstance().transform);
+            this.mProduction = SceneManager.Instantiate<Transform>(resource as Transform, Singleton<UI_Manager>.GetInstance().transform);
             this.mProduction.localPosition = (resource as Transform).localPosition;
         }
 

@@ -37,7 +37,7 @@ public class Menu_DebugRender : GARRILIX_Menu
         {
             if(prm_idx < prm_touch_count)
             {
-                EL_InputManager.GetTouch(ref prm_info,prm_idx);
+                EL_InputManager.GetTouch(out prm_info,prm_idx);
                 Touches[prm_idx].Text = string.Format("FingerID[{0}] Phase[{1}] {2}",prm_info.FingerID,prm_info.Phase,prm_info.Position);
             }
             else

@@ -143,7 +143,7 @@ public class Menu_Store : GARRILIX_Menu
   {
     if (mRestoreRequest)
     {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Buttons.YES)
+      if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
       {
         EL_PurchaseManager.RestoreTransactions();
       }
@@ -151,7 +151,7 @@ public class Menu_Store : GARRILIX_Menu
     }
     else if (mRequestProductID != null)
     {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Buttons.YES)
+      if (iDialog.GetResult() == UI_Manager.DIALOG_YES)
       {
         Products.RequestPurchase(mRequestProductID);
       }

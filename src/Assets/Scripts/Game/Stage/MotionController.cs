@@ -14,7 +14,7 @@ public class MotionController : MonoBehaviour
   public Animation GetAnimation() { return mAnimation; }
   public AnimationState GetState() { return mState; }
   
-  public void SetSpeed(float iSpeed)
+  public void SetSpeed(float iSpeed = 1.0f)
   {
     mSpeed = iSpeed;
     

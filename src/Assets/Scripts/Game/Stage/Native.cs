@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Native : EL_Singleton<Native>
+public class Native : Singleton<Native>
 {
   private const string ACTIVITY_PACKAGE   = "com/summer/time/studio/DarkReaperShoots";
   private const string ACTIVITY_CLASS_NAME = "MainActivity";

@@ -97,7 +97,7 @@ public class Menu_Title : GARRILIX_Menu
   {
     if (mIsTutorialQuestion)
     {
-      if (iDialog.GetResult() == GARRILIX_Dialog.Buttons.NO)
+      if (iDialog.GetResult() == UI_Manager.DIALOG_NO)
       {
         TutorialManager.SetEnabled(false);
       }

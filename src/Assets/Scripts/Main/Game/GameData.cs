@@ -4,7 +4,7 @@ using System;
 /// <summary>
 /// ゲームのセーブデータ、情報クラス
 /// </summary>
-public class GameData : EL_Singleton<GameData>
+public class GameData : Singleton<GameData>
 {
 	// バージョン
 	public const int MAJOR_VERSION = 0;

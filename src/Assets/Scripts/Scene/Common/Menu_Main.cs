@@ -242,7 +242,7 @@ public class Menu_Main : GARRILIX_Menu
 			if( caller.name == "Previous" )
 			{
 				int playerClass = (int)player.GetClass();
-				playerClass = Mathf.Max( --playerClass, (int)Player.Class.NORMAL );
+				playerClass = Mathf.Max( --playerClass, (int)Player.Class.LEVEL_1 );
 				player.SetClass( (Player.Class)playerClass );
 
 				mPlayer.GetBuilder().Revert();
@@ -356,7 +356,7 @@ public class Menu_Main : GARRILIX_Menu
 		}
 
 		EL_InputManager.Touch inTouch = new EL_InputManager.Touch();
-		if( EL_InputManager.GetTouch( ref inTouch ) )
+		if( EL_InputManager.GetTouch( out inTouch ) )
 		{
 			if( inTouch.Phase == TouchPhase.Began )
 			{
@@ -385,7 +385,7 @@ public class Menu_Main : GARRILIX_Menu
 		Player player = Player.GetMyself();
 		int playerClass = (int)player.GetClass();
 		int playerClassMax = (int)player.GetClassMax();
-		ClassPrevious.SetActiveRecursively( playerClass > (int)Player.Class.NORMAL );
+		ClassPrevious.SetActiveRecursively( playerClass > (int)Player.Class.LEVEL_1 );
 		ClassNext.SetActiveRecursively( playerClass < playerClassMax );
 		
 		// 各文言を取得

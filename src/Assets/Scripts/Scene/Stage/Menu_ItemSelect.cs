@@ -239,7 +239,7 @@ public class Menu_ItemSelect : GARRILIX_Menu
 	{
 		if( mPurchaseRequest )
 		{
-			if( iDialog.GetResult() == DialogGroup.DIALOG_YES )
+			if( iDialog.GetResult() == UI_Manager.DIALOG_YES )
 			{
 				// バトルへ
 				SetToBattle();

@@ -75,7 +75,7 @@ public class UI_LoadingDog : MonoBehaviour
 				}
 			}
 
-			if(EL_InputManager.GetTouch(ref lTouch) && !UI_Manager.IsBetweenEnabledUI(lTouch.Position))
+			if(EL_InputManager.GetTouch(out lTouch) && !UI_Manager.IsBetweenEnabledUI(lTouch.Position))
 			{
 				lPosition.y = (lTouch.Position.y / Screen.height - 0.5f) * UI_Manager.BASED_RESOLUTION.y
 						* UI_Manager.GetInstance().transform.localScale.y;

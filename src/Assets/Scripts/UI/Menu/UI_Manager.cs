@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(ELEZ_ButtonAction))]
-public class UI_Manager : EL_Singleton<UI_Manager>
+public class UI_Manager : Singleton<UI_Manager>
 {
 	// 変数(static)
 	public static readonly Vector2 BASED_RESOLUTION = new Vector2(800, 480);

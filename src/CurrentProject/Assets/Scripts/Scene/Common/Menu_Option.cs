@@ -253,7 +253,7 @@ public class Menu_Option : GARRILIX_Menu
 		// リセットの場合
 		if( mIsResetRequest )
 		{
-			if( iDialog.GetResult() == DialogGroup.DIALOG_YES )
+			if( iDialog.GetResult() == UI_Manager.DIALOG_YES )
 			{
 				GameData.Reset();
 				SceneManager.RequestScene( Game.Scene.TITLE, true );

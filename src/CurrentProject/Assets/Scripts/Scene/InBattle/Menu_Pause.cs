@@ -103,7 +103,7 @@ public class Menu_Pause : GARRILIX_Menu
 		// 終了の場合
 		if( mIsExitRequest )
 		{
-			if( iDialog.GetResult() == DialogGroup.DIALOG_YES )
+			if( iDialog.GetResult() == UI_Manager.DIALOG_YES )
 			{
 				// バトル終了要求
 				BattleManager.Exit( Game.Scene.STAGE_SELECT );
