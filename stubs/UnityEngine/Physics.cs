@@ -45,6 +45,20 @@ namespace UnityEngine
 
 		public static Vector3 gravity { get { return sGravity; } set { sGravity = value; } }
 
+		// The layer collision matrix (Unity's physics settings): pairs of layers whose colliders never meet.
+		private static readonly HashSet<(int, int)> sIgnoredLayers = new HashSet<(int, int)>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		{
+			(int, int) lKey = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+			if(ignore) { sIgnoredLayers.Add(lKey); } else { sIgnoredLayers.Remove(lKey); }
+		}
+
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+		{
+			return sIgnoredLayers.Contains(layer1 < layer2 ? (layer1, layer2) : (layer2, layer1));
+		}
+
 		//============================================================
 		// Raycast
 		//============================================================
@@ -122,6 +136,7 @@ namespace UnityEngine
 				{
 					// A pair needs a rigidbody; colliders of one rigidbody never meet; a collision needs a body that is not kinematic.
 					if(ReferenceEquals(lBodies[i], lBodies[j])) { continue; }
+					if(GetIgnoreLayerCollision(lColliders[i].gameObject.layer, lColliders[j].gameObject.layer)) { continue; }
 					bool lIsTrigger = lColliders[i].isTrigger || lColliders[j].isTrigger;
 					if(!lIsTrigger && !IsDynamic(lBodies[i]) && !IsDynamic(lBodies[j])) { continue; }
 					if(lShapes[i] == null || lShapes[j] == null || !lShapes[i].Overlaps(lShapes[j])) { continue; }

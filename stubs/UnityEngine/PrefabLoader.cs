@@ -6,10 +6,12 @@
 // A word without '=' names a component (a script or an engine class); member=value sets that component's field or
 // property: numbers, true/false, enum names, "quoted text", x,y,z vectors, r,g,b,a colours, @Path (a resource),
 // #Path (an object of this file, by path or name), null, and a|b|c for arrays. Lines starting with '#' are comments.
+// An object is on its parent's layer unless it names one.
 //
 // Binding: a serialized reference field (GameObject, Transform, a component) that the file does not set refers to the
 // nearest descendant named like the field with that component; an array field to the children of the descendant
-// named like the field. A reference still unbound gets a blank child named like the field (missing art);
+// named like the field. A reference still unbound gets a blank child named like the field (missing art; a blank
+// collider is disabled);
 // an unbound array is empty.
 using System;
 using System.Collections;
@@ -151,7 +153,11 @@ namespace UnityEngine
 		private static GameObject BuildNode(Node iNode, Transform iParent, Context iContext)
 		{
 			GameObject lObject = new GameObject(iNode.Tokens[0], iContext.IsAsset);
-			if(iParent != null) { lObject.mTransform.SetParentLocal(iParent); }
+			if(iParent != null)
+			{
+				lObject.mTransform.SetParentLocal(iParent);
+				lObject.layer = iParent.mGameObject.layer;
+			}
 			Component lComponent = null;
 			for(int i = 1; i < iNode.Tokens.Count; i++)
 			{
@@ -359,9 +365,11 @@ namespace UnityEngine
 			if(lType.IsAbstract || lType.IsInterface) { return null; }
 			GameObject lObject = new GameObject(iName, iContext.IsAsset);
 			lObject.mTransform.SetParentLocal(iParent);
+			lObject.layer = iParent.mGameObject.layer;
 			if(lType == typeof(GameObject)) { return lObject; }
 			int lCount = lObject.mComponents.Count;
-			lObject.AddComponentInternal(lType, false);
+			Collider lCollider = lObject.AddComponentInternal(lType, false) as Collider;
+			if(lCollider != null) { lCollider.enabled = false; }
 			for(int i = lCount; i < lObject.mComponents.Count; i++) { Bind(lObject.mComponents[i], iContext, iDepth + 1); }
 			return lObject.GetComponent(lType);
 		}

@@ -28,7 +28,7 @@ public static class EL_ScreenFade {
 	/// <summary>
 	/// フェードにかかる秒数(実時間).
 	/// </summary>
-	private const float		FADE_SECONDS	= 0.5f;
+	private const float		FADE_SECONDS	= 0.3f;
 
 	/// <summary>
 	/// フェードを進めるオブジェクト. 最初のフェードで作る.
