@@ -1,6 +1,8 @@
 // Does Unity's part and no more: builds the first scene (EZ GUI's UIManager with its UI camera, and GameInitializer
 // with the boot prefabs), imports the master data into the boot prefabs as the editor does, runs frames of 1/60 s,
-// and carries out the commands: wait SECONDS, tap NAME (or A/B), touch X Y, move X Y, release, key escape, screen, quit.
+// and carries out the commands: wait SECONDS, tap NAME (or A/B, A[N]/B), touch X Y, move X Y, release, key escape,
+// screen, quit, and debug (GameDebug.BootDebugMenu(null), standing in for the game's debug button, which is not among
+// its files).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -109,6 +111,7 @@ public class GameHost
 				Engine.PressKey(KeyCode.Escape);
 				Step(1);
 				break;
+			case "debug": GameDebug.BootDebugMenu(null); Step(1); break;
 			case "screen": PrintScreen(); break;
 			case "quit": Quit(); return false;
 			default: mOutput.WriteLine("unknown command: " + lWords[0]); break;
@@ -137,7 +140,7 @@ public class GameHost
 	}
 
 	/// <summary>
-	/// Taps the active button named iName (or whose path ends with iName, "A/B"); the enabled and newest one first.
+	/// Taps the active button named iName (or whose path ends with iName, "A/B", "A[2]/B"); the enabled and newest one first.
 	/// </summary>
 	private void Tap(string iName)
 	{
@@ -160,16 +163,36 @@ public class GameHost
 		string[] lParts = iPath.Split('/');
 		for(int i = lParts.Length - 1; i >= 0; i--, iTransform = iTransform.parent)
 		{
-			if(iTransform == null || iTransform.name != lParts[i]) { return false; }
+			if(iTransform == null || !IsName(iTransform, lParts[i])) { return false; }
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A name (names may hold brackets, as "SkillSlot[0]"), or "Name[N]": the N-th (from 1) of the objects of that name
+	/// under the same parent, as in a list of items.
+	/// </summary>
+	private static bool IsName(Transform iTransform, string iName)
+	{
+		int lBracket = iName.IndexOf('[');
+		if(iTransform.name == iName || lBracket < 0 || !iName.EndsWith("]")) { return iTransform.name == iName; }
+		string lName = iName.Substring(0, lBracket);
+		if(iTransform.name != lName || iTransform.parent == null) { return false; }
+		int lCount = 0;
+		foreach(Transform lSibling in iTransform.parent)
+		{
+			if(lSibling.name == lName) { lCount++; }
+			if(lSibling == iTransform) { break; }
+		}
+		return lCount.ToString(CultureInfo.InvariantCulture) == iName.Substring(lBracket + 1, iName.Length - lBracket - 2);
 	}
 
 	//============================================================
 	// Screen
 	//============================================================
 	/// <summary>
-	/// The scene, the booted menus, the sound and the banner ad, the buttons that can be tapped and every shown text.
+	/// The scene, the booted menus, the sound, the banner ad, the achievements sign-in, the buttons that can be tapped and
+	/// every shown text.
 	/// </summary>
 	private void PrintScreen()
 	{
@@ -185,7 +208,11 @@ public class GameHost
 		}
 		lText.Append("menus: ").AppendLine(string.Join(", ", lMenus));
 		lText.Append("bgm: ").Append(SoundManager.GetCurrentBGM()).AppendLine(SoundManager.IsPlayingBGM() ? " (playing)" : " (stopped)");
+		lText.Append("volume: BGM ").Append(SoundManager.GetVolumeBGM().ToString("0.##", CultureInfo.InvariantCulture))
+			.Append(", SE ").AppendLine(SoundManager.GetVolumeSE().ToString("0.##", CultureInfo.InvariantCulture));
 		lText.Append("banner ad: ").AppendLine(AndroidJNI.IsBannerShown ? "shown" : "hidden");
+		lText.Append("sign-in: ").Append(AchievementManager.IsAuthorized() ? "signed in" : "not signed in");
+		lText.Append(" (asks: ").Append(AchievementManager.AuthenticateCount).AppendLine(")");
 
 		List<string> lButtons = new List<string>();
 		foreach(UIButton lButton in UnityEngine.Object.FindObjectsOfType(typeof(UIButton)))

@@ -128,7 +128,7 @@ namespace UnityEngine
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		private AnimationClip mClip;
-		private AnimationClip[] mClips = new AnimationClip[0];
+		internal AnimationClip[] mClips = new AnimationClip[0];
 		private bool mPlayAutomatically = true;
 		[NonSerialized] private readonly List<AnimationState> mStates = new List<AnimationState>();
 

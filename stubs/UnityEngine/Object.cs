@@ -102,7 +102,11 @@ namespace UnityEngine
 					if(!lComponent.mIsDestroyed && type.IsInstanceOfType(lComponent)) { lResult.Add(lComponent); }
 				}
 			}
-			return lResult.ToArray();
+			// As in Unity, the array is of the asked type, so that "FindObjectsOfType(typeof(T)) as T[]" works.
+			if(!typeof(Object).IsAssignableFrom(type)) { return lResult.ToArray(); }
+			Object[] lArray = (Object[])Array.CreateInstance(type, lResult.Count);
+			lResult.CopyTo(lArray);
+			return lArray;
 		}
 	}
 }

@@ -5,7 +5,9 @@
 //   Name [active=0] [layer=N] [tag=T] [pos=x,y,z] [rot=x,y,z] [scale=x,y,z] [Component [member=value ...]] ...
 // A word without '=' names a component (a script or an engine class); member=value sets that component's field or
 // property: numbers, true/false, enum names, "quoted text", x,y,z vectors, r,g,b,a colours, @Path (a resource),
-// #Path (an object of this file, by path or name), null, and a|b|c for arrays. Lines starting with '#' are comments.
+// #Path (an object of this file, by path or name), #Path:Clip (an AnimationClip: the clip of that name in that object's
+// Animation), null, and a|b|c for arrays. A member inside serializable values is a path, Name[i].Field=value (arrays
+// grow to the index). Lines starting with '#' are comments.
 // An object is on its parent's layer unless it names one.
 //
 // Binding: a serialized reference field (GameObject, Transform, a component) that the file does not set refers to the
@@ -197,6 +199,13 @@ namespace UnityEngine
 
 		private static void SetMember(Component iComponent, string iKey, string iValue, string iLine, Context iContext)
 		{
+			if(iKey.Contains(".") || iKey.Contains("["))
+			{
+				Action lSetPath = () => SetPath(iComponent, iKey, iValue, iLine);
+				iContext.Assigned.Add((iComponent, iKey.Split('.', '[')[0]));
+				if(iValue.Contains("#")) { iContext.Deferred.Add(lSetPath); } else { lSetPath(); }
+				return;
+			}
 			FieldInfo lField = null;
 			PropertyInfo lProperty = null;
 			for(Type lType = iComponent.GetType(); lType != null && lField == null && lProperty == null; lType = lType.BaseType)
@@ -216,6 +225,62 @@ namespace UnityEngine
 			};
 			iContext.Assigned.Add((iComponent, iKey));
 			if(iValue.Contains("#")) { iContext.Deferred.Add(lSet); } else { lSet(); }
+		}
+
+		/// A member inside a script's serializable values, as Unity saves them: fields joined by '.', Name[i] for an array
+		/// element (e.g. Poses[1].Scale); an array grows to the index, with new elements made as the inspector makes them.
+		private static void SetPath(Component iComponent, string iPath, string iValue, string iLine)
+		{
+			object lTarget = iComponent;
+			string[] lParts = iPath.Split('.');
+			for(int i = 0; i < lParts.Length; i++)
+			{
+				string lName = lParts[i];
+				int lBracket = lName.IndexOf('[');
+				int lIndex = lBracket < 0 ? -1 : int.Parse(lName.Substring(lBracket + 1, lName.Length - lBracket - 2), CultureInfo.InvariantCulture);
+				if(lBracket >= 0) { lName = lName.Substring(0, lBracket); }
+				FieldInfo lField = null;
+				for(Type lType = lTarget.GetType(); lType != null && lField == null; lType = lType.BaseType)
+				{
+					lField = lType.GetField(lName, FLAGS | BindingFlags.DeclaredOnly);
+				}
+				if(lField == null) { throw new FormatException(iLine + ": " + lTarget.GetType().Name + " has no member " + lName); }
+				bool lIsLast = i == lParts.Length - 1;
+				if(lIndex < 0)
+				{
+					if(lIsLast) { lField.SetValue(lTarget, Convert(iValue, lField.FieldType, iComponent)); return; }
+					if(lField.GetValue(lTarget) == null) { lField.SetValue(lTarget, NewValue(lField.FieldType)); }
+					lTarget = lField.GetValue(lTarget);
+					continue;
+				}
+				Type lElement = lField.FieldType.GetElementType();
+				Array lArray = (Array)lField.GetValue(lTarget);
+				if(lArray == null || lArray.Length <= lIndex)
+				{
+					Array lGrown = Array.CreateInstance(lElement, lIndex + 1);
+					int lOld = lArray == null ? 0 : lArray.Length;
+					if(lArray != null) { Array.Copy(lArray, lGrown, lOld); }
+					for(int e = lOld; e <= lIndex; e++) { lGrown.SetValue(NewValue(lElement), e); }
+					lField.SetValue(lTarget, lArray = lGrown);
+				}
+				if(lIsLast) { lArray.SetValue(Convert(iValue, lElement, iComponent), lIndex); return; }
+				lTarget = lArray.GetValue(lIndex);
+			}
+		}
+
+		/// A new serializable value as Unity makes one: a class with its strings empty, its arrays empty and its classes made.
+		private static object NewValue(Type iType)
+		{
+			if(iType == typeof(string)) { return string.Empty; }
+			if(iType.IsValueType) { return Activator.CreateInstance(iType); }
+			if(iType.IsArray) { return Array.CreateInstance(iType.GetElementType(), 0); }
+			if(typeof(Object).IsAssignableFrom(iType)) { return null; }
+			object lValue = Serialization.CreateInstance(iType);
+			foreach(FieldInfo lField in Serialization.GetSerializedFields(iType))
+			{
+				if(lField.GetValue(lValue) == null) { lField.SetValue(lValue, NewValue(lField.FieldType)); }
+			}
+			return lValue;
 		}
 
 		//============================================================
@@ -256,6 +321,7 @@ namespace UnityEngine
 					Type lLoadType = iType == typeof(Object) ? typeof(GameObject) : iType;
 					return Resources.Load(iText.Substring(1), lLoadType);
 				}
+				if(iText.StartsWith("#") && iType == typeof(AnimationClip)) { return FindClip(iOwner.transform.root, iText.Substring(1)); }
 				if(iText.StartsWith("#")) { return As(FindInFile(iOwner.transform.root, iText.Substring(1)), iType); }
 			}
 			throw new FormatException("cannot read \"" + iText + "\" as " + iType.Name);
@@ -273,6 +339,16 @@ namespace UnityEngine
 			}
 			if(lFound == null) { throw new FormatException("no object " + iPath + " in " + iRoot.name); }
 			return lFound;
+		}
+
+		/// "Path:Clip": the clip of that name in the Animation of that object of this file.
+		private static AnimationClip FindClip(Transform iRoot, string iText)
+		{
+			int lColon = iText.LastIndexOf(':');
+			Animation lAnimation = FindInFile(iRoot, iText.Substring(0, lColon)).mGameObject.GetComponent<Animation>();
+			AnimationClip lClip = lAnimation != null ? Array.Find(lAnimation.mClips, c => c.name == iText.Substring(lColon + 1)) : null;
+			if(lClip == null) { throw new FormatException("no clip " + iText + " in " + iRoot.name); }
+			return lClip;
 		}
 
 		private static Object As(Transform iTransform, Type iType)

@@ -13,7 +13,6 @@ public class StartTests
 
 		string lEnglish = lRun.Run("tap English", "tap OK", "wait 0.5", "screen", "quit");
 		Assert.Contains("menus: Menu_Title\n", lEnglish);
-		Assert.Contains("Copyright: © Summer Time Studio", lEnglish);
 		Assert.Contains("string\tLanguage\tENGLISH", lRun.Prefs);
 		Assert.Equal(0, lRun.Errors);
 

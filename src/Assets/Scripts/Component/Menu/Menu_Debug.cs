@@ -701,6 +701,11 @@ public class Menu_Debug : GARRILIX_Menu
     private static int sSkillID = 1;
     private static bool sIsUpdating = false;
     
+    protected override void OnBack()
+    {
+        GameDebug.TerminateDebugMenu();
+    }
+    
     protected override void BringIn(GameObject resume_object)
     {
         base.BringIn(resume_object);

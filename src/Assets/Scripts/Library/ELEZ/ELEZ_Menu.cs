@@ -6,7 +6,6 @@ using UnityEngine;
 /// EZ GUI のメニュー(画面)の基底.
 /// Boot で表示して BringIn、切り替え演出の後に OnBootFinish で操作可能になる.
 /// Terminate で操作不可にして、演出の後に非表示にして OnTerminateFinish、戻り先のメニューを再開する.
-/// 戻り先のメニューは、上に重なっていたのがダイアログでなければ BringIn し直す.
 /// </summary>
 public class ELEZ_Menu : MonoBehaviour
 {
@@ -176,10 +175,11 @@ public class ELEZ_Menu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 戻る. 戻るボタンと、既定のエスケープから呼ばれる.
+	/// 戻る. 戻るボタンと、既定のエスケープから呼ばれる. 既定では終了する.
 	/// </summary>
 	protected virtual void OnBack()
 	{
+		Terminate();
 	}
 
 	/// <summary>
@@ -256,13 +256,7 @@ public class ELEZ_Menu : MonoBehaviour
 		if(aResumeMenu != null)
 		{
 			aResumeMenu.mOverMenus.Remove(this);
-			bool aIsResume = aResumeMenu.mIsBoot && !aResumeMenu.mIsTerminate;
-			// 画面から戻った時は戻り先を表示し直す(ダイアログは上に重なるだけ)
-			if(aIsResume && !(this is ELEZ_Dialog))
-			{
-				aResumeMenu.BringIn(aResumeMenu.mResumeObject);
-			}
-			if(aIsResume && aResumeMenu.mIsBootFinish && aResumeMenu.mOverMenus.Count == 0)
+			if(aResumeMenu.mIsBoot && !aResumeMenu.mIsTerminate && aResumeMenu.mIsBootFinish && aResumeMenu.mOverMenus.Count == 0)
 			{
 				aResumeMenu.SetEnable(true);
 			}

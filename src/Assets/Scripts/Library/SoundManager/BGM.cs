@@ -11,5 +11,5 @@ public enum BGM
 	STAGE_SELECT,
 	BATTLE,
 	RESULT_GAMEOVER,
-	VOCL_CREDITS,
+	VOCL_CREDITS = TITLE,	// タイトルとクレジットは同じ曲(続けて流れる)
 }
