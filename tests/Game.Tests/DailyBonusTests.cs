@@ -9,12 +9,8 @@ public class DailyBonusTests
 	/// </summary>
 	private static GameRun StartMain(int iDaysAgo, int iCount, int iIndex)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllText(lPath, "int\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\n");
-		for(int i = 0; i <= 12; i++) { File.AppendAllText(lPath, string.Format("int\tTutorialID_{0:000}\t1\n", i)); }
-		File.AppendAllText(lPath, "string\tDB_LastDate\t" + DateTime.Now.Date.AddDays(-iDaysAgo).ToString() + "\n"
-			+ "int\tDB_Count\t" + iCount + "\nint\tDB_Index\t" + iIndex + "\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.StartVeteran("string\tDB_LastDate\t" + DateTime.Now.Date.AddDays(-iDaysAgo).ToString(),
+			"int\tDB_Count\t" + iCount, "int\tDB_Index\t" + iIndex);
 		lRun.Run("wait 3", "tap Start", "wait 2");
 		return lRun;
 	}

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 
@@ -41,6 +43,36 @@ public sealed class GameRun
 	}
 
 	/// <summary>
+	/// Saved values of a player who has answered the language question, finished the tutorial and had today's daily bonus.
+	/// </summary>
+	public static IEnumerable<string> Veteran()
+	{
+		yield return "int\tIsLanguageQuestion\t1";
+		yield return "int\tTutorialEnabled\t0";
+		for(int i = 0; i <= 12; i++) { yield return string.Format("int\tTutorialID_{0:000}\t1", i); }
+		yield return "string\tDB_LastDate\t" + DateTime.Now.Date.ToString();
+		yield return "int\tDB_Count\t0";
+	}
+
+	/// <summary>
+	/// Starts a player with these saved values (type TAB key TAB value; a later line wins over an earlier one).
+	/// </summary>
+	public static GameRun WithPrefs(IEnumerable<string> iLines)
+	{
+		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+		File.WriteAllLines(lPath, iLines);
+		return new GameRun(lPath);
+	}
+
+	/// <summary>
+	/// Starts a player past the tutorial and today's daily bonus, with other saved values.
+	/// </summary>
+	public static GameRun StartVeteran(params string[] iLines)
+	{
+		return WithPrefs(Veteran().Concat(iLines));
+	}
+
+	/// <summary>
 	/// Carries out the commands and returns what they printed. Stops at quit or when the game ends.
 	/// </summary>
 	public string Run(params string[] iCommands)
@@ -68,6 +100,23 @@ public sealed class GameRun
 			if(lType != null) { return lType.GetMethod(iMethod).Invoke(null, iArguments); }
 		}
 		throw new ArgumentException("no type " + iType);
+	}
+
+	/// <summary>
+	/// The shown game object at a path (or of a name), or null.
+	/// </summary>
+	public dynamic Find(string iPath)
+	{
+		return Call("UnityEngine.GameObject", "Find", iPath);
+	}
+
+	/// <summary>
+	/// The first shown object of a class of the game.
+	/// </summary>
+	public dynamic FindOfType(string iType)
+	{
+		Type lType = mContext.Assemblies.Select(a => a.GetType(iType)).First(t => t != null);
+		return Call("UnityEngine.Object", "FindObjectOfType", lType);
 	}
 
 	/// <summary>

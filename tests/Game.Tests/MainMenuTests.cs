@@ -12,12 +12,7 @@ public class MainMenuTests
 	/// </summary>
 	private static GameRun StartMain(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllLines(lPath, iPrefs);
-		File.AppendAllText(lPath, "int\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\nint\tPL_ClassMax\t2\n");
-		for(int i = 0; i <= 12; i++) { File.AppendAllText(lPath, string.Format("int\tTutorialID_{0:000}\t1\n", i)); }
-		File.AppendAllText(lPath, "string\tDB_LastDate\t" + DateTime.Now.Date.ToString() + "\nint\tDB_Count\t0\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.WithPrefs(GameRun.Veteran().Append("int\tPL_ClassMax\t2").Concat(iPrefs));
 		lRun.Run("wait 3", "tap Start", "wait 3");
 		return lRun;
 	}
@@ -27,7 +22,7 @@ public class MainMenuTests
 	/// </summary>
 	private static dynamic Get(GameRun iRun, string iPath, string iType)
 	{
-		object lObject = iRun.Call("UnityEngine.GameObject", "Find", iPath);
+		object lObject = iRun.Find(iPath);
 		Type lType = AssemblyLoadContext.GetLoadContext(lObject.GetType().Assembly).Assemblies
 			.Select(a => a.GetType(iType)).First(t => t != null);
 		return ((dynamic)lObject).GetComponent(lType);
@@ -35,7 +30,7 @@ public class MainMenuTests
 
 	private static float ModelAngle(GameRun iRun)
 	{
-		dynamic lModel = ((dynamic)iRun.Call("UnityEngine.GameObject", "Find", "Menu_Main/PlayerRotation")).transform;
+		dynamic lModel = ((dynamic)iRun.Find("Menu_Main/PlayerRotation")).transform;
 		return lModel.eulerAngles.y;
 	}
 
@@ -44,7 +39,7 @@ public class MainMenuTests
 	/// </summary>
 	private static string Dots(GameRun iRun)
 	{
-		dynamic lDots = ((dynamic)iRun.Call("UnityEngine.GameObject", "Find", "Menu_Help/Dots")).transform;
+		dynamic lDots = ((dynamic)iRun.Find("Menu_Help/Dots")).transform;
 		string lText = string.Empty;
 		for(int i = 0; i < lDots.childCount; i++) { lText += lDots.GetChild(i).Find("SwitchOn").gameObject.activeSelf ? "o" : "-"; }
 		return lText;
@@ -88,8 +83,8 @@ public class MainMenuTests
 		Assert.Contains("buttons: Previous, Next, AimMode", lRun.Run("tap Next", "wait 0.1", "screen"));
 		Assert.Contains("buttons: Previous, AimMode", lRun.Run("tap Next", "wait 0.1", "screen"));
 		Assert.Equal(2, Convert.ToInt32(((dynamic)lRun.Call("Player", "GetMyself")).GetClass()));
-		Assert.NotNull(lRun.Call("UnityEngine.GameObject", "Find", "ClassLevels/Class3"));
-		Assert.Null(lRun.Call("UnityEngine.GameObject", "Find", "ClassLevels/Class1"));
+		Assert.NotNull(lRun.Find("ClassLevels/Class3"));
+		Assert.Null(lRun.Find("ClassLevels/Class1"));
 
 		lRun.Run("tap Previous", "wait 0.1", "tap Previous", "wait 0.1");
 		Assert.Equal(0, Convert.ToInt32(((dynamic)lRun.Call("Player", "GetMyself")).GetClass()));

@@ -17,29 +17,11 @@ public class SkillTests
 	/// </summary>
 	private static GameRun StartSkill(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		using(StreamWriter lWriter = new StreamWriter(lPath))
-		{
-			lWriter.WriteLine("int\tIsLanguageQuestion\t1");
-			lWriter.WriteLine("int\tTutorialEnabled\t0");
-			for(int i = 0; i <= 12; i++) { lWriter.WriteLine("int\tTutorialID_{0:000}\t1", i); }
-			lWriter.WriteLine("string\tDB_LastDate\t" + DateTime.Now.Date.ToString());
-			lWriter.WriteLine("int\tDB_Count\t0");
-			foreach(string lLine in iPrefs) { lWriter.WriteLine(lLine); }
-		}
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.StartVeteran(iPrefs);
 		lRun.Run(TO_SKILL);
 		return lRun;
 	}
 
-	/// <summary>
-	/// The first object of a game class found in the run.
-	/// </summary>
-	private static object Find(GameRun iRun, string iType)
-	{
-		Type lType = iRun.Call("Player", "GetMyself").GetType().Assembly.GetType(iType);
-		return iRun.Call("UnityEngine.Object", "FindObjectOfType", lType);
-	}
 
 	private static object Invoke(object iTarget, string iMethod, params object[] iArguments)
 	{
@@ -116,7 +98,7 @@ public class SkillTests
 	public void PinchZoomsWithinItsLimitsAndADragScrolls()
 	{
 		GameRun lRun = StartSkill();
-		object lTree = Find(lRun, "UI_SkillTree");
+		object lTree = (object)lRun.FindOfType("UI_SkillTree");
 		Assert.Equal(0.8f, (float)Invoke(lTree, "GetScale"));
 
 		lRun.Run("touch 400 240", "move 500 240", "release", "wait 1");

@@ -10,12 +10,7 @@ public class StageSelectTests
 	/// </summary>
 	private static GameRun StartStageSelect(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllLines(lPath, iPrefs);
-		File.AppendAllText(lPath, "int\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\n");
-		for(int i = 0; i <= 12; i++) { File.AppendAllText(lPath, string.Format("int\tTutorialID_{0:000}\t1\n", i)); }
-		File.AppendAllText(lPath, "string\tDB_LastDate\t" + DateTime.Now.Date.ToString() + "\nint\tDB_Count\t0\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.StartVeteran(iPrefs);
 		lRun.Run("wait 3", "tap Start", "wait 2", "tap Stage", "wait 1.5");
 		return lRun;
 	}
@@ -64,8 +59,8 @@ public class StageSelectTests
 		GameRun lRun = StartStageSelect("int\tST_001_Unlocked\t1", "int\tST_001_LV_002_Unlocked\t1",
 			"string\tST_001_LV_001_ClearRank\tGOLD");
 		lRun.Run("tap StageImage_001", "wait 0.5");
-		Assert.NotNull(lRun.Call("UnityEngine.GameObject", "Find", "UI_StageLevel/Gold"));
-		Assert.Null(lRun.Call("UnityEngine.GameObject", "Find", "UI_StageLevel/Silver"));
+		Assert.NotNull(lRun.Find("UI_StageLevel/Gold"));
+		Assert.Null(lRun.Find("UI_StageLevel/Silver"));
 
 		// Level 3 is locked: taps do nothing; the first tap on level 2 moves the cursor, the next one chooses it.
 		string lMoved = lRun.Run("tap UI_StageLevel[3]/Button", "wait 0.1", "tap UI_StageLevel[3]/Button", "wait 0.1",
@@ -108,7 +103,7 @@ public class StageSelectTests
 		GameRun lRun = StartStageSelect("int\tST_001_Unlocked\t1", "string\tST_001_LV_005_ClearRank\tBRONZE");
 		Assert.Contains("Dialog_Common/Message: 遊んでいただきありがとうございます！", lRun.Run("wait 0.5", "screen"));
 		lRun.Run("tap " + iAnswer, "wait 0.5");
-		Type lJNI = lRun.Call("UnityEngine.GameObject", "Find", "Menu_StageSelect").GetType().Assembly
+		Type lJNI = lRun.Find("Menu_StageSelect").GetType().Assembly
 			.GetType("UnityEngine.AndroidJNI");
 		Assert.Equal(iIsOpened, ((dynamic)lJNI.GetField("Calls").GetValue(null)).Contains("OpenReviews"));
 		Assert.Contains("int\tIsOpenReview\t1", lRun.Prefs);

@@ -14,12 +14,7 @@ public class StatusTests
 	/// </summary>
 	private static GameRun StartAtStatus(string iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		string lPrefs = "string\tLanguage\tENGLISH\nint\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\nint\tDB_Count\t0\n";
-		lPrefs += "string\tDB_LastDate\t" + DateTime.Now.Date + "\n";
-		for(int i = 0; i <= 12; i++) { lPrefs += string.Format("int\tTutorialID_{0:000}\t1\n", i); }
-		File.WriteAllText(lPath, lPrefs + iPrefs);
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.StartVeteran(("string\tLanguage\tENGLISH\n" + iPrefs).Split('\n'));
 		lRun.Run("wait 3", "tap Start", "wait 2", "tap Status", "wait 1.5");
 		return lRun;
 	}
@@ -45,10 +40,10 @@ public class StatusTests
 
 		Swipe(lRun);
 		Assert.Contains("Parameters/HP/Add: 30.00", lRun.Run("screen"));
-		Assert.NotNull(lRun.Call("UnityEngine.GameObject", "Find", "PlayerLocator/Player(Clone)/Robe_002(Clone)"));
+		Assert.NotNull(lRun.Find("PlayerLocator/Player(Clone)/Robe_002(Clone)"));
 
 		Assert.Contains("UI_Equip/Name: Old Mask", lRun.Run("tap Mask", "wait 0.3", "screen"));
-		Assert.Null(lRun.Call("UnityEngine.GameObject", "Find", "PlayerLocator/Player(Clone)/Robe_002(Clone)"));
+		Assert.Null(lRun.Find("PlayerLocator/Player(Clone)/Robe_002(Clone)"));
 		Assert.Equal(0, lRun.Errors);
 	}
 
@@ -95,7 +90,7 @@ public class StatusTests
 		Assert.Contains("int\tGR_002_Unlocked\t1", lRun.Prefs);
 
 		Assert.Contains("Parameters/AttackSpeed/Value: 1.20", lRun.Run("tap Equip", "wait 0.5", "tap Mask", "wait 0.3", "screen"));
-		Assert.NotNull(lRun.Call("UnityEngine.GameObject", "Find", "PlayerLocator/Player(Clone)/Robe_001(Clone)/Robe_Spine1/RobeL_hand/Grip_002(Clone)"));
+		Assert.NotNull(lRun.Find("PlayerLocator/Player(Clone)/Robe_001(Clone)/Robe_Spine1/RobeL_hand/Grip_002(Clone)"));
 		Assert.Equal(0, lRun.Errors);
 	}
 

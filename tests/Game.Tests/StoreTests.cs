@@ -10,12 +10,7 @@ public class StoreTests
 	/// </summary>
 	private static GameRun OpenStore(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllLines(lPath, iPrefs);
-		File.AppendAllText(lPath, "int\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\n");
-		for(int i = 0; i <= 12; i++) { File.AppendAllText(lPath, string.Format("int\tTutorialID_{0:000}\t1\n", i)); }
-		File.AppendAllText(lPath, "string\tDB_LastDate\t" + DateTime.Now.Date.ToString() + "\nint\tDB_Count\t0\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.StartVeteran(iPrefs);
 		lRun.Run("wait 3", "tap Start", "wait 2", "tap Soul", "wait 0.3");
 		return lRun;
 	}

@@ -1,5 +1,4 @@
-using System;
-using System.IO;
+using System.Linq;
 using Xunit;
 
 public class TitleTests
@@ -9,18 +8,11 @@ public class TitleTests
 	/// </summary>
 	private static GameRun StartPlayer(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllLines(lPath, iPrefs);
-		File.AppendAllText(lPath, "int\tIsLanguageQuestion\t1\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.WithPrefs(iPrefs.Append("int\tIsLanguageQuestion\t1"));
 		lRun.Run("wait 3");
 		return lRun;
 	}
 
-	private static bool IsShown(GameRun iRun, string iPath)
-	{
-		return iRun.Call("UnityEngine.GameObject", "Find", iPath) != null;
-	}
 
 	//============================================================
 	// Start
@@ -67,7 +59,7 @@ public class TitleTests
 		Assert.Contains("buttons: Back\n", lCredits);
 		Assert.Contains("Menu_Credits/Scroll/Texts/Text000: DARK REAPER SHOOTS", lCredits);
 		Assert.Contains("Menu_Credits/Scroll/Texts/Text003: ありがとうございました！", lCredits);
-		dynamic lScroll = ((dynamic)lRun.Call("UnityEngine.GameObject", "Find", "Menu_Credits/Scroll")).transform;
+		dynamic lScroll = ((dynamic)lRun.Find("Menu_Credits/Scroll")).transform;
 		float lY = lScroll.localPosition.y;
 		lRun.Run("wait 1");
 		Assert.True(lScroll.localPosition.y > lY);
@@ -85,12 +77,12 @@ public class TitleTests
 		string lEnding = lRun.Run("tap Credit", "wait 2.5", "key escape", "wait 1.75", "screen");
 		Assert.Contains("scene: CREDITS\nmenus: Menu_Credits\n", lEnding);
 		Assert.Contains("buttons: \n", lEnding);
-		Assert.True(IsShown(lRun, "Menu_Credits/WingLocator/UI_Wing"));
-		Assert.True(IsShown(lRun, "Menu_Credits/WingLocator/Player(Clone)"));
-		Assert.False(IsShown(lRun, "UI_StageClear"));
+		Assert.True(lRun.Find("Menu_Credits/WingLocator/UI_Wing") != null);
+		Assert.True(lRun.Find("Menu_Credits/WingLocator/Player(Clone)") != null);
+		Assert.False(lRun.Find("UI_StageClear") != null);
 
 		lRun.Run("wait 1", "touch 400 240", "release", "wait 2.5");
-		Assert.True(IsShown(lRun, "Menu_Credits/UI_StageClear"));
+		Assert.True(lRun.Find("Menu_Credits/UI_StageClear") != null);
 		Assert.Contains("int\tGameEnding\t0", lRun.Prefs);
 
 		string lTitle = lRun.Run("wait 3", "touch 400 240", "release", "wait 2.5", "screen");
@@ -99,7 +91,7 @@ public class TitleTests
 
 		string lCredits = lRun.Run("tap Credit", "wait 5", "screen");
 		Assert.Contains("buttons: Back\n", lCredits);
-		Assert.False(IsShown(lRun, "UI_Wing"));
+		Assert.False(lRun.Find("UI_Wing") != null);
 		Assert.Equal(0, lRun.Errors);
 	}
 
