@@ -66,11 +66,9 @@ public class UI_VirtualStick : MonoBehaviour
 				mValue = Vector2.zero;
 				mIsActive = false;
 			}else{
-				if(lTouch.Phase != TouchPhase.Stationary){
-					mValue.x = (lTouch.Position.x - Screen.width * 0.5f) * (UI_Manager.BASED_RESOLUTION.y / Screen.height);
-					mValue.y = (lTouch.Position.y - Screen.height * 0.5f) / Screen.height * UI_Manager.BASED_RESOLUTION.y;
-					mValue -= mBasePoint;
-				}
+				mValue.x = (lTouch.Position.x - Screen.width * 0.5f) * (UI_Manager.BASED_RESOLUTION.y / Screen.height);
+				mValue.y = (lTouch.Position.y - Screen.height * 0.5f) / Screen.height * UI_Manager.BASED_RESOLUTION.y;
+				mValue -= mBasePoint;
 			}
 			float lRange = MoveRadius - StickPlay;
 			float lCursorRange = Mathf.Clamp(mValue.magnitude - StickPlay, 0.0f, lRange);

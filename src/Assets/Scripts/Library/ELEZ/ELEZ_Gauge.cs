@@ -66,9 +66,17 @@ public class ELEZ_Gauge : MonoBehaviour
 	/// </summary>
 	public void SetUp()
 	{
-		mScale = Bar.localScale;
 		UIButton aButton = Bar.GetComponent<UIButton>();
 		mLength = aButton != null ? aButton.width * mScale.x : mScale.x;
 		SetValue(mValue);
+	}
+
+	//============================================================
+	// MONOBEHAVIOUR METHODS
+	//============================================================
+	private void Awake()
+	{
+		mScale = Bar.localScale;
+		SetUp();
 	}
 }
