@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using Xunit;
 
@@ -9,14 +10,9 @@ public class BattleTests
 	/// type TAB key TAB value), goes through the stage select to stage 1 level 1, and taps the loading screen's
 	/// FinishButton: the battle has begun.
 	/// </summary>
-	private static GameRun StartBattle(params string[] iPrefs)
+	internal static GameRun StartBattle(params string[] iPrefs)
 	{
-		string lPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
-		File.WriteAllLines(lPath, iPrefs);
-		File.AppendAllText(lPath, "int\tIsLanguageQuestion\t1\nint\tTutorialEnabled\t0\nint\tST_001_Unlocked\t1\n");
-		for(int i = 0; i <= 12; i++) { File.AppendAllText(lPath, string.Format("int\tTutorialID_{0:000}\t1\n", i)); }
-		File.AppendAllText(lPath, "string\tDB_LastDate\t" + DateTime.Now.Date.ToString() + "\nint\tDB_Count\t0\n");
-		GameRun lRun = new GameRun(lPath);
+		GameRun lRun = GameRun.WithPrefs(GameRun.Veteran().Append("int\tST_001_Unlocked\t1").Concat(iPrefs));
 		lRun.Run("wait 3", "tap Start", "wait 2", "tap Stage", "wait 1.5", "tap StageImage_001", "wait 0.5",
 			"tap UI_StageLevel[1]/Button", "wait 0.1", "tap UI_StageLevel[1]/Button", "wait 0.7", "tap Battle", "wait 4",
 			"tap FinishButton", "wait 1");
