@@ -93,7 +93,7 @@ public class BattleTests
 	public void WithAutoAimOffTheAttackButtonIsHiddenAndARightHalfTouchAimsAndFires()
 	{
 		GameRun lRun = StartBattle("int\tAutoAim\t0");
-		Assert.Contains("buttons: \n", lRun.Run("screen"));
+		Assert.Contains("buttons: Pause\n", lRun.Run("screen"));
 		dynamic lPlayer = lRun.Call("BattleManager", "GetPlayer");
 
 		// The fire stick points left: the player turns left and attacks while the finger is held.

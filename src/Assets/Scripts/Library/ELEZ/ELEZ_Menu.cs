@@ -50,11 +50,11 @@ public class ELEZ_Menu : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 起動していないか、終了中か.
+	/// 起動し終えていないか、終了中か.
 	/// </summary>
 	public bool IsTerminate()
 	{
-		return !mIsBoot || mIsTerminate;
+		return !mIsBootFinish || mIsTerminate;
 	}
 
 	/// <summary>
@@ -248,6 +248,7 @@ public class ELEZ_Menu : MonoBehaviour
 		}
 
 		mIsBoot = false;
+		mIsBootFinish = false;
 		mIsTerminate = false;
 		gameObject.SetActiveRecursively(false);
 		OnTerminateFinish();

@@ -49,11 +49,6 @@ public class EL_FSM<T_ID, T_THIS> {
 	/// </summary>
 	private bool											mIsRequest;
 
-	/// <summary>
-	/// 同じ状態でも切り替え直すか.
-	/// </summary>
-	private bool											mIsForceSame;
-
 	//============================================================
 	// CONSTRUCTOR
 	//============================================================
@@ -61,7 +56,6 @@ public class EL_FSM<T_ID, T_THIS> {
 		mStates			= new Dictionary<T_ID, EL_FSMState<T_ID, T_THIS>>();
 		mCurrentState	= null;
 		mIsRequest		= false;
-		mIsForceSame	= false;
 	}
 
 	/// <summary>
@@ -168,7 +162,6 @@ public class EL_FSM<T_ID, T_THIS> {
 
 		mRequestID		= iID;
 		mIsRequest		= true;
-		mIsForceSame	= iForceSame;
 		return true;
 	}
 
@@ -187,17 +180,16 @@ public class EL_FSM<T_ID, T_THIS> {
 	public void Update() {
 		if(mIsRequest) {
 			// Exit / Enter 中の要求は次の Update で処理する
+			// (受け付けた要求は現在の状態と同じでも入り直す: 別の要求の後で戻された時など)
 			mIsRequest = false;
 
-			if(mIsForceSame || mCurrentState == null || !IsSameID(mCurrentID, mRequestID)) {
-				if(mCurrentState != null) {
-					mCurrentState.Exit();
-					mPreviousID = mCurrentID;
-				}
-				mCurrentState	= mStates[mRequestID];
-				mCurrentID		= mRequestID;
-				mCurrentState.Enter();
+			if(mCurrentState != null) {
+				mCurrentState.Exit();
+				mPreviousID = mCurrentID;
 			}
+			mCurrentState	= mStates[mRequestID];
+			mCurrentID		= mRequestID;
+			mCurrentState.Enter();
 		}
 
 		if(mCurrentState != null) {
