@@ -158,8 +158,7 @@ namespace UnityEngine
 				bool lIsNew = !lPrevious.TryGetValue(lContact.Key, out lWasTrigger) || lWasTrigger != lContact.Value;
 				if(lContact.Value)
 				{
-					if(lIsNew) { SendPair(lContact.Key, "OnTriggerEnter"); }
-					SendPair(lContact.Key, "OnTriggerStay");
+					SendPair(lContact.Key, lIsNew ? "OnTriggerEnter" : "OnTriggerStay");
 				}
 				else if(lIsNew)
 				{

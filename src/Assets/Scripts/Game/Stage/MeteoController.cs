@@ -12,7 +12,7 @@ public class MeteoController : MonoBehaviour
     
     foreach (Collider collider in mMeteo.GetComponentsInChildren<Collider>())
     {
-      collider.enabled = true;
+      collider.enabled = false;
     }
     
     foreach (AnimationState state in mMeteo.GetComponentInChildren<Animation>())
