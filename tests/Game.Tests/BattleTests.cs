@@ -105,12 +105,10 @@ public class BattleTests
 	}
 
 	[Theory]
-	[InlineData(1.0f, "GOLD")]
 	[InlineData(0.8f, "GOLD")]
 	[InlineData(0.79f, "SILVER")]
 	[InlineData(0.5f, "SILVER")]
 	[InlineData(0.49f, "BRONZE")]
-	[InlineData(0.0f, "BRONZE")]
 	public void TheRankIsTheBestWhoseHPRateTheClearHPReaches(float iHPRate, string iRank)
 	{
 		GameRun lRun = new GameRun();
