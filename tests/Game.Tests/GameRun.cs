@@ -120,6 +120,14 @@ public sealed class GameRun
 	}
 
 	/// <summary>
+	/// The Android activity's methods called so far (the stand-in's record).
+	/// </summary>
+	public List<string> AndroidCalls
+	{
+		get { return (List<string>)mContext.Assemblies.Select(a => a.GetType("UnityEngine.AndroidJNI")).First(t => t != null).GetField("Calls").GetValue(null); }
+	}
+
+	/// <summary>
 	/// Errors logged and exceptions thrown by the game so far.
 	/// </summary>
 	public int Errors { get { return (int)Call("UnityEngine.Engine", "get_ErrorCount"); } }

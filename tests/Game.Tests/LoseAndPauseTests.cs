@@ -21,15 +21,6 @@ public class LoseAndPauseTests
 	}
 
 	/// <summary>
-	/// The Android activity's methods called so far (the stand-in's record, in the run's own load context).
-	/// </summary>
-	private static List<string> AdCalls(GameRun iRun)
-	{
-		Type lType = ((object)iRun.Find("Native")).GetType().Assembly.GetType("UnityEngine.AndroidJNI");
-		return (List<string>)lType.GetField("Calls").GetValue(null);
-	}
-
-	/// <summary>
 	/// Whether the calls hold the full-screen ad with the banner taken down before it and put back when it closed.
 	/// </summary>
 	private static bool HasFullScreenAd(List<string> iCalls)
@@ -89,7 +80,7 @@ public class LoseAndPauseTests
 		string lRetry = lRun.Run("tap Retry", "wait 5", "tap FinishButton", "wait 1", "screen");
 		Assert.Contains("scene: BATTLE\nmenus: Menu_Battle\nbgm: BATTLE (playing)\n", lRetry);
 		Assert.Equal(100.0f, (float)((dynamic)lRun.Call("BattleManager", "GetPlayer")).GetUnit().GetHP());
-		Assert.DoesNotContain("ShowFullScreenAds", AdCalls(lRun));
+		Assert.DoesNotContain("ShowFullScreenAds", lRun.AndroidCalls);
 		Assert.Equal(0, lRun.Errors);
 	}
 
@@ -100,7 +91,7 @@ public class LoseAndPauseTests
 		string lMain = lRun.Run("tap No", "wait 2.5", "tap Quit", "wait 3", "screen");
 		Assert.Contains("scene: MAIN\nmenus: Menu_Main\n", lMain);
 		Assert.Contains("banner ad: shown\n", lMain);
-		Assert.True(HasFullScreenAd(AdCalls(lRun)));
+		Assert.True(HasFullScreenAd(lRun.AndroidCalls));
 		Assert.False((bool)lRun.Call("Native", "IsFullScreenAds"));
 		Assert.Equal(0, lRun.Errors);
 	}
@@ -127,7 +118,7 @@ public class LoseAndPauseTests
 		Assert.Contains("Dialog_Common/Message: バトルをやめてステージ選択に戻りますか？", lQuestion);
 		Assert.Contains("scene: STAGE_SELECT\nmenus: Menu_StageSelect\n", lRun.Run("tap Yes", "wait 3", "screen"));
 		Assert.Equal(1.0f, TimeScale(lRun));
-		Assert.True(HasFullScreenAd(AdCalls(lRun)));
+		Assert.True(HasFullScreenAd(lRun.AndroidCalls));
 		Assert.Equal(0, lRun.Errors);
 	}
 
@@ -160,7 +151,7 @@ public class LoseAndPauseTests
 		GameRun lRun = BattleTests.StartBattle(iPrefs);
 		string lStageSelect = lRun.Run("tap Pause", "wait 0.5", "tap Exit", "wait 0.5", "tap Yes", "wait 3", "screen");
 		Assert.Contains("scene: STAGE_SELECT\n", lStageSelect);
-		Assert.DoesNotContain("ShowFullScreenAds", AdCalls(lRun));
+		Assert.DoesNotContain("ShowFullScreenAds", lRun.AndroidCalls);
 		Assert.Equal(0, lRun.Errors);
 	}
 }

@@ -103,9 +103,7 @@ public class StageSelectTests
 		GameRun lRun = StartStageSelect("int\tST_001_Unlocked\t1", "string\tST_001_LV_005_ClearRank\tBRONZE");
 		Assert.Contains("Dialog_Common/Message: 遊んでいただきありがとうございます！", lRun.Run("wait 0.5", "screen"));
 		lRun.Run("tap " + iAnswer, "wait 0.5");
-		Type lJNI = lRun.Find("Menu_StageSelect").GetType().Assembly
-			.GetType("UnityEngine.AndroidJNI");
-		Assert.Equal(iIsOpened, ((dynamic)lJNI.GetField("Calls").GetValue(null)).Contains("OpenReviews"));
+		Assert.Equal(iIsOpened, lRun.AndroidCalls.Contains("OpenReviews"));
 		Assert.Contains("int\tIsOpenReview\t1", lRun.Prefs);
 
 		Assert.Contains("scene: MAIN\n", lRun.Run("tap Back", "wait 1.5", "screen"));
