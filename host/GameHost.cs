@@ -227,6 +227,16 @@ public class GameHost
 			if(lSprite.IsHidden() || string.IsNullOrEmpty(lSprite.Text)) { continue; }
 			lText.Append("  ").Append(GetPath(lSprite.transform)).Append(": ").AppendLine(lSprite.Text.Replace("\n", "\\n"));
 		}
+		// A UI_String spells its string with one character object (named after its character) under each locator, the last first.
+		foreach(UI_String lString in UnityEngine.Object.FindObjectsOfType(typeof(UI_String)))
+		{
+			StringBuilder lSpelt = new StringBuilder();
+			for(int i = lString.Locators.Length - 1; i >= 0; i--)
+			{
+				foreach(Transform lCharacter in lString.Locators[i]) { lSpelt.Append(lCharacter.name.Replace("(Clone)", string.Empty)); }
+			}
+			if(lSpelt.Length > 0) { lText.Append("  ").Append(GetPath(lString.transform)).Append(": ").AppendLine(lSpelt.ToString()); }
+		}
 		mOutput.Write(lText.ToString());
 	}
 

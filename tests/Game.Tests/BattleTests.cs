@@ -50,6 +50,9 @@ public class BattleTests
 		Assert.Contains("Menu_Battle/TopLocator/EnemyCount/EnemyCurrent: 3", lResult);
 		Assert.Contains("Menu_ResultVictory/AnimSoul/Soul: 130", lResult);
 		Assert.Contains("Menu_ResultVictory/RewardItems/Items/Item1/CountText: x3", lResult);
+		// The HP rate is the player's HP left of 100, and nobody died.
+		Assert.Contains("Menu_ResultVictory/AnimHP/HP: " + (int)(float)lPlayer.GetUnit().GetHP() + "%\n", lResult);
+		Assert.Contains("Menu_ResultVictory/AnimDeath/Death: 0\n", lResult);
 		Assert.Contains(", Continue\n", lResult);
 
 		Assert.Contains("scene: STAGE_SELECT\n", lRun.Run("tap Continue", "wait 3", "screen"));

@@ -65,6 +65,7 @@ public class LoseAndPauseTests
 		Assert.True((bool)lRun.Call("BattleManager", "IsVictory"));
 		lRun.Run("wait 2");
 		Assert.False((bool)lUnit.IsInvincible());
+		Assert.Contains("Menu_ResultVictory/AnimDeath/Death: 1\n", lRun.Run("wait 6", "screen"));
 		Assert.Equal(0, lRun.Errors);
 	}
 

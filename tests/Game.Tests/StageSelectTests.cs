@@ -39,6 +39,8 @@ public class StageSelectTests
 		string lLevels = lRun.Run("tap StageImage_001", "wait 0.5", "screen");
 		Assert.Contains("menus: Menu_StageSelect, Menu_LevelSelect\n", lLevels);
 		Assert.Contains("Menu_LevelSelect/Gold: 残りHP 80%以上", lLevels);
+		Assert.Contains("Menu_LevelSelect/CurrentLevel: 1-1\n", lLevels);
+		for(int i = 1; i <= 5; i++) { Assert.Contains("Menu_LevelSelect/LevelList/UI_StageLevel/Label: 1-" + i + "\n", lLevels); }
 
 		string lItems = lRun.Run("tap UI_StageLevel[1]/Button", "wait 0.7", "tap Porsion1", "screen");
 		Assert.Contains("menus: Menu_StageSelect, Menu_ItemSelect\n", lItems);
@@ -66,6 +68,7 @@ public class StageSelectTests
 		string lMoved = lRun.Run("tap UI_StageLevel[3]/Button", "wait 0.1", "tap UI_StageLevel[3]/Button", "wait 0.1",
 			"tap UI_StageLevel[2]/Button", "wait 0.1", "screen");
 		Assert.Contains("menus: Menu_StageSelect, Menu_LevelSelect\n", lMoved);
+		Assert.Contains("Menu_LevelSelect/CurrentLevel: 1-2\n", lMoved);
 		string lItems = lRun.Run("tap UI_StageLevel[2]/Button", "wait 0.5", "screen");
 		Assert.Contains("menus: Menu_StageSelect, Menu_ItemSelect\n", lItems);
 		dynamic lStage = lRun.Call("Stages", "GetCurrentStage");
