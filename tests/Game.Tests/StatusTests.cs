@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -91,6 +92,20 @@ public class StatusTests
 
 		Assert.Contains("Parameters/AttackSpeed/Value: 1.20", lRun.Run("tap Equip", "wait 0.5", "tap Mask", "wait 0.3", "screen"));
 		Assert.NotNull(lRun.Find("PlayerLocator/Player(Clone)/Robe_001(Clone)/Robe_Spine1/RobeL_hand/Grip_002(Clone)"));
+		Assert.Equal(0, lRun.Errors);
+	}
+
+	[Fact]
+	public void TheEquippedBladeHangsOnTheGripsEdgeAndLeavingAndComingBackKeepsOneBlade()
+	{
+		GameRun lRun = StartAtStatus("int\tBL_002_Unlocked\t1\n");
+		lRun.Run("tap Blade", "wait 0.3");
+		Swipe(lRun);
+		lRun.Run("tap Equip", "wait 0.5", "tap Back", "wait 2", "tap Status", "wait 1.5");
+		// Main, Status, Main, Status: the model is built anew each time, with the blade on the grip's edge.
+		Assert.NotNull(lRun.Find("Player(Clone)/Robe_001(Clone)/Robe_Spine1/RobeL_hand/Grip_001(Clone)/GripEdge000/Blade_002(Clone)"));
+		Type lType = ((object)lRun.Find("UIManager")).GetType();
+		Assert.Single(((Array)lRun.Call("UnityEngine.Object", "FindObjectsOfType", lType)).Cast<dynamic>(), o => ((string)o.name).StartsWith("Blade_"));
 		Assert.Equal(0, lRun.Errors);
 	}
 

@@ -29,7 +29,7 @@ public class Scene_Status : Scene
 		Menu_Status aStatusMenu = UI_Manager.GetMenu<Menu_Status>(MENU_NAME, false);
 		if (aStatusMenu != null)
 		{
-			aStatusMenu.Terminate();
+			yield return TerminateMenu(aStatusMenu);
 			aStatusMenu.RemovePlayer();
 		}
 
