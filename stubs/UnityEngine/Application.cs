@@ -6,11 +6,7 @@ namespace UnityEngine
 {
 	public sealed class Application
 	{
-		internal static string sLoadedLevelName = string.Empty;
-
 		public static int targetFrameRate { get; set; }
-		public static bool isPlaying { get { return true; } }
-		public static string loadedLevelName { get { return sLoadedLevelName; } }
 
 		public static void Quit()
 		{

@@ -17,9 +17,6 @@ namespace UnityEngine
 		private bool mIsOrthographic;
 		private float mOrthographicSize = 5.0f;
 		private float mNearClipPlane = 0.3f;
-		private float mFarClipPlane = 1000.0f;
-		private int mCullingMask = -1;
-		private float mDepth;
 		private TransparencySortMode mTransparencySortMode;
 
 		/// The first enabled camera on an active object tagged "MainCamera".
@@ -38,15 +35,10 @@ namespace UnityEngine
 		}
 
 		/// The vertical field of view in degrees.
-		public float fieldOfView { get { return mFieldOfView; } set { mFieldOfView = value; } }
 		public float fov { get { return mFieldOfView; } set { mFieldOfView = value; } }
 		public bool orthographic { get { return mIsOrthographic; } set { mIsOrthographic = value; } }
 		public float orthographicSize { get { return mOrthographicSize; } set { mOrthographicSize = value; } }
-		public float nearClipPlane { get { return mNearClipPlane; } set { mNearClipPlane = value; } }
-		public float farClipPlane { get { return mFarClipPlane; } set { mFarClipPlane = value; } }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int cullingMask { get { return mCullingMask; } set { mCullingMask = value; } }
-		public float depth { get { return mDepth; } set { mDepth = value; } }
 		public TransparencySortMode transparencySortMode { get { return mTransparencySortMode; } set { mTransparencySortMode = value; } }
 
 		public Vector3 WorldToScreenPoint(Vector3 position)

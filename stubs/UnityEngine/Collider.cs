@@ -54,7 +54,6 @@ namespace UnityEngine
 		private Vector3 mCenter = Vector3.zero;
 		private float mRadius = 0.5f;
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
 		public float radius { get { return mRadius; } set { mRadius = value; } }
 
 		internal override Shape GetShape()

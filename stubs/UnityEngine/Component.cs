@@ -16,30 +16,16 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return mGameObject; } }
 		public Transform transform { get { return mGameObject.mTransform; } }
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			mGameObject.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			mGameObject.BroadcastMessage(methodName, parameter, options);
-		}
 
 		/// Copies the serialized state of iSource into this clone (Instantiate). References into the copied
 		/// hierarchy are pointed into the copy through iMap.
@@ -82,11 +68,6 @@ namespace UnityEngine
 		public void StopAllCoroutines()
 		{
 			foreach(Coroutine lCoroutine in mCoroutines.ToArray()) { lCoroutine.Stop(); }
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -25,9 +25,6 @@ namespace UnityEngine
 	{
 		internal bool mIsDone;
 
-		public bool isDone { get { return mIsDone; } }
-		public float progress { get { return mIsDone ? 1.0f : 0.0f; } }
-
 		internal override bool IsWaiting() { return !mIsDone; }
 	}
 

@@ -41,8 +41,6 @@ public delegate void EZValueChangedDelegate(IUIObject obj);
 /// A control that can be dragged and dropped.
 public interface IUIObject
 {
-	GameObject gameObject { get; }
-	bool IsDraggable { get; set; }
 	GameObject DropTarget { get; }
 	bool DropHandled { get; set; }
 }
@@ -51,7 +49,6 @@ public interface IUIObject
 public class UIButton : MonoBehaviour, IUIObject
 {
 	private float mWidth;
-	private float mHeight;
 	private Color mColor = Color.white;
 	private Rect mUVs = new Rect(0.0f, 0.0f, 1.0f, 1.0f);
 	private bool mIsDraggable;
@@ -61,7 +58,6 @@ public class UIButton : MonoBehaviour, IUIObject
 	[System.NonSerialized] private bool mIsDropHandled;
 
 	public float width { get { return mWidth; } set { mWidth = value; } }
-	public float height { get { return mHeight; } set { mHeight = value; } }
 	public Color Color { get { return mColor; } }
 	public bool IsDraggable { get { return mIsDraggable; } set { mIsDraggable = value; } }
 	/// A disabled control ignores taps and drags.

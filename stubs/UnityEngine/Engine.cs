@@ -263,7 +263,6 @@ namespace UnityEngine
 						if(!lRoot.mDontDestroyOnLoad) { DestroyImmediate(lRoot); }
 					}
 					DestroyQueued();
-					Application.sLoadedLevelName = lLoad.Key;
 				}
 				PrefabLoader.BuildScene(lLoad.Key);
 				lLoad.Value.mIsDone = true;
@@ -290,7 +289,6 @@ namespace UnityEngine
 			int lIndex = Input.sTouches.Count - 1;
 			Touch lTouch = Input.sTouches[lIndex];
 			Vector2 lPosition = new Vector2(x, y);
-			lTouch.mDeltaPosition = lPosition - lTouch.mPosition;
 			lTouch.mPosition = lPosition;
 			if(lTouch.mPhase != TouchPhase.Began) { lTouch.mPhase = TouchPhase.Moved; }
 			Input.sTouches[lIndex] = lTouch;
@@ -303,7 +301,6 @@ namespace UnityEngine
 			{
 				Touch lTouch = Input.sTouches[i];
 				lTouch.mPhase = TouchPhase.Ended;
-				lTouch.mDeltaPosition = Vector2.zero;
 				Input.sTouches[i] = lTouch;
 			}
 		}
@@ -321,7 +318,6 @@ namespace UnityEngine
 			{
 				Touch lTouch = Input.sTouches[i];
 				lTouch.mPhase = TouchPhase.Stationary;
-				lTouch.mDeltaPosition = Vector2.zero;
 				Input.sTouches[i] = lTouch;
 			}
 		}

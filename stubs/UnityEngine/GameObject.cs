@@ -173,11 +173,6 @@ namespace UnityEngine
 			SendMessage(methodName, null, options);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool lIsReceived = Messages.Send(this, methodName, value);

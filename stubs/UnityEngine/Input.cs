@@ -22,14 +22,11 @@ namespace UnityEngine
 	{
 		internal int mFingerId;
 		internal Vector2 mPosition;
-		internal Vector2 mDeltaPosition;
 		internal TouchPhase mPhase;
 
 		public int fingerId { get { return mFingerId; } }
 		public Vector2 position { get { return mPosition; } }
-		public Vector2 deltaPosition { get { return mDeltaPosition; } }
 		public TouchPhase phase { get { return mPhase; } }
-		public int tapCount { get { return 1; } }
 	}
 
 	public sealed class Input
@@ -39,7 +36,6 @@ namespace UnityEngine
 
 		public static int touchCount { get { return sTouches.Count; } }
 		public static Touch[] touches { get { return sTouches.ToArray(); } }
-		public static bool multiTouchEnabled { get { return true; } set {} }
 
 		public static Touch GetTouch(int index)
 		{

@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		private int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask)
 		{
 			return mask.m_Mask;
@@ -19,11 +17,6 @@ namespace UnityEngine
 			LayerMask mask;
 			mask.m_Mask = intVal;
 			return mask;
-		}
-
-		public static int NameToLayer(string layerName)
-		{
-			return -1;
 		}
 	}
 }

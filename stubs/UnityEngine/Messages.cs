@@ -30,11 +30,6 @@ namespace UnityEngine
 			return lMethods;
 		}
 
-		internal static bool Has(MonoBehaviour iTarget, string iName)
-		{
-			return Find(iTarget.GetType(), iName).Length > 0;
-		}
-
 		/// Calls iName on iTarget (with iArgument when the method takes one); false when it has no such method.
 		internal static bool Call(MonoBehaviour iTarget, string iName, object iArgument = null, bool iHasArgument = false)
 		{

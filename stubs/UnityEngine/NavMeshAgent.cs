@@ -10,7 +10,6 @@ namespace UnityEngine
 		private float mAngularSpeed = 120.0f;
 		private float mRadius = 0.5f;
 		private float mHeight = 2.0f;
-		private float mStoppingDistance;
 		private bool mUpdateRotation = true;
 		[NonSerialized] private Vector3 mDestination;
 		[NonSerialized] private bool mHasPath;
@@ -19,11 +18,6 @@ namespace UnityEngine
 		public float angularSpeed { get { return mAngularSpeed; } set { mAngularSpeed = value; } }
 		public float radius { get { return mRadius; } set { mRadius = value; } }
 		public float height { get { return mHeight; } set { mHeight = value; } }
-		public float stoppingDistance { get { return mStoppingDistance; } set { mStoppingDistance = value; } }
-		public bool updateRotation { get { return mUpdateRotation; } set { mUpdateRotation = value; } }
-		public Vector3 destination { get { return mDestination; } }
-		public bool hasPath { get { return mHasPath; } }
-		public float remainingDistance { get { return mHasPath ? GetFlatOffset().magnitude : 0.0f; } }
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -49,7 +43,7 @@ namespace UnityEngine
 		{
 			if(!mHasPath) { return; }
 			Vector3 lOffset = GetFlatOffset();
-			float lLeft = lOffset.magnitude - mStoppingDistance;
+			float lLeft = lOffset.magnitude;
 			float lStep = mSpeed * iDeltaTime;
 			if(lLeft <= lStep) { mHasPath = false; }
 			if(lLeft <= 0.0f) { return; }

@@ -37,11 +37,6 @@ namespace UnityEngine
 			return !(x == y);
 		}
 
-		public static implicit operator bool(Object iObject)
-		{
-			return !IsNull(iObject);
-		}
-
 		public override bool Equals(object iOther)
 		{
 			if(iOther == null) { return IsNull(this); }

@@ -1,5 +1,5 @@
 // Stand-in for Unity 4's UnityEngine.ParticleSystem: no particles are drawn; a system plays for its duration
-// (for ever when it loops) and counts one particle while it plays.
+// and counts one particle while it plays.
 using System;
 
 namespace UnityEngine
@@ -8,14 +8,11 @@ namespace UnityEngine
 	{
 		private float mDuration = 1.0f;
 		private bool mPlayOnAwake = true;
-		private bool mLoop;
 		[NonSerialized] private bool mIsPlaying;
 		[NonSerialized] private float mTime;
 
 		/// Seconds that one play lasts (prefab files set it).
 		public float duration { get { return mDuration; } private set { mDuration = value; } }
-		public bool playOnAwake { get { return mPlayOnAwake; } set { mPlayOnAwake = value; } }
-		public bool loop { get { return mLoop; } set { mLoop = value; } }
 		public bool isPlaying { get { return mIsPlaying; } }
 		public int particleCount { get { return mIsPlaying ? 1 : 0; } }
 
@@ -23,11 +20,6 @@ namespace UnityEngine
 		{
 			mIsPlaying = true;
 			mTime = 0.0f;
-		}
-
-		public void Stop()
-		{
-			mIsPlaying = false;
 		}
 
 		internal override void EngineAwake()
@@ -39,7 +31,7 @@ namespace UnityEngine
 		{
 			if(!mIsPlaying) { return; }
 			mTime += iDeltaTime;
-			if(!mLoop && mTime >= mDuration) { mIsPlaying = false; }
+			if(mTime >= mDuration) { mIsPlaying = false; }
 		}
 	}
 }

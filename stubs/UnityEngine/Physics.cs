@@ -15,9 +15,6 @@ namespace UnityEngine
 
 		public Collider collider { get { return mCollider; } }
 		public Vector3 point { get { return mPoint; } }
-		public Vector3 normal { get { return mNormal; } }
-		public float distance { get { return mDistance; } }
-		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
 	}
 
 	public class Collision
@@ -33,8 +30,6 @@ namespace UnityEngine
 
 		/// The other object: its rigidbody's object if it has one, as in Unity.
 		public GameObject gameObject { get { return mRigidbody != null ? mRigidbody.gameObject : mCollider.gameObject; } }
-		public Collider collider { get { return mCollider; } }
-		public Rigidbody rigidbody { get { return mRigidbody; } }
 	}
 
 	public sealed class Physics

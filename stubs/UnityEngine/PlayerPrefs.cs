@@ -66,19 +66,14 @@ namespace UnityEngine
 			return GetValues().TryGetValue(iKey, out lValue) && lValue is T ? (T)lValue : iDefault;
 		}
 
-		public static int GetInt(string key) { return Get(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0.0f); }
 		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static string GetString(string key) { return Get(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
 
 		public static void SetInt(string key, int value) { GetValues()[key] = value; }
 		public static void SetFloat(string key, float value) { GetValues()[key] = value; }
 		public static void SetString(string key, string value) { GetValues()[key] = value ?? string.Empty; }
 
-		public static bool HasKey(string key) { return GetValues().ContainsKey(key); }
-		public static void DeleteKey(string key) { GetValues().Remove(key); }
 		public static void DeleteAll() { GetValues().Clear(); }
 
 		public static void Save()

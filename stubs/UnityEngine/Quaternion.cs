@@ -231,13 +231,6 @@ namespace UnityEngine
 				a.w * s + b.w * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			if (t < 0f) t = 0f;
-			else if (t > 1f) t = 1f;
-			return SlerpUnclamped(a, b, t);
-		}
-
 		private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			double d = Dot(a, b);

@@ -35,36 +35,5 @@ namespace UnityEngine
 				return min;
 			return s_Rng.Next(min, max);
 		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3(
-						(float)(s_Rng.NextDouble() * 2.0 - 1.0),
-						(float)(s_Rng.NextDouble() * 2.0 - 1.0),
-						(float)(s_Rng.NextDouble() * 2.0 - 1.0));
-					if (p.sqrMagnitude <= 1f)
-						return p;
-				}
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 p = new Vector2(
-						(float)(s_Rng.NextDouble() * 2.0 - 1.0),
-						(float)(s_Rng.NextDouble() * 2.0 - 1.0));
-					if (p.sqrMagnitude <= 1f)
-						return p;
-				}
-			}
-		}
 	}
 }

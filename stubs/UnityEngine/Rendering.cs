@@ -27,16 +27,6 @@ namespace UnityEngine
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
 
-		public Material sharedMaterial
-		{
-			get { return mSharedMaterial; }
-			set
-			{
-				mSharedMaterial = value;
-				mIsOwnMaterial = false;
-			}
-		}
-
 		/// This renderer's own material, copied from the shared one when first asked for.
 		public Material material
 		{

@@ -17,16 +17,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Object> sAssets = new Dictionary<string, Object>();
 
-		public static Object Load(string path)
-		{
-			return Load(path, typeof(Object));
-		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return (T)Load(path, typeof(T));
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if(systemTypeInstance == typeof(TextAsset)) { return LoadText(path); }

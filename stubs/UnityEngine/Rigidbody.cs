@@ -15,7 +15,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get { return mAngularVelocity; } set { mAngularVelocity = value; } }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public bool isKinematic { get { return mIsKinematic; } set { mIsKinematic = value; } }
-		public bool useGravity { get { return mUseGravity; } set { mUseGravity = value; } }
 
 		/// One step of a body that is not kinematic: gravity, then velocity; it stops on the ground.
 		internal void Move(float iDeltaTime)

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float timeScale { get { return sTimeScale; } set { sTimeScale = value; } }
 		public static float realtimeSinceStartup { get { return sRealtime; } }
 		public static int frameCount { get { return sFrameCount; } }
-		public static float fixedDeltaTime { get { return Engine.FRAME_SECONDS; } }
 
 		internal static void Advance()
 		{

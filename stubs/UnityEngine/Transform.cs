@@ -20,7 +20,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return mLocalPosition; } set { mLocalPosition = value; } }
 		public Quaternion localRotation { get { return mLocalRotation; } set { mLocalRotation = value; } }
 		public Vector3 localScale { get { return mLocalScale; } set { mLocalScale = value; } }
-		public Vector3 localEulerAngles { get { return mLocalRotation.eulerAngles; } set { mLocalRotation = Quaternion.Euler(value); } }
 
 		//============================================================
 		// World
@@ -45,8 +44,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 iPosition)
 		{
@@ -60,9 +57,6 @@ namespace UnityEngine
 			return new Vector3(Divide(lLocal.x, lScale.x), Divide(lLocal.y, lScale.y), Divide(lLocal.z, lScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 iDirection) { return rotation * iDirection; }
-		public Vector3 InverseTransformDirection(Vector3 iDirection) { return Quaternion.Inverse(rotation) * iDirection; }
-
 		private static float Divide(float iValue, float iScale)
 		{
 			return iScale == 0.0f ? 0.0f : iValue / iScale;
@@ -72,21 +66,6 @@ namespace UnityEngine
 		{
 			Vector3 lDirection = worldPosition - position;
 			if(lDirection.sqrMagnitude > 0.0f) { rotation = Quaternion.LookRotation(lDirection, Vector3.up); }
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
-		}
-
-		public void Translate(Vector3 iTranslation)
-		{
-			position += rotation * iTranslation;
-		}
-
-		public void Rotate(Vector3 iEulerAngles)
-		{
-			mLocalRotation = mLocalRotation * Quaternion.Euler(iEulerAngles);
 		}
 
 		//============================================================
@@ -154,11 +133,6 @@ namespace UnityEngine
 				lTransform = lFound;
 			}
 			return lTransform;
-		}
-
-		public Transform FindChild(string name)
-		{
-			return Find(name);
 		}
 
 		public bool IsChildOf(Transform parent)
