@@ -85,10 +85,8 @@ namespace UnityEngine
 			if(iType == typeof(Transform)) { return mTransform; }
 			foreach(RequireComponent lRequire in iType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach(Type lRequired in new Type[] { lRequire.m_Type0, lRequire.m_Type1, lRequire.m_Type2 })
-				{
-					if(lRequired != null && lRequired != iType && GetComponent(lRequired) == null) { AddComponentInternal(lRequired, iIsAwake); }
-				}
+				Type lRequired = lRequire.m_Type0;
+				if(lRequired != null && lRequired != iType && GetComponent(lRequired) == null) { AddComponentInternal(lRequired, iIsAwake); }
 			}
 			Component lComponent = CreateComponent(iType);
 			if(iIsAwake && !mIsAsset && activeInHierarchy) { Engine.Awake(lComponent); }

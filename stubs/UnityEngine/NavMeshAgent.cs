@@ -10,7 +10,6 @@ namespace UnityEngine
 		private float mAngularSpeed = 120.0f;
 		private float mRadius = 0.5f;
 		private float mHeight = 2.0f;
-		private bool mUpdateRotation = true;
 		[NonSerialized] private Vector3 mDestination;
 		[NonSerialized] private bool mHasPath;
 
@@ -49,10 +48,7 @@ namespace UnityEngine
 			if(lLeft <= 0.0f) { return; }
 			Vector3 lDirection = lOffset.normalized;
 			transform.position += lDirection * Mathf.Min(lStep, lLeft);
-			if(mUpdateRotation)
-			{
-				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(lDirection), mAngularSpeed * iDeltaTime);
-			}
+			transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(lDirection), mAngularSpeed * iDeltaTime);
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		private float mDuration = 1.0f;
-		private bool mPlayOnAwake = true;
 		[NonSerialized] private bool mIsPlaying;
 		[NonSerialized] private float mTime;
 
@@ -24,7 +23,7 @@ namespace UnityEngine
 
 		internal override void EngineAwake()
 		{
-			if(mPlayOnAwake) { Play(); }
+			Play();
 		}
 
 		internal override void Tick(float iDeltaTime)

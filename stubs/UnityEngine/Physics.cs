@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		internal Collider mCollider;
 		internal Vector3 mPoint;
-		internal Vector3 mNormal;
 		internal float mDistance;
 
 		public Collider collider { get { return mCollider; } }
@@ -80,10 +79,9 @@ namespace UnityEngine
 				if(((1 << lCollider.mGameObject.layer) & layerMask) == 0) { continue; }
 				Shape lShape = lCollider.GetShape();
 				float lDistance;
-				Vector3 lNormal;
-				if(lShape == null || !lShape.Raycast(origin, lDirection, out lDistance, out lNormal)) { continue; }
+				if(lShape == null || !lShape.Raycast(origin, lDirection, out lDistance)) { continue; }
 				if(lDistance > distance || (lIsHit && lDistance >= hitInfo.mDistance)) { continue; }
-				hitInfo = new RaycastHit { mCollider = lCollider, mPoint = origin + lDirection * lDistance, mNormal = lNormal, mDistance = lDistance };
+				hitInfo = new RaycastHit { mCollider = lCollider, mPoint = origin + lDirection * lDistance, mDistance = lDistance };
 				lIsHit = true;
 			}
 			return lIsHit;

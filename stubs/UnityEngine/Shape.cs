@@ -110,14 +110,13 @@ namespace UnityEngine
 		// Ray
 		//============================================================
 		/// Where a ray from iOrigin along the unit iDirection enters the shape; a ray starting inside hits nothing, as in Unity.
-		internal bool Raycast(Vector3 iOrigin, Vector3 iDirection, out float oDistance, out Vector3 oNormal)
+		internal bool Raycast(Vector3 iOrigin, Vector3 iDirection, out float oDistance)
 		{
 			oDistance = float.PositiveInfinity;
-			oNormal = Vector3.zero;
-			return mIsBox ? RaycastBox(iOrigin, iDirection, ref oDistance, ref oNormal) : RaycastCapsule(iOrigin, iDirection, ref oDistance, ref oNormal);
+			return mIsBox ? RaycastBox(iOrigin, iDirection, ref oDistance) : RaycastCapsule(iOrigin, iDirection, ref oDistance);
 		}
 
-		private bool RaycastBox(Vector3 iOrigin, Vector3 iDirection, ref float oDistance, ref Vector3 oNormal)
+		private bool RaycastBox(Vector3 iOrigin, Vector3 iDirection, ref float oDistance)
 		{
 			float lEnter = float.NegativeInfinity;
 			float lExit = float.PositiveInfinity;
@@ -133,11 +132,7 @@ namespace UnityEngine
 				}
 				float lNear = (-Math.Sign(lSpeed) * mHalf[i] - lStart) / lSpeed;
 				float lFar = (Math.Sign(lSpeed) * mHalf[i] - lStart) / lSpeed;
-				if(lNear > lEnter)
-				{
-					lEnter = lNear;
-					oNormal = mAxes[i] * -Math.Sign(lSpeed);
-				}
+				lEnter = Math.Max(lEnter, lNear);
 				lExit = Math.Min(lExit, lFar);
 			}
 			if(lEnter < 0.0f || lEnter > lExit) { return false; }
@@ -145,11 +140,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		private bool RaycastCapsule(Vector3 iOrigin, Vector3 iDirection, ref float oDistance, ref Vector3 oNormal)
+		private bool RaycastCapsule(Vector3 iOrigin, Vector3 iDirection, ref float oDistance)
 		{
 			if(CoreDistance(iOrigin) < mRadius) { return false; }
-			RaycastSphere(mA, iOrigin, iDirection, ref oDistance, ref oNormal);
-			RaycastSphere(mB, iOrigin, iDirection, ref oDistance, ref oNormal);
+			RaycastSphere(mA, iOrigin, iDirection, ref oDistance);
+			RaycastSphere(mB, iOrigin, iDirection, ref oDistance);
 			Vector3 lSegment = mB - mA;
 			float lLength = lSegment.magnitude;
 			if(lLength > EPSILON)
@@ -166,17 +161,13 @@ namespace UnityEngine
 				{
 					float lT = (-lB - (float)Math.Sqrt(lDiscriminant)) / lA;
 					float lAlong = Vector3.Dot(lStart + iDirection * lT, lAxis);
-					if(lT >= 0.0f && lT < oDistance && lAlong >= 0.0f && lAlong <= lLength)
-					{
-						oDistance = lT;
-						oNormal = (lStartAcross + lAcross * lT).normalized;
-					}
+					if(lT >= 0.0f && lT < oDistance && lAlong >= 0.0f && lAlong <= lLength) { oDistance = lT; }
 				}
 			}
 			return !float.IsPositiveInfinity(oDistance);
 		}
 
-		private void RaycastSphere(Vector3 iCenter, Vector3 iOrigin, Vector3 iDirection, ref float oDistance, ref Vector3 oNormal)
+		private void RaycastSphere(Vector3 iCenter, Vector3 iOrigin, Vector3 iDirection, ref float oDistance)
 		{
 			Vector3 lOffset = iOrigin - iCenter;
 			float lB = Vector3.Dot(lOffset, iDirection);
@@ -185,7 +176,6 @@ namespace UnityEngine
 			float lT = -lB - (float)Math.Sqrt(lDiscriminant);
 			if(lT < 0.0f || lT >= oDistance) { return; }
 			oDistance = lT;
-			oNormal = (iOrigin + iDirection * lT - iCenter).normalized;
 		}
 	}
 }
