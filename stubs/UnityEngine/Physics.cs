@@ -10,14 +10,10 @@ namespace UnityEngine
 	{
 		internal Collider mCollider;
 		internal Vector3 mPoint;
-		internal Vector3 mNormal;
 		internal float mDistance;
 
 		public Collider collider { get { return mCollider; } }
 		public Vector3 point { get { return mPoint; } }
-		public Vector3 normal { get { return mNormal; } }
-		public float distance { get { return mDistance; } }
-		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
 	}
 
 	public class Collision
@@ -33,8 +29,6 @@ namespace UnityEngine
 
 		/// The other object: its rigidbody's object if it has one, as in Unity.
 		public GameObject gameObject { get { return mRigidbody != null ? mRigidbody.gameObject : mCollider.gameObject; } }
-		public Collider collider { get { return mCollider; } }
-		public Rigidbody rigidbody { get { return mRigidbody; } }
 	}
 
 	public sealed class Physics
@@ -85,10 +79,9 @@ namespace UnityEngine
 				if(((1 << lCollider.mGameObject.layer) & layerMask) == 0) { continue; }
 				Shape lShape = lCollider.GetShape();
 				float lDistance;
-				Vector3 lNormal;
-				if(lShape == null || !lShape.Raycast(origin, lDirection, out lDistance, out lNormal)) { continue; }
+				if(lShape == null || !lShape.Raycast(origin, lDirection, out lDistance)) { continue; }
 				if(lDistance > distance || (lIsHit && lDistance >= hitInfo.mDistance)) { continue; }
-				hitInfo = new RaycastHit { mCollider = lCollider, mPoint = origin + lDirection * lDistance, mNormal = lNormal, mDistance = lDistance };
+				hitInfo = new RaycastHit { mCollider = lCollider, mPoint = origin + lDirection * lDistance, mDistance = lDistance };
 				lIsHit = true;
 			}
 			return lIsHit;
