@@ -102,7 +102,11 @@ public class GameHost
 			switch(lWords[0])
 			{
 			case "wait": Step((int)Math.Round(float.Parse(lWords[1], CultureInfo.InvariantCulture) / Engine.FRAME_SECONDS)); break;
-			case "tap": Tap(iLine.Trim().Substring(4).Trim()); Step(1); break;
+			case "tap":
+				if(lWords.Length < 2) { throw new FormatException("tap needs a button name"); }
+				Tap(iLine.Trim().Substring(4).Trim());
+				Step(1);
+				break;
 			case "touch": Engine.BeginTouch(ParseFloat(lWords[1]), ParseFloat(lWords[2])); Step(1); break;
 			case "move": Engine.MoveTouch(ParseFloat(lWords[1]), ParseFloat(lWords[2])); Step(1); break;
 			case "release": Engine.EndTouches(); Step(1); break;

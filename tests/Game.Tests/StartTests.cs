@@ -10,6 +10,7 @@ public class StartTests
 		Assert.Contains("scene: TITLE", lTitle);
 		Assert.Contains("menus: Menu_Title, Menu_Language", lTitle);
 		Assert.Contains("Copyright: © サマータイムスタジオ", lTitle);
+		Assert.StartsWith("bad command: tap ", lRun.Run("tap"));
 
 		string lEnglish = lRun.Run("tap English", "tap OK", "wait 0.5", "screen", "quit");
 		Assert.Contains("menus: Menu_Title\n", lEnglish);
