@@ -93,6 +93,16 @@ public class HitController : MonoBehaviour
                         tOperation.Object.SetActiveRecursively(false);
                     }
                     break;
+                case OperationType.COLLIDER_ENABLED:
+                    {
+                        tOperation.Object.GetComponent<Collider>().enabled = true;
+                    }
+                    break;
+                case OperationType.COLLIDER_DISABLED:
+                    {
+                        tOperation.Object.GetComponent<Collider>().enabled = false;
+                    }
+                    break;
                 case OperationType.DESTROY:
                     {
                         Destroy(tOperation.Object);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -9,7 +10,7 @@ public class DailyBonusTests
 	/// </summary>
 	private static GameRun StartMain(int iDaysAgo, int iCount, int iIndex)
 	{
-		GameRun lRun = GameRun.StartVeteran("string\tDB_LastDate\t" + DateTime.Now.Date.AddDays(-iDaysAgo).ToString(),
+		GameRun lRun = GameRun.StartVeteran("string\tDB_LastDate\t" + DateTime.Now.Date.AddDays(-iDaysAgo).ToString(CultureInfo.InvariantCulture),
 			"int\tDB_Count\t" + iCount, "int\tDB_Index\t" + iIndex);
 		lRun.Run("wait 3", "tap Start", "wait 2");
 		return lRun;
@@ -54,5 +55,31 @@ public class DailyBonusTests
 		lRun.Run("tap OK", "wait 0.6", "quit");
 		Assert.Contains("int\tDB_Index\t1", lRun.Prefs);
 		Assert.Equal(0, lRun.Errors);
+	}
+
+	[Fact]
+	public void TheLastBonusDayReadsTheSameAfterTheRegionalDateFormatChanged()
+	{
+		CultureInfo lOriginal = CultureInfo.CurrentCulture;
+		CultureInfo lDayFirst = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		lDayFirst.DateTimeFormat.ShortDatePattern = "dd/MM/yyyy";
+		try
+		{
+			// 25 January, saved where the month comes first, read where the day comes first: a missed day.
+			CultureInfo.CurrentCulture = lDayFirst;
+			GameRun lRun = GameRun.StartVeteran("string\tDB_LastDate\t01/25/2026 00:00:00");
+			lRun.Run("wait 3", "tap Start", "wait 2");
+			Assert.Contains("Dialog_Common/Message: 100ソウルを受け取りました！", lRun.Run("tap Selected", "wait 2.5", "screen"));
+			lRun.Run("tap OK", "wait 0.6", "quit");
+			Assert.Equal(0, lRun.Errors);
+
+			// Today's bonus, saved there, reads as today where the month comes first.
+			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+			Assert.Contains("menus: Menu_Main\n", new GameRun(lRun.PrefsPath).Run("wait 3", "tap Start", "wait 2", "screen"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = lOriginal;
+		}
 	}
 }

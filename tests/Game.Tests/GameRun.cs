@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -50,7 +51,7 @@ public sealed class GameRun
 		yield return "int\tIsLanguageQuestion\t1";
 		yield return "int\tTutorialEnabled\t0";
 		for(int i = 0; i <= 12; i++) { yield return string.Format("int\tTutorialID_{0:000}\t1", i); }
-		yield return "string\tDB_LastDate\t" + DateTime.Now.Date.ToString();
+		yield return "string\tDB_LastDate\t" + DateTime.Now.Date.ToString(CultureInfo.InvariantCulture);
 		yield return "int\tDB_Count\t0";
 	}
 

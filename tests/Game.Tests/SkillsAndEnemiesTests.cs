@@ -159,6 +159,18 @@ public class SkillsAndEnemiesTests
 	}
 
 	[Fact]
+	public void TheWallsStandingWhenTheBattleIsRetriedGoWithIt()
+	{
+		GameRun lRun = StartEmptyBattle();
+		lRun.Run("wait 8.5");
+		Assert.Equal(3, Walls(lRun).Length);
+		lRun.Call("BattleManager", "Restart");	// as the lost result's Retry: the map stays loaded
+		lRun.Run("wait 5", "tap FinishButton", "wait 1");
+		Assert.Empty(Walls(lRun));
+		Assert.Equal(0, lRun.Errors);
+	}
+
+	[Fact]
 	public void WalkingEastOnStage2TheMushroomThrowsThePlayerOverTheDamageFloorHurtsAndThePortalTakesHimAndTheDogSouth()
 	{
 		GameRun lRun = StartEmptyBattle();

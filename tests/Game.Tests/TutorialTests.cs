@@ -11,7 +11,7 @@ public class TutorialTests
 	/// <summary>
 	/// Closes the message on the screen (its Background button) and lets the next one come.
 	/// </summary>
-	private static readonly string[] NEXT = { "tap Background", "wait 0.7" };
+	private static readonly string[] NEXT = { "wait 1", "tap Background", "wait 0.7" };
 
 	private static readonly string[] SWIPE_LEFT = { "touch 600 240", "move 500 240", "move 400 240", "release", "wait 1.5" };
 	private static readonly string[] SWIPE_RIGHT = { "touch 200 240", "move 300 240", "move 400 240", "release", "wait 1.5" };
@@ -121,7 +121,7 @@ public class TutorialTests
 		Assert.Contains("Dialog_Tutorial/Message: An enemy! Tap the Attack button to strike it down.",
 			RunUntil(lRun, "An enemy!", "wait 0.5"));
 		Assert.InRange((float)lPlayer.transform.position.x, -0.5f, 0.5f);
-		Assert.Contains("buttons: Attack\n", lRun.Run("tap Background", "wait 0.5", "screen"));
+		Assert.Contains("buttons: Attack\n", lRun.Run("wait 1", "tap Background", "wait 0.5", "screen"));
 		Assert.Contains("Dialog_Tutorial/Message: Got it! Defeated enemies leave souls behind.",
 			lRun.Run("tap Attack", "wait 0.6", "tap Attack", "wait 3", "screen"));
 
@@ -140,9 +140,9 @@ public class TutorialTests
 
 		// Three of enemy 1 with the dog, then the forced victory adds 5 of item 1 and one of item 2.
 		Assert.Contains("Dialog_Tutorial/Message: More enemies are coming!", lRun.Run(NEXT.Append("screen").ToArray()));
-		Assert.Contains("Dialog_Tutorial/Message: Your dog fights by your side. Defeat them all!", lRun.Run("tap Background", "wait 3", "screen"));
+		Assert.Contains("Dialog_Tutorial/Message: Your dog fights by your side. Defeat them all!", lRun.Run("wait 1", "tap Background", "wait 3", "screen"));
 		Assert.Equal(3, (int)((dynamic)lRun.Call("BattleManager", "GetEnemyManager")).GetEnemyCount());
-		lRun.Run("tap Background", "wait 0.5");
+		lRun.Run("wait 1", "tap Background", "wait 0.5");
 		string lVictory = RunUntil(lRun, "Dialog_Tutorial/Message: Victory!", "tap Attack", "wait 0.6");
 		Assert.Contains("menus: Menu_Battle, Dialog_Tutorial, Menu_ResultVictory\n", lVictory);
 		Assert.DoesNotContain("Continue", lVictory);
@@ -221,13 +221,13 @@ public class TutorialTests
 
 		// A drag scrolls the tree and a pinch zooms it; then it moves back.
 		dynamic lTree = lRun.FindOfType("UI_SkillTree");
-		lRun.Run("tap Background", "wait 2.7");
+		lRun.Run("wait 1", "tap Background", "wait 2.7");
 		lRun.Run(NEXT);
 		lRun.Run("touch 400 240", "move 500 240", "release", "wait 3.5");
 		lRun.Run(NEXT);
 		lRun.Run("touch 200 240", "touch 600 240", "move 400 240", "release", "wait 3.5");
 		Assert.True((float)lTree.GetScale() < 0.8f);
-		lRun.Run("tap Background", "wait 1.7");
+		lRun.Run("wait 1", "tap Background", "wait 1.7");
 		Assert.Equal(0.8f, (float)lTree.GetScale());
 
 		// The first skill is selected and unlocked.
@@ -245,7 +245,7 @@ public class TutorialTests
 		Assert.Contains("Dialog_Tutorial/Message: That's all the basics.", lRun.Run("tap Back", "wait 2.5", "screen"));
 		lRun.Run(NEXT);
 		lRun.Run(NEXT);
-		string lEnd = lRun.Run("tap Background", "wait 1", "screen");
+		string lEnd = lRun.Run("wait 1", "tap Background", "wait 1", "screen");
 		Assert.Contains("menus: Menu_Main, Menu_DailyBonus\n", lEnd);
 		Assert.Contains("buttons: AimMode, Back, Soul, Status, Skill, Stage, Option, Background, Selected,", lEnd);
 		Assert.False((bool)lRun.Call("TutorialManager", "BootTutorial"));

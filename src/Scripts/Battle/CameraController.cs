@@ -383,6 +383,11 @@ public class CameraController : MonoBehaviour
 			{
 				MainCamera.localPosition = mQuakeOffset;
 			}
+			// 揺れ終わったら元の位置に戻します
+			else
+			{
+				MainCamera.localPosition = Vector3.zero;
+			}
 			// 回転をリセットします
 			MainCamera.localRotation = Quaternion.identity;
 		}

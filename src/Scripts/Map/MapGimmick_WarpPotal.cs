@@ -302,9 +302,13 @@ public class MapGimmick_WarpPotal : MonoBehaviour
             if (mWarps[tIndex].Is()) { return; }
 
             DogController   tDog = BattleManager.GetDog();
-            mWarps[tIndex].SetUp(tDog, mGoal.position +
-                (tDog.GetTransform().position - tController.GetTransform().position));
-            mIndex = tIndex;
+            // ドラゴがワープ中なら、二重に登録しない
+            if (!tDog.GetUnit().IsWarp())
+            {
+                mWarps[tIndex].SetUp(tDog, mGoal.position +
+                    (tDog.GetTransform().position - tController.GetTransform().position));
+                mIndex = tIndex;
+            }
         }
         tWarp.SetUp(tController, mGoal.position);
         mIndex = (mIndex + 1) % WARP_MAX;

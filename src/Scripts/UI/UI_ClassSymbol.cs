@@ -58,7 +58,7 @@ public void SetAlphaMax(float iAlpha)
  *****************************************************************************************/
 public void ChangeSymbol(Player.Class iClass)
 {
-	if (iClass == mCurrentClass)
+	if (iClass == mRequestClass)
 		return;
 		
 	mRequestClass = iClass;

@@ -117,6 +117,7 @@ private IEnumerator OpenTreasureBox() {
             if(aIsFinish){break ;}
             yield return null ;
         }
+        Destroy(aOpenBonus.gameObject) ;
 }
 
 /*****************************************************************************************

@@ -20,6 +20,7 @@ public class UI_SkillTree : UI_Scroll {
 	private float mScale;
 	private Vector2 mScrollValue;
 	private bool mIsAutoMove;
+	private int mAutoMoveCount;
 
 	//----- method -----
 
@@ -131,7 +132,7 @@ public class UI_SkillTree : UI_Scroll {
 	}
 	public YieldInstruction MoveTree(Vector2 iScroll, float iScale, float iSeconds) {
 		mIsAutoMove = true;
-		return StartCoroutine(AutoMove(iScroll, iScale, iSeconds));
+		return StartCoroutine(AutoMove(++mAutoMoveCount, iScroll, iScale, iSeconds));
 	}
 
 	//----- callback -----
@@ -183,12 +184,12 @@ public class UI_SkillTree : UI_Scroll {
 		ClassSymbol.SetAlphaMax(aAlphaMax);
 	}
 
-	private IEnumerator AutoMove(Vector2 iScroll, float iScale, float iSeconds) {
+	private IEnumerator AutoMove(int iCount, Vector2 iScroll, float iScale, float iSeconds) {
 		if(mIsAutoMove) {
 			Vector2 aPreviousScroll = GetScroll();
 			var aPreviousScale = mScale;
 			float aSeconds = 0;
-			while(mIsAutoMove && aSeconds < iSeconds) {
+			while(mIsAutoMove && iCount == mAutoMoveCount && aSeconds < iSeconds) {
 				var aRate = Mathf.Sin(Mathf.PI * .5f * (aSeconds / iSeconds));
 				SetScale(aPreviousScale + ((iScale - aPreviousScale) * aRate));
 				SetScroll(aPreviousScroll + ((iScroll - aPreviousScroll) * aRate));
@@ -196,7 +197,7 @@ public class UI_SkillTree : UI_Scroll {
 				yield return null;
 			}
 		}
-		if(mIsAutoMove) {
+		if(mIsAutoMove && iCount == mAutoMoveCount) {
 			SetScale(iScale);
 			SetScroll(iScroll);
 			mIsAutoMove = false;

@@ -75,7 +75,12 @@ public class BombController : MonoBehaviour
 			return;
 		}
 
-		// 爆発
+		// 爆発(爆発済みなら何もしない)
+		if (!enabled)
+		{
+			return;
+		}
+		enabled = false;
 		Transform obj = SceneManager.Instantiate(
 			Explosion,
 			mTransform.position, mTransform.rotation);

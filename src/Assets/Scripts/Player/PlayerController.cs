@@ -73,7 +73,7 @@ public class PlayerController : UnitController {
 		tFirePoint.y = GetSpine().position.y;
 		
 		float tBulletScatter = 16.0f * ( mPlayer.GetMultiShot() - 1 );
-		float tBulletScatterStep = tBulletScatter / mPlayer.GetMultiShot();
+		float tBulletScatterStep = tBulletScatter / Mathf.Max( mPlayer.GetMultiShot() - 1, 1 );
 		float tBulletScatterStart = - ( tBulletScatter / 2.0f );
 
 		for ( int i = 0 ; i < mPlayer.GetMultiShot() ; i++ ) {

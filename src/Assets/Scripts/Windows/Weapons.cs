@@ -75,7 +75,7 @@ public class Weapons : XMLImportSingleton<Weapons>
     }
     public static string GetArrowIconResourcePath(int iID)
     {
-        return GetBowIconResourcePath(iID);
+        return string.Format(ARROW_ICON_RESOURCE_PATH_FORMAT, iID);
     }
     #endregion
 }

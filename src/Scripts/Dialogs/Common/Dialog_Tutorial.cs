@@ -25,7 +25,7 @@ public class Dialog_Tutorial : UI_Dialog
 
 	public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
 	{
-		if (iButton.name == "Background")
+		if (iButton.name == "Background" && mSeconds >= TAP_WAIT_SECONDS)
 		{
 			Terminate();
 			return true;

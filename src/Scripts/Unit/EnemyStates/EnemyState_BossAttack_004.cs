@@ -87,16 +87,15 @@ public class EnemyState_BossAttack_004 : UnitState_Base<UnitEnemy>
                     randomRange						= 1f - randomRange * randomRange;
                     Quaternion          randomRot   = Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f);
 
-                    Vector3             position    = randomRot * Vector3.forward * (RADIUS * randomRange);
-                    position.y						= 100f;
+                    Vector3             position    = ctrl.GetTransform().position + randomRot * Vector3.forward * (RADIUS * randomRange);
+                    Vector3             origin      = position;
+                    origin.y						= 100f;
 
                     RaycastHit          info;
-                    if( Physics.Raycast(position, Vector3.down, out info, float.PositiveInfinity, (int)mGroundMask) )
+                    if( Physics.Raycast(origin, Vector3.down, out info, float.PositiveInfinity, (int)mGroundMask) )
                     {
                         position = info.point;
                     }
-
-                    position						+= ctrl.GetTransform().position;
 
                     // 隕石
                     Transform               prefabMeteo		    = (Transform)Resources.Load("Effects/Meteo_001", typeof(Transform));

@@ -57,19 +57,18 @@ public class PlayerState_Skill_007 : PlayerState_SkillBase
             scaleRandom = 1.0f - (scaleRandom * scaleRandom);
 
             Quaternion rotation = Quaternion.Euler(0.0f, Random.Range(0.0f, 360.0f), 0.0f);
-            Vector3 position    = (rotation * Vector3.forward) * (PlayerState_Skill_007.RADIUS * scaleRandom);
+            // プレイヤーの位置で補正
+            Vector3 position    = controller.GetTransform().position + (rotation * Vector3.forward) * (PlayerState_Skill_007.RADIUS * scaleRandom);
             // 始点
-            position.y = 100.0f;
+            Vector3 origin      = position;
+            origin.y = 100.0f;
 
             // 位置の補正
             RaycastHit hit;
-            if (Physics.Raycast(position, Vector3.down, out hit, float.PositiveInfinity, (int)this.mGroundMask))
+            if (Physics.Raycast(origin, Vector3.down, out hit, float.PositiveInfinity, (int)this.mGroundMask))
             {
                 position = hit.point;
             }
-
-            // プレイヤーの位置で補正
-            position += controller.GetTransform().position;
 
             Object resource;
             Transform resObject;

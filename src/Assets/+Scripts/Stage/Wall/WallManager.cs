@@ -38,7 +38,7 @@ public class WallManager : Singleton<WallManager>
     {
         if (this.mLocators == null) { return; }
 
-        foreach (Transform locator in this.mLocators)
+        foreach (Transform locator in this.Parent)
         {
             foreach (Transform child in locator)
             {

@@ -92,9 +92,12 @@ public class WaveController : MonoBehaviour
                     break;
             }
 
-            // Controllerを実行状態にする
-            controller.SetUp(operation);
-            this.mControllers.Add(controller);
+            // Controllerを実行状態にする(Controllerのない種類は飛ばす)
+            if (controller != null)
+            {
+                controller.SetUp(operation);
+                this.mControllers.Add(controller);
+            }
 
             this.mOperationIndex++;
         }

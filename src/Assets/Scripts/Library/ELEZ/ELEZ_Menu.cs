@@ -247,13 +247,17 @@ public class ELEZ_Menu : MonoBehaviour
 			yield return null;
 		}
 
+		// 通知の中で起動し直されても、新しい戻り先を消さないように先に取り出す.
+		ELEZ_Menu aResumeMenu = GetResumeMenu();
+		GameObject aResumeObject = mResumeObject;
+		mResumeObject = null;
+
 		mIsBoot = false;
 		mIsBootFinish = false;
 		mIsTerminate = false;
 		gameObject.SetActiveRecursively(false);
 		OnTerminateFinish();
 
-		ELEZ_Menu aResumeMenu = GetResumeMenu();
 		if(aResumeMenu != null)
 		{
 			aResumeMenu.mOverMenus.Remove(this);
@@ -263,8 +267,7 @@ public class ELEZ_Menu : MonoBehaviour
 			}
 			aResumeMenu.OnDismissFinish(this);
 		}
-		OnResume(mResumeObject);
-		mResumeObject = null;
+		OnResume(aResumeObject);
 	}
 
 	/// <summary>

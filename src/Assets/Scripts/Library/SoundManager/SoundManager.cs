@@ -76,5 +76,6 @@ public static class SoundManager
 		if(!IsPlayingBGM()) { return; }
 		sFadeStart = Time.realtimeSinceStartup;
 		sFadeEnd = sFadeStart + iFadeSeconds;
+		sIsPlayingBGM = iFadeSeconds > 0.0f;
 	}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// ゲームのセーブデータ、情報クラス
@@ -118,7 +119,7 @@ public class GameData : Singleton<GameData>
 		string lLastBonusDate = GetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, null);
 		if (lLastBonusDate != null && lLastBonusDate != string.Empty)
 		{
-			DailyBonuses.SetLastBonusDate(DateTime.Parse(lLastBonusDate));
+			DailyBonuses.SetLastBonusDate(DateTime.Parse(lLastBonusDate, CultureInfo.InvariantCulture));
 		}
 
 		// ステージ
@@ -317,7 +318,7 @@ public class GameData : Singleton<GameData>
 		SetFloat(KEY_SE_VOLUME, SoundManager.GetVolumeSE());
 
 		// デイリーボーナス
-		SetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, DailyBonuses.GetLastBonusDate().ToString());
+		SetString(PREFIX_DAILY_BONUS, KEY_LAST_DATE, DailyBonuses.GetLastBonusDate().ToString(CultureInfo.InvariantCulture));
 		SetInt(PREFIX_DAILY_BONUS, KEY_COUNT, DailyBonuses.GetPayableBonusCount());
 		SetInt(PREFIX_DAILY_BONUS, KEY_INDEX, DailyBonuses.GetPayableBonusIndex());
 
