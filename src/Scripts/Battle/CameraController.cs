@@ -378,16 +378,8 @@ public class CameraController : MonoBehaviour
 		// カメラが存在する場合
 		if (MainCamera != null)
 		{
-			// 揺れている場合
-			if (mQuakeOffset != Vector3.zero)
-			{
-				MainCamera.localPosition = mQuakeOffset;
-			}
-			// 揺れ終わったら元の位置に戻します
-			else
-			{
-				MainCamera.localPosition = Vector3.zero;
-			}
+			// 揺れを反映します(揺れ終わったら元の位置に戻ります)
+			MainCamera.localPosition = mQuakeOffset;
 			// 回転をリセットします
 			MainCamera.localRotation = Quaternion.identity;
 		}
