@@ -425,14 +425,14 @@ public class Menu_Status : GARRILIX_Menu
 			if (aCaller.name == "Add")
 			{
 				GARRILIX_Button aButton = aCaller as GARRILIX_Button;
-				float aNumber = (float)aButton.GetRepeatSeconds();
+				float aNumber = aButton.GetRepeatSeconds();
 				aMaterialUI.AddCount((1 + (int)(aNumber / 0.5f)));
 				UpdateStatus();
 			}
 			else if (aCaller.name == "Sub")
 			{
 				GARRILIX_Button aButton = aCaller as GARRILIX_Button;
-				float aNumber = (float)aButton.GetRepeatSeconds();
+				float aNumber = aButton.GetRepeatSeconds();
 				aMaterialUI.AddCount(-(1 + (int)(aNumber / 0.5f)));
 				UpdateStatus();
 			}
