@@ -80,8 +80,8 @@ public class EnemyState_Attack_026 : UnitState_Base<UnitEnemy> {
 			pb = null;
 
 			//アニメーションのスピード調整
-			foreach(AnimationState and in mCharge.GetComponentInChildren<Animation>()) {
-				and.speed = enemy.GetAttackSpeed();
+			foreach(AnimationState ani in mCharge.GetComponentInChildren<Animation>()) {
+				ani.speed = enemy.GetAttackSpeed();
 			}
 
 			mIsCharge = true;
@@ -105,13 +105,13 @@ public class EnemyState_Attack_026 : UnitState_Base<UnitEnemy> {
 			pb = null;
 
 			//当たり判定消しとく
-			foreach(Collider car in mLaser.GetComponentsInChildren<Collider>()) {
-				car.enabled = false;
+			foreach(Collider col in mLaser.GetComponentsInChildren<Collider>()) {
+				col.enabled = false;
 			}
 
 			//アニメーションのスピード調整
-			foreach(AnimationState and in mLaser.GetComponentInChildren<Animation>()) {
-				and.speed = enemy.GetAttackSpeed();
+			foreach(AnimationState ani in mLaser.GetComponentInChildren<Animation>()) {
+				ani.speed = enemy.GetAttackSpeed();
 			}
 
 			mIsSite = true;
@@ -121,8 +121,8 @@ public class EnemyState_Attack_026 : UnitState_Base<UnitEnemy> {
 		if (!mIsAttack && time >= ((18.0f / 10.0f))) {
 			Attack attack = (Attack)mLaser.GetComponent(typeof(Attack));
 			attack.SetUp(enemy);
-			foreach(Collider car in mLaser.GetComponentsInChildren<Collider>()) {
-				car.enabled = true;
+			foreach(Collider col in mLaser.GetComponentsInChildren<Collider>()) {
+				col.enabled = true;
 			}
 
 			mIsAttack = true;
