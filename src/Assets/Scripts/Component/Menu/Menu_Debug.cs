@@ -527,7 +527,7 @@ public class Menu_Debug : GARRILIX_Menu
                 }
                 return true;
             }
-            for(int i = 0;i < 2;i++)
+            for(int i = 0;i < Player.SKILL_SLOT_MAX;i++)
             {
                 string prm_group_name = string.Format("SkillSlot[{0}]",i);
                 if(prm_group.name == prm_group_name)
@@ -633,7 +633,7 @@ public class Menu_Debug : GARRILIX_Menu
         SkillLevel.Text = Skills.GetSkill(sSkillID).GetLevel().ToString();
         AutoAim.Text = Game.IsAutoAim().ToString();
         DisableAds.Text = Game.IsReleaseAd().ToString();
-        for(int i = 0;i < 2;i++)
+        for(int i = 0;i < Player.SKILL_SLOT_MAX;i++)
         {
             Skill prm_skill = player.GetSkill(i);
             SkillSlots[i].Text = (prm_skill != null ? string.Format("[{0:000}]\n{1}",prm_skill.ID,prm_skill.Name) : "[000]\nnull");

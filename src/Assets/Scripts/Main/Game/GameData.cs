@@ -245,7 +245,7 @@ public class GameData : Singleton<GameData>
 		lPlayer.SetRobeID(GetInt(PREFIX_PLAYER, KEY_ROBE_ID, 0));
 
 		// 装備スキル
-		for (int i = 0; i < 2; ++i)
+		for (int i = 0; i < Player.SKILL_SLOT_MAX; ++i)
 		{
 			string lSkillKey = string.Format(KEY_SKILL_ID_FORMAT, i);
 			lPlayer.SetSkillID(i, GetInt(PREFIX_PLAYER, lSkillKey, 0));
@@ -406,7 +406,7 @@ public class GameData : Singleton<GameData>
 		SetInt(PREFIX_PLAYER, KEY_ROBE_ID, lPlayer.GetRobeID());
 
 		// 装備スキル
-		for (int i = 0; i < 2; ++i)
+		for (int i = 0; i < Player.SKILL_SLOT_MAX; ++i)
 		{
 			string lSkillKey = string.Format(KEY_SKILL_ID_FORMAT, i);
 			SetInt(PREFIX_PLAYER, lSkillKey, lPlayer.GetSkillID(i));

@@ -97,7 +97,7 @@ public class Menu_SkillSlot : ELEZ_Menu {
 		
 		// スロットを設定
 		for (int aSlotIndex = 0;
-			aSlotIndex < 2; ++aSlotIndex) {
+			aSlotIndex < Player.SKILL_SLOT_MAX; ++aSlotIndex) {
 			SkillSlots[aSlotIndex].SetUp(aSlotIndex);
 		}
 		
@@ -108,7 +108,7 @@ public class Menu_SkillSlot : ELEZ_Menu {
 			mSkills[aIndex].SetUp(aSkillArray[aIndex]);
 			
 			// スロットにスキルをセットされているなら動かして装着させる
-			for (int aSlot = 0; aSlot < 2; ++aSlot) {
+			for (int aSlot = 0; aSlot < Player.SKILL_SLOT_MAX; ++aSlot) {
 				if (aPlayer.GetSkillID(aSlot) == aSkillArray[aIndex].ID) {
 					UI_DraggableSkill aSlotted = SkillSlots[aSlot].GetDraggableAs<UI_DraggableSkill>();
 					
