@@ -197,7 +197,7 @@ public class Menu_Skill : ELEZ_Menu {
 		
 		if (aDialog != null) {
 			
-			if (aDialog.GetResult() == 2) {
+			if (aDialog.GetResult() == UI_Manager.DIALOG_YES) {
 				Player aPlayer = Player.GetMyself();
 				Skill aSelectedSkill = aDialog.GetSkill();
 				Skill.Level aNext = aSelectedSkill.GetNextLevel();
