@@ -392,8 +392,7 @@ public class Menu_ResultVictory : ELEZ_Menu {
 		yield return new WaitForSeconds(0.5f);
 		
 		// エフェクト作成
-		mContinueEffect = (Transform)UI_Manager.CreateUI
-			<Transform>(AnimContinue.transform, "UI_ContinueEff");
+		mContinueEffect = UI_Manager.CreateUI<Transform>(AnimContinue.transform, "UI_ContinueEff");
 		
 		mIsAnimation = false;
 	}
