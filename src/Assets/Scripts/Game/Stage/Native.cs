@@ -22,11 +22,7 @@ public class Native : Singleton<Native>
   
   public static string GetApplicationURL()
   {
-    string url = null;
-
-    url = AndroidJNI.CallStringMethod(sReference_Activity, sFunction_GetApplicationURL, NO_PARAMS);
-
-    return url;
+    return AndroidJNI.CallStringMethod(sReference_Activity, sFunction_GetApplicationURL, NO_PARAMS);
   }
   
   public static void OpenReviews()
