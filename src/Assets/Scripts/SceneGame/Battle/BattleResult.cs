@@ -81,7 +81,7 @@ public class BattleResult
 
 	public void SetSoul(int iSoul)
 	{
-		mSoul = Mathf.Clamp(iSoul, 0, 999999999);
+		mSoul = Mathf.Clamp(iSoul, 0, Player.SOUL_MAX);
 	}
 
 	public int GetSoul()
@@ -98,7 +98,7 @@ public class BattleResult
 
 		if(aIsPlus && aResult < 0)
 		{
-			SetSoul(999999999);
+			SetSoul(Player.SOUL_MAX);
 		}
 		else
 		if(!aIsPlus && aResult > 0)
