@@ -413,7 +413,7 @@ public class Player
 	// クラスを増減
 	public void AddClass(int iStep)
 	{
-		mClass = (Class)(mClass + iStep);
+		mClass = mClass + iStep;
 	}
 
 	// クラスの最大値をセット
@@ -435,7 +435,7 @@ public class Player
 	// クラスの最大値を増減
 	public void AddClassMax(int iStep)
 	{
-		mClassMax = (Class)(mClassMax + iStep);
+		mClassMax = mClassMax + iStep;
 	}
 
 	// 転職かを設定
