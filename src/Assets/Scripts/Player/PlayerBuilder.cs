@@ -148,9 +148,9 @@ public class PlayerBuilder : MonoBehaviour {
 		
 		mClass = iClass;
 
-		string sPath = string.Format( "Auras/{0}", mClass );
+		string tPath = string.Format( "Auras/{0}", mClass );
 
-		Transform tAuraResource = (Transform)Resources.Load( sPath, typeof( Transform ) );
+		Transform tAuraResource = (Transform)Resources.Load( tPath, typeof( Transform ) );
 		if ( tAuraResource == null ) {
 			return;
 		}
