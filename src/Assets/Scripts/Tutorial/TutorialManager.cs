@@ -1046,10 +1046,10 @@ public class TutorialManager : Singleton<TutorialManager> {
 		
 		yield return WaitDisplayMessage();
 
-		Transform aStage = aMainMenu.GetMain("Status");
-		SetButtons(aStage, true);
-		Transform aStageButton = GetTransform(aStage, "Button");
-		Vector3 aGuidePosition = aStageButton.position;
+		Transform aStatus = aMainMenu.GetMain("Status");
+		SetButtons(aStatus, true);
+		Transform aStatusButton = GetTransform(aStatus, "Button");
+		Vector3 aGuidePosition = aStatusButton.position;
 		aGuidePosition.y += 32;
 		aGuidePosition.z -= 10;
 		CreateTapGuide(aGuidePosition, Vector3.forward + Vector3.up * 48);
