@@ -86,7 +86,7 @@ public class BulletController : Attack, AttackManagerConnector
 		}
 
 		// 地面に接触
-		if (iCollider.gameObject.layer == 9 && mHitCountMax > 0)
+		if (iCollider.gameObject.layer == (int)Game.Layer.GROUND && mHitCountMax > 0)
 		{
 			// 自殺
 			Destroy(gameObject);

@@ -56,7 +56,7 @@ public class DogController : UnitController
 	public void SetUpOnLoading()
 	{
 		//ã‚³ãƒªãƒ£ã‚¤ãƒ€æ ã‚’æ¶ˆã™ãŸã‚ãƒ¬ã‚¤ãƒ¤ãƒ¼ã‚’å¤‰æ›´
-		gameObject.layer = 24;
+		gameObject.layer = (int)Game.Layer.UI;
 
 		// ãƒ¢ãƒ‡ãƒ«æ›´æ–°ãƒ¢ãƒ‡ãƒ«ä½œæˆãŒå¿…è¦
 		UpdateModel();

@@ -61,7 +61,7 @@ public class MapGimmick_RockLight : MonoBehaviour
         mCollider.enabled = false;
         mCollider.isTrigger = true;
         mCollider.radius = 0.5f;
-        gameObject.layer = 14;
+        gameObject.layer = (int)Game.Layer.TRAP;
     }
 
     void    Update  ()

@@ -268,7 +268,7 @@ public class MapGimmick_WarpPotal : MonoBehaviour
             mWarps[i] = new Warp();
 		}
 
-        gameObject.layer = 14;
+        gameObject.layer = (int)Game.Layer.TRAP;
     }
 
     void    Update  ()

@@ -95,7 +95,7 @@ public class Menu_Credits : ELEZ_Menu
 					aCharacter.localRotation = Quaternion.Euler(0.0f,180.0f,0.0f);
 					aPlayer.SetScale(new Vector3(200.0f,200.0f,1.0f));
 					foreach ( Transform aTransform in aCharacter.GetComponentsInChildren<Transform>() ) {
-						aTransform.gameObject.layer = 24;
+						aTransform.gameObject.layer = (int)Game.Layer.UI;
 					}
 
 					// 飛着続ける
