@@ -70,7 +70,7 @@ public class ChainController : MonoBehaviour
 		direction = end - begin;
 		for (int i = 0; i < CHAIN_COUNT; i++)
 		{
-			mChains[i].position = begin + direction * (i / 10f);
+			mChains[i].position = begin + direction * (i / (float)CHAIN_COUNT);
 		}
 	}
 }

@@ -597,7 +597,7 @@ public class BuildItem_Item : BuildItem
 	// 所持可能な最大数か
 	public override bool IsPossessMax()
 	{
-		return (GetPossessCount() == 999);
+		return (GetPossessCount() == Item.POSSESS_MAX);
 	}
 	public override void AddPossessCount(int iCount)
 	{

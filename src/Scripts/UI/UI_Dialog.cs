@@ -24,7 +24,7 @@ Vector3	aPos = mMessagePosition;
 
 //---------------------------------------------------------
 /*	Message位置調整 */
-if (Localize.GetLanguage() != 0){
+if (Localize.GetLanguage() != Localize.Language.JAPANESE){
 	aPos	+= EnglishOffset;
 }
 mMessageTransform.localPosition = aPos;

@@ -37,7 +37,7 @@ public void SetUp(Help iHelp, int iIndex)
 	
 	//	イメージ設定
 	string ImagePath = string.Format(HELP_IMAGE_FORMAT, iHelp.ID, iIndex);
-	if (Localize.GetLanguage() != 0)
+	if (Localize.GetLanguage() != Localize.Language.JAPANESE)
 		ImagePath += "_" + Localize.GetLanguage();
 	
 	Transform image = (Transform)Resources.Load(ImagePath, typeof(Transform));
