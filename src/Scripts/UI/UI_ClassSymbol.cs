@@ -109,7 +109,7 @@ public void SetSymbol(Player.Class iClass)
 			{
 				// オブジェクトの作成
 				mSymbol = SceneManager.Instantiate<Transform>(symbol, transform);
-				mSymbol.localScale = (Vector3)symbol.localScale;
+				mSymbol.localScale = symbol.localScale;
 				symbol = null;
 				
 				// 使用する各プロパティの設定

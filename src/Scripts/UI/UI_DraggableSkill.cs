@@ -80,7 +80,7 @@ public void UpdateStatus()
 
     Skill aSkill = mGroup.GetParameter<Skill>() ;
 
-    Icon.SetResource((int)aSkill.ID) ;
+    Icon.SetResource(aSkill.ID) ;
 
     //---------------------------------------------------------
 	/* スキルを習得していない場合、ドラッグ不可 */

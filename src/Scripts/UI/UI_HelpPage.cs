@@ -33,7 +33,7 @@ public void SetUp(Help iHelp, int iIndex)
 	}
 	
 	//	説明表示
-	Description.Text = (string)iHelp.Pages[iIndex].Description;
+	Description.Text = iHelp.Pages[iIndex].Description;
 	
 	//	イメージ設定
 	string ImagePath = string.Format(HELP_IMAGE_FORMAT, iHelp.ID, iIndex);

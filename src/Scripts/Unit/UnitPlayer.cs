@@ -229,7 +229,7 @@ public class UnitPlayer : UnitBase
         if( !IsCastableSkill(iSlot) ) { return false; }
 
         Skill		            skill   = mPlayer.GetSkill(iSlot);
-        bool                    isCast  = ChangeState((PlayerState)(PlayerState.SKILL_001 + skill.ActionID));
+        bool                    isCast  = ChangeState(PlayerState.SKILL_001 + skill.ActionID);
 
         if( isCast )
         {

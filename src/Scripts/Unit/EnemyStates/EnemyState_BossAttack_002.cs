@@ -111,7 +111,7 @@ public class EnemyState_BossAttack_002 : UnitState_Base<UnitEnemy>
         {
             // 攻撃開始
             Transform           prefabImpact	= (Transform)Resources.Load("Effects/Impact_002", typeof(Transform));
-            Transform           impact			= SceneManager.Instantiate(prefabImpact) as Transform;
+            Transform           impact			= SceneManager.Instantiate(prefabImpact);
             Transform           impactParent    = impact.parent;
             impact.parent						= ctrl.GetTransform();
             impact.localPosition				= Vector3.zero;
@@ -124,7 +124,7 @@ public class EnemyState_BossAttack_002 : UnitState_Base<UnitEnemy>
 
             // 攻撃
             Transform           prefabHit		= (Transform)Resources.Load("Hits/Sphere_001", typeof(Transform));
-            Transform           hit				= SceneManager.Instantiate(prefabHit) as Transform;
+            Transform           hit				= SceneManager.Instantiate(prefabHit);
             prefabHit							= null;
             hit.parent							= impact;
             hit.localPosition					= Vector3.zero;

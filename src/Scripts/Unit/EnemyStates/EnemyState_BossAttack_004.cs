@@ -47,7 +47,7 @@ public class EnemyState_BossAttack_004 : UnitState_Base<UnitEnemy>
 
         // 予兆
         Transform                   prefabInvoke    = (Transform)Resources.Load("Effects/Invoke_002", typeof(Transform));
-        Transform                   invoke          = SceneManager.Instantiate(prefabInvoke) as Transform;
+        Transform                   invoke          = SceneManager.Instantiate(prefabInvoke);
 
         invoke.parent                               = ctrl.GetTransform();
         invoke.localPosition                        = Vector3.zero;
@@ -99,7 +99,7 @@ public class EnemyState_BossAttack_004 : UnitState_Base<UnitEnemy>
 
                     // 隕石
                     Transform               prefabMeteo		    = (Transform)Resources.Load("Effects/Meteo_001", typeof(Transform));
-                    Transform               meteo				= SceneManager.Instantiate(prefabMeteo) as Transform;
+                    Transform               meteo				= SceneManager.Instantiate(prefabMeteo);
                     meteo.localPosition							= position;
                     meteo.localRotation							= Quaternion.identity;
                     meteo.localScale							= prefabMeteo.localScale;
@@ -110,7 +110,7 @@ public class EnemyState_BossAttack_004 : UnitState_Base<UnitEnemy>
                     attack.SetUp(unit);
 
                     // 時間制御
-                    MeteoController     meteoController         = ctrl.gameObject.AddComponent<MeteoController>() as MeteoController;
+                    MeteoController     meteoController         = ctrl.gameObject.AddComponent<MeteoController>();
                     meteoController.SetUp(meteo.gameObject);
 
                     mSpan                                       = 0f;

@@ -123,7 +123,7 @@ public class PlayerState_Attack : UnitState_Base<UnitPlayer>
         {
             // 斬りエフェクト
             Transform               prefab  = unit.GetPlayer().GetSlashResource();
-            Transform               effect  = SceneManager.Instantiate(prefab) as Transform;
+            Transform               effect  = SceneManager.Instantiate(prefab);
             effect.parent                   = ctrl.GetTransform();
             effect.localPosition            = Vector3.up * 0.6f;
             effect.localRotation            = Quaternion.identity;

@@ -30,7 +30,7 @@ public class PlayerState_Revive : UnitState_Revive
         
         // 起き上がりエフェクト
         Transform           prefab  = (Transform)Resources.Load("Effects/Revive_001", typeof(Transform));
-        Transform           effect  = SceneManager.Instantiate(prefab) as Transform;
+        Transform           effect  = SceneManager.Instantiate(prefab);
         effect.parent               = ctrl.GetTransform();
         effect.localPosition        = Vector3.zero;
         effect.localRotation        = Quaternion.identity;
@@ -62,7 +62,7 @@ public class PlayerState_Revive : UnitState_Revive
             {
                 // 復帰エフェクト
                 Transform       prefabRevive	= (Transform)Resources.Load("Effects/Revive_002", typeof(Transform));
-                Transform       revive			= SceneManager.Instantiate(prefabRevive) as Transform;
+                Transform       revive			= SceneManager.Instantiate(prefabRevive);
                 revive.parent					= ctrl.GetTransform();
                 revive.localPosition			= Vector3.zero;
                 revive.localRotation			= Quaternion.identity;
@@ -72,7 +72,7 @@ public class PlayerState_Revive : UnitState_Revive
 
                 // 復帰攻撃
                 prefabRevive					= (Transform)Resources.Load("Hits/Sphere_001", typeof(Transform));
-                Transform       hit				= SceneManager.Instantiate(prefabRevive) as Transform;
+                Transform       hit				= SceneManager.Instantiate(prefabRevive);
                 prefabRevive					= null;
 				float           radius			= 8f;
                 hit.parent						= ctrl.GetTransform();

@@ -24,7 +24,7 @@ public class PlayerState_SkillBase : UnitState_Base<UnitPlayer>
 
         // 起動エフェクト
         Transform                   prefab  = (Transform)Resources.Load("Effects/Invoke_001", typeof(Transform));
-        Transform                   effect  = SceneManager.Instantiate(prefab) as Transform;
+        Transform                   effect  = SceneManager.Instantiate(prefab);
         effect.parent                       = ctrl.GetTransform();
         effect.localPosition                = Vector3.up * 0.5f;
         effect.localRotation                = Quaternion.identity;
@@ -93,7 +93,7 @@ public class PlayerState_Skill_001 : PlayerState_SkillBase
         {
             // 足元エフェクト
             Transform               prefabSquare002 = (Transform)Resources.Load("Effects/Square_002", typeof(Transform));
-            Transform               square002       = SceneManager.Instantiate(prefabSquare002) as Transform;
+            Transform               square002       = SceneManager.Instantiate(prefabSquare002);
             square002.parent                        = ctrl.GetTransform();
             square002.localPosition                 = Vector3.zero;
             square002.localRotation                 = Quaternion.identity;
@@ -101,7 +101,7 @@ public class PlayerState_Skill_001 : PlayerState_SkillBase
             prefabSquare002                         = null;
 
             Transform               prefabSquare001 = (Transform)Resources.Load("Effects/Square_001", typeof(Transform));
-            Transform               square001       = SceneManager.Instantiate(prefabSquare001) as Transform;
+            Transform               square001       = SceneManager.Instantiate(prefabSquare001);
             square001.parent                        = ctrl.GetTransform();
             square001.localPosition                 = Vector3.zero;
             square001.localRotation                 = Quaternion.identity;
@@ -187,7 +187,7 @@ public class PlayerState_Skill_002 : PlayerState_SkillBase
         {
             // 足元エフェクト
             Transform               prefabSquare004 = (Transform)Resources.Load("Effects/Square_004", typeof(Transform));
-            Transform               square004       = SceneManager.Instantiate(prefabSquare004) as Transform;
+            Transform               square004       = SceneManager.Instantiate(prefabSquare004);
             square004.parent                        = ctrl.GetTransform();
             square004.localPosition                 = Vector3.zero;
             square004.localRotation                 = Quaternion.identity;
@@ -195,7 +195,7 @@ public class PlayerState_Skill_002 : PlayerState_SkillBase
             prefabSquare004                         = null;
 
             Transform               prefabSquare003 = (Transform)Resources.Load("Effects/Square_003", typeof(Transform));
-            Transform               square003       = SceneManager.Instantiate(prefabSquare003) as Transform;
+            Transform               square003       = SceneManager.Instantiate(prefabSquare003);
             square003.parent                        = ctrl.GetTransform();
             square003.localPosition                 = Vector3.zero;
             square003.localRotation                 = Quaternion.identity;
@@ -275,7 +275,7 @@ public class PlayerState_Skill_003 : PlayerState_SkillBase
         {
             // 出現エフェクト
             Transform               prefab				= (Transform)Resources.Load("Effects/Shade_002", typeof(Transform));
-            Transform               effect				= SceneManager.Instantiate(prefab) as Transform;
+            Transform               effect				= SceneManager.Instantiate(prefab);
             Transform               effectParent		= effect.parent;
             effect.parent									= ctrl.GetTransform();
             effect.localPosition							= Vector3.up * 0.5f;
@@ -300,7 +300,7 @@ public class PlayerState_Skill_003 : PlayerState_SkillBase
         {
             // 足元エフェクト
             Transform               prefabShade				= (Transform)Resources.Load("Effects/Shade_001", typeof(Transform));
-            mShade											= SceneManager.Instantiate(prefabShade) as Transform;
+            mShade											= SceneManager.Instantiate(prefabShade);
             mShade.parent									= ctrl.GetTransform();
             mShade.localPosition							= Vector3.zero;
             mShade.localRotation							= Quaternion.identity;
@@ -309,7 +309,7 @@ public class PlayerState_Skill_003 : PlayerState_SkillBase
 
             // 消失エフェクト
             Transform               prefab					= (Transform)Resources.Load("Effects/Shade_002", typeof(Transform));
-            Transform               effect					= SceneManager.Instantiate(prefab) as Transform;
+            Transform               effect					= SceneManager.Instantiate(prefab);
             Transform               effectParent			= effect.parent;
             effect.parent									= ctrl.GetSpine();
             effect.localPosition							= Vector3.zero;
@@ -406,7 +406,7 @@ public class PlayerState_Skill_004 : PlayerState_SkillBase
         if( !mIsAttack && 0.25f <= time )
         {
             Transform               prefabEffect			= (Transform)Resources.Load("Effects/Drain_001", typeof(Transform));
-            Transform               effect					= SceneManager.Instantiate(prefabEffect) as Transform;
+            Transform               effect					= SceneManager.Instantiate(prefabEffect);
             effect.parent									= ctrl.GetTransform();
             effect.localPosition							= Vector3.zero;
             effect.localRotation							= Quaternion.identity;
