@@ -85,13 +85,13 @@ public void UpdateStatus()
     //---------------------------------------------------------
 	/* スキルを習得していない場合、ドラッグ不可 */
 
-    bool aIsLStart = aSkill.GetLevel() > 0 ;
-    SetDraggable(aIsLStart) ;
+    bool aIsLearned = aSkill.GetLevel() > 0 ;
+    SetDraggable(aIsLearned) ;
     //---------------------------------------------------------
 	/* スキルを習得していない場合、色合い変更 */
 
     Color aColor = Color.gray ;
-    if(!aIsLStart){
+    if(!aIsLearned){
         aColor = Color.gray * 0.5f;
         aColor.a = 1.0f;
     }

@@ -120,8 +120,8 @@ public void UpdateStatus()
     //>>
     //> 各種情報取得
 
-    bool aIsEqiped = mBuildItem.GetPossessCount() > 0 ;
-    bool aIsQP = mBuildItem.IsEquipped() ;
+    bool aIsPossessed = mBuildItem.GetPossessCount() > 0 ;
+    bool aIsEquipped = mBuildItem.IsEquipped() ;
 
     Name.Text = mBuildItem.GetName();
 	Description.Text = mBuildItem.GetDescription();
@@ -146,7 +146,7 @@ public void UpdateStatus()
     //......................
     //　要求数の代入
 
-        if( !aIsEqiped && aTarget != null ){
+        if( !aIsPossessed && aTarget != null ){
             Materials[aIndex].Text = aTarget.Count.ToString();
             Item aItemMember = Items.GetItem(aTarget.ID) ;
             Materials[aIndex].SetColor(aItemMember.GetPossessCount() >= aTarget.Count ? aNormal : aEr) ;
@@ -164,14 +164,14 @@ public void UpdateStatus()
 
 	//>>
 	//> ステータス確認
-    if (aIsEqiped) {
+    if (aIsPossessed) {
 		
         Soul.Text = "---,---,---" ;
       	Soul.SetColor(aNormal) ;
 		
         Create.SetActiveRecursively(false) ;
-		Equip.SetActiveRecursively(!aIsQP);
-		Equipped.SetActiveRecursively(aIsQP);
+		Equip.SetActiveRecursively(!aIsEquipped);
+		Equipped.SetActiveRecursively(aIsEquipped);
     }
     else {
 		int aPrice = mBuildItem.GetPrice();
