@@ -33,11 +33,11 @@ public void SetUp(Help iHelp, int iIndex)
 	}
 	
 	//	説明表示
-	Description.Text = (string)iHelp.Pages[iIndex].Description;
+	Description.Text = iHelp.Pages[iIndex].Description;
 	
 	//	イメージ設定
 	string ImagePath = string.Format(HELP_IMAGE_FORMAT, iHelp.ID, iIndex);
-	if (Localize.GetLanguage() != 0)
+	if (Localize.GetLanguage() != Localize.Language.JAPANESE)
 		ImagePath += "_" + Localize.GetLanguage();
 	
 	Transform image = (Transform)Resources.Load(ImagePath, typeof(Transform));
