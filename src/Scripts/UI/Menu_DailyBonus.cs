@@ -47,9 +47,9 @@ public class Menu_DailyBonus : ELEZ_Menu
 		}
 
 		BonusList.SetScrollMin(Vector2.zero);
-		BonusList.SetScrollMax(BonusList.SizeSeconds*(float)(aBonuses.Length-1));
+		BonusList.SetScrollMax(BonusList.Size*(float)(aBonuses.Length-1));
 
-		BonusList.SetScroll(-BonusList.SizeSeconds*(float)(mPayableIndex));
+		BonusList.SetScroll(-BonusList.Size*(float)(mPayableIndex));
 
 		UI_Manager.ResolutionAdjustment();
 
@@ -71,7 +71,7 @@ public class Menu_DailyBonus : ELEZ_Menu
 			if ( mIsOpened == false && mIsAnimation == false ) {
 				DailyBonus aBonus = iButton.GetParameter<DailyBonus>();
 				if ( aBonus.ID == mPayableIndex+1 ) {
-					Vector2 aScroll = BonusList.SizeSeconds*(float)(mPayableIndex);
+					Vector2 aScroll = BonusList.Size*(float)(mPayableIndex);
 					BonusList.SetEnabled(false);
 					BonusList.SetScrollMin(aScroll);
 					BonusList.SetScrollMax(aScroll);

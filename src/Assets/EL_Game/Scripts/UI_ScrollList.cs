@@ -5,9 +5,9 @@ using System.Collections.Generic;
 public class UI_ScrollList : UI_Scroll {
 	//----- params -----
 
-	public Vector2 RenderSeconds;
-	public Vector2 SizeSeconds;
-	public Vector2 SpanSeconds;
+	public Vector2 RenderSize;
+	public Vector2 Size;
+	public Vector2 Span;
 	public GameObject ArrowLeft;
 	public GameObject ArrowRight;
 	public GameObject ArrowUp;
@@ -91,17 +91,17 @@ public class UI_ScrollList : UI_Scroll {
 
 	private void UpdateItems() {
 		Vector2 aScroll = GetScroll();
-		Vector2 aSpan = SizeSeconds + SpanSeconds;
+		Vector2 aSpan = Size + Span;
 		foreach(var aItem in mItems) {
 			aItem.OnScroll(aScroll);
 			aScroll += aSpan;
 		}
 
 		if(AutoCalculateScrollMax) {
-			Vector2 aScrollMax = (aSpan * (float)GetItemCount()) - SpanSeconds;
+			Vector2 aScrollMax = (aSpan * (float)GetItemCount()) - Span;
 			if(ScrollArea != null) {
-				aScrollMax.x = Mathf.Max(aScrollMax.x - RenderSeconds.x, 0);
-				aScrollMax.y = Mathf.Max(aScrollMax.y - RenderSeconds.y, 0);
+				aScrollMax.x = Mathf.Max(aScrollMax.x - RenderSize.x, 0);
+				aScrollMax.y = Mathf.Max(aScrollMax.y - RenderSize.y, 0);
 			}
 			SetScrollMax(aScrollMax);
 		}

@@ -53,8 +53,8 @@ public class UI_PagingList : UI_ScrollList
 			thePagingVelocityMin = AutoSlipVelocity.y;
 			thePagingVelocityMax = AutoSwapVelocity.y;
 			theVelocity          = mLastVelocity.y;
-			thePageSize          = SizeSeconds.y;
-			thePageSpan          = SpanSeconds.y;
+			thePageSize          = Size.y;
+			thePageSpan          = Span.y;
 			theScroll            = -GetScroll().y;
 			theScrollMax         = GetScrollMax().y;
 		}
@@ -63,8 +63,8 @@ public class UI_PagingList : UI_ScrollList
 			thePagingVelocityMin = AutoSlipVelocity.x;
 			thePagingVelocityMax = AutoSwapVelocity.x;
 			theVelocity          = mLastVelocity.x;
-			thePageSize          = SizeSeconds.x;
-			thePageSpan          = SpanSeconds.x;
+			thePageSize          = Size.x;
+			thePageSpan          = Span.x;
 			theScroll            = -GetScroll().x;
 			theScrollMax         = GetScrollMax().x;
 		}
@@ -118,12 +118,12 @@ public class UI_PagingList : UI_ScrollList
 	//--------------------------------
 	private int CalculateCurrentPage()
 	{
-		float  thePageSize = this.SizeSeconds.x;
-		float  thePageSpan = this.SpanSeconds.x;
+		float  thePageSize = this.Size.x;
+		float  thePageSpan = this.Span.x;
 		if ( IsVertical )
 		{
-			thePageSize = this.SizeSeconds.y;
-			thePageSpan = this.SpanSeconds.y;
+			thePageSize = this.Size.y;
+			thePageSpan = this.Span.y;
 		}
 
 		Vector2  theScroll = -this.GetScroll();
