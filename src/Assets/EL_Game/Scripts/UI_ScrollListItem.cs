@@ -3,8 +3,8 @@ using UnityEngine;
 public class UI_ScrollListItem : MonoBehaviour {
 	//----- params -----
 
-	public bool IsVirtical;
-	public float ZeroSeconds;
+	public bool IsVertical;
+	public float ZeroFrame;
 
 	//----- field -----
 
@@ -18,8 +18,8 @@ public class UI_ScrollListItem : MonoBehaviour {
 		if(mState == null) {
 			return;
 		}
-		var aScroll = IsVirtical ? iScroll.y : iScroll.x;
-		var aTime = Mathf.Clamp((aScroll + ZeroSeconds) / 60f, 0, mState.length);
+		var aScroll = IsVertical ? iScroll.y : iScroll.x;
+		var aTime = Mathf.Clamp((aScroll + ZeroFrame) / 60f, 0, mState.length);
 		if(aTime != mState.time) {
 			mState.time = aTime;
 			mAnimation.Sample();
