@@ -5,8 +5,8 @@ using UnityEngine;
 public class Scene_StageSelect : Scene
 {
     private const string MENU_NAME = "Menu_StageSelect";
-    private const string MENU_NAME_001 = "Menu_LevelSelect";
-    private const string MENU_NAME_002 = "Menu_ItemSelect";
+    private const string MENU_NAME_LEVEL_SELECT = "Menu_LevelSelect";
+    private const string MENU_NAME_ITEM_SELECT = "Menu_ItemSelect";
 
     protected override IEnumerator SceneInitialize()
 	{
@@ -14,10 +14,10 @@ public class Scene_StageSelect : Scene
 		UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME, true);
 
         yield return null;
-        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_001, true);
+        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_LEVEL_SELECT, true);
 
         yield return null;
-        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_002, true);
+        UI_Manager.GetMenu<ELEZ_Menu>(MENU_NAME_ITEM_SELECT, true);
 
         yield return null;
         yield return Resources.UnloadUnusedAssets();
@@ -32,8 +32,8 @@ public class Scene_StageSelect : Scene
 
     protected override IEnumerator SceneTerminate()
 	{
-        yield return TerminateMenu(MENU_NAME_002);
-        yield return TerminateMenu(MENU_NAME_001);
+        yield return TerminateMenu(MENU_NAME_ITEM_SELECT);
+        yield return TerminateMenu(MENU_NAME_LEVEL_SELECT);
 		yield return TerminateMenu(MENU_NAME);
         yield return MapManager.Release();
 
