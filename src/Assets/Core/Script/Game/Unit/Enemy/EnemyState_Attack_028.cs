@@ -87,8 +87,8 @@ public class EnemyState_Attack_028 : UnitState_Base<UnitEnemy> {
 		if (!mIsAttack && time >= ((24.0f / 12.0f))) {
 			Attack attack = (Attack)mLaser.GetComponent(typeof(Attack));
 			attack.SetUp(enemy);
-			foreach(Collider car in mLaser.GetComponentsInChildren<Collider>()) {
-				car.enabled = true;
+			foreach(Collider col in mLaser.GetComponentsInChildren<Collider>()) {
+				col.enabled = true;
 			}
 
 			mIsAttack = true;
