@@ -14,11 +14,11 @@ public class Stages : XMLImportSingleton<Stages>
   	public static ClearRank GetRank(float iHPRate)
   	{
       ClearRank aRank = ClearRank.NONE;
-		int iRate     = (int)(iHPRate * 100.0f);
+		int aRate     = (int)(iHPRate * 100.0f);
       
 		foreach(int aRankRate in Singleton<Stages>.GetInstance().RankRates)
   		{
-  			if(aRankRate <= iRate)
+  			if(aRankRate <= aRate)
 			{
   			    ++aRank;
   			}
