@@ -35,9 +35,9 @@ public class Skills : XMLImportSingleton<Skills>
     public static int GetLearningCount()
     {
         int aCount = 0;
-        foreach (Skill askill in sSkills)
+        foreach (Skill aSkill in sSkills)
         {
-            if (askill.GetLevel() > 0)
+            if (aSkill.GetLevel() > 0)
             {
                 aCount++;
             }
@@ -55,12 +55,12 @@ public class Skills : XMLImportSingleton<Skills>
             return 0;
         }
 
-        float aNexRate = sClassRates[aClassIndex + 1];
+        float aNextRate = sClassRates[aClassIndex + 1];
         int aNumSkill  = sSkills.Length;
         int aNum       = GetLearningCount();
         int aDiff      = 0;
         float aRate    = (float)(aNum + aDiff)/ aNumSkill;
-        for (; aRate < aNexRate; ++aDiff, aRate = (float)(aNum + aDiff)/ aNumSkill)
+        for (; aRate < aNextRate; ++aDiff, aRate = (float)(aNum + aDiff)/ aNumSkill)
         {
         }
 
