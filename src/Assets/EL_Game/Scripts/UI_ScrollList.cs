@@ -98,7 +98,7 @@ public class UI_ScrollList : UI_Scroll {
 		}
 
 		if(AutoCalculateScrollMax) {
-			Vector2 aScrollMax = (aSpan * (float)GetItemCount()) - Span;
+			Vector2 aScrollMax = (aSpan * GetItemCount()) - Span;
 			if(ScrollArea != null) {
 				aScrollMax.x = Mathf.Max(aScrollMax.x - RenderSize.x, 0);
 				aScrollMax.y = Mathf.Max(aScrollMax.y - RenderSize.y, 0);

@@ -83,7 +83,7 @@ public class UI_String : MonoBehaviour {
 			aObject.localPosition = IsAutoPosition ? aLocPos : Vector3.zero;
 			aObject.localRotation = Quaternion.identity;
 			aObject.localScale = mCharacters[i].localScale;
-			mCharacters[i] = (Transform)aObject;
+			mCharacters[i] = aObject;
 			aLocalPosition.x -= mWidths[i];
 		}
 	}

@@ -24,7 +24,7 @@ public class SpiralWalk : MonoBehaviour
 	public void Initialize()
 	{
 		Transform aSource = Resources.Load("Objects/Player", typeof(Transform)) as Transform;
-		Transform aPlayer = (Transform)SceneManager.Instantiate(aSource);
+		Transform aPlayer = SceneManager.Instantiate(aSource);
 		Vector3 aScale = aPlayer.localScale;
 		aPlayer.parent        = Locator;
 		aPlayer.localPosition = Vector3.zero;

@@ -74,7 +74,7 @@ public class Skills : XMLImportSingleton<Skills>
 
     public static void CalculateLearningRate()
     {
-        sLearningRate = (float)GetLearningCount() / (float)sSkills.Length;
+        sLearningRate = (float)GetLearningCount() / sSkills.Length;
 
         Player.Class aClass = Player.Class.LEVEL_1;
         for (int i = 0 ; i < sClassRates.Length ; ++i)

@@ -65,7 +65,7 @@ public class PlayerState_Skill_007 : PlayerState_SkillBase
 
             // 位置の補正
             RaycastHit hit;
-            if (Physics.Raycast(origin, Vector3.down, out hit, float.PositiveInfinity, (int)this.mGroundMask))
+            if (Physics.Raycast(origin, Vector3.down, out hit, float.PositiveInfinity, this.mGroundMask))
             {
                 position = hit.point;
             }
