@@ -51,8 +51,8 @@ public class UI_ScrollList : UI_Scroll {
 	public IEnumerable<UI_ScrollListItem> GetItems() {
 		return mItems;
 	}
-	public UI_ScrollListItem GetItem(int aIndex) {
-		return mItems[aIndex];
+	public UI_ScrollListItem GetItem(int iIndex) {
+		return mItems[iIndex];
 	}
 
 	public void SetRenderArrows(bool iIs) {
