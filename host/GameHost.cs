@@ -101,7 +101,7 @@ public class GameHost
 		{
 			switch(lWords[0])
 			{
-			case "wait": Step((int)Math.Round(float.Parse(lWords[1], CultureInfo.InvariantCulture) / Engine.FRAME_SECONDS)); break;
+			case "wait": Step((int)Math.Round(ParseFloat(lWords[1]) / Engine.FRAME_SECONDS)); break;
 			case "tap":
 				if(lWords.Length < 2) { throw new FormatException("tap needs a button name"); }
 				Tap(iLine.Trim().Substring(4).Trim());

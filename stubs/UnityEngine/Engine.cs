@@ -288,8 +288,7 @@ namespace UnityEngine
 			if(Input.sTouches.Count == 0) { return; }
 			int lIndex = Input.sTouches.Count - 1;
 			Touch lTouch = Input.sTouches[lIndex];
-			Vector2 lPosition = new Vector2(x, y);
-			lTouch.mPosition = lPosition;
+			lTouch.mPosition = new Vector2(x, y);
 			if(lTouch.mPhase != TouchPhase.Began) { lTouch.mPhase = TouchPhase.Moved; }
 			Input.sTouches[lIndex] = lTouch;
 		}

@@ -58,8 +58,7 @@ namespace UnityEngine
 			}
 			try
 			{
-				object lResult = lChosen.Invoke(iTarget, lArguments);
-				IEnumerator lRoutine = lResult as IEnumerator;
+				IEnumerator lRoutine = lChosen.Invoke(iTarget, lArguments) as IEnumerator;
 				if(lRoutine != null) { iTarget.StartCoroutine(lRoutine); }
 			}
 			catch(TargetInvocationException lException)
