@@ -10,12 +10,11 @@ public class SpriteText : MonoBehaviour
 {
 	/// Height of a character in world units; a character is half as wide.
 	public float characterSize = 1.0f;
+	public Color color = Color.white;
 	private string mText = string.Empty;
-	private Color mColor = Color.white;
 	private bool mIsHidden;
 
 	public string Text { get { return mText; } set { mText = value ?? string.Empty; } }
-	public Color Color { get { return mColor; } }
 
 	/// Width of the longest line.
 	public float TotalWidth
@@ -28,7 +27,7 @@ public class SpriteText : MonoBehaviour
 		}
 	}
 
-	public void SetColor(Color c) { mColor = c; }
+	public void SetColor(Color c) { color = c; }
 	public void Hide(bool tf) { mIsHidden = tf; }
 	public bool IsHidden() { return mIsHidden; }
 }

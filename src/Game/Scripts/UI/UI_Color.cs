@@ -33,7 +33,7 @@ public class UI_Color : MonoBehaviour
 	{
 		foreach ( SpriteText theText in this.GetComponentsInChildren<SpriteText>( true ) )
 		{
-			theText.SetColor( iChange( theText.Color ) );
+			theText.SetColor( iChange( theText.color ) );
 		}
 		foreach ( UIButton theButton in this.GetComponentsInChildren<UIButton>( true ) )
 		{
