@@ -1,48 +1,48 @@
 using UnityEngine;
 
-/// <summary>çŠ¬æ“ä½œã‚¯ãƒ©ã‚¹</summary>
+/// <summary>犬操作クラス</summary>
 public class DogController : UnitController
 {
-	/// <summary>ãƒ¢ãƒ‡ãƒ«</summary>
+	/// <summary>モデル</summary>
 	private Transform mModel;
 
-	/// <summary>ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³</summary>
+	/// <summary>ナビゲーション</summary>
 	private NavMeshAgent mAgent;
 
-	/// <summary>ãƒãƒ¼ãƒ³</summary>
+	/// <summary>チェーン</summary>
 	private ChainController mChain;
 
-	/// <summary>ãƒ¦ãƒ‹ãƒƒãƒˆ</summary>
+	/// <summary>ユニット</summary>
 	private UnitDog mUnit;
 
-	/// <summary>è¦ªãƒ¦ãƒ‹ãƒƒãƒˆ</summary>
+	/// <summary>親ユニット</summary>
 	private UnitPlayer mUnitPlayer;
 
-	/// <summary>ç¾åœ¨ã®æ”»æ’ƒå¯¾è±¡ã¨ãªã‚‹æ•µ</summary>
+	/// <summary>現在の攻撃対象となる敵</summary>
 	private EnemyController mTargetEnemy;
 
-	/// <summary>ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼æƒ…å ±ï¼ˆãƒ¢ãƒ‡ãƒ«ã¨ã—ã¦è¡¨ç¾ã™ã‚‹ã ã‘æ™‚ä½¿ç”¨ï¼‰</summary>
+	/// <summary>プレイヤー情報（モデルとして表現するだけ時使用）</summary>
 	private Player mModelPlayer;
 
-	/// <summary>ã‚»ãƒƒãƒˆã‚¢ãƒƒãƒ—</summary>
+	/// <summary>セットアップ</summary>
 	public void SetUp(UnitPlayer iPlayer, bool iIsChain)
 	{
-		//ãƒ¦ãƒ‹ãƒƒãƒˆè¨­å®š
+		//ユニット設定
 		mUnitPlayer = iPlayer;
 		mUnit = new UnitDog(iPlayer);
 		SetUp(mUnit, Game.GetLayerMask(Game.Layer.GROUND, Game.Layer.GROUND_ENEMY));
 
-		//ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³OFF
+		//ナビゲーションOFF
 		mAgent.enabled = false;
 
-		//ãƒ¢ãƒ‡ãƒ«æ›´æ–°ï¼ˆé€£çµãƒœã‚¿ãƒ³ã§é¸æŠžã—ãŸçŠ¬ã®ãƒ¢ãƒ‡ãƒ«ã‚’åæ˜ ï¼‰
+		//モデル更新（連結ボタンで選択した犬のモデルを反映）
 		UpdateModel();
 
-		//ãƒ¦ãƒ‹ãƒƒãƒˆè¨­å®š
+		//ユニット設定
 		mUnit.SetUp(this);
 		mUnit.ChangeState<UnitState>(UnitState.IDLE);
 
-		//ãƒãƒ¼ãƒ³ç”Ÿæˆ
+		//チェーン生成
 		if(iIsChain)
 		{
 			ChainController aPrefabChain = (ChainController)Resources.Load("Objects/Chain", typeof(ChainController));
@@ -52,66 +52,66 @@ public class DogController : UnitController
 
 	}
 
-	/// <summary>ã‚»ãƒƒãƒˆã‚¢ãƒƒãƒ—ã‚ªãƒ³ã‚ªãƒ³ãƒ­ãƒ¼ãƒ‡ã‚£ãƒ³ã‚°</summary>
+	/// <summary>セットアップオンオンローディング</summary>
 	public void SetUpOnLoading()
 	{
-		//ã‚³ãƒªãƒ£ã‚¤ãƒ€æ ã‚’æ¶ˆã™ãŸã‚ãƒ¬ã‚¤ãƒ¤ãƒ¼ã‚’å¤‰æ›´
+		//コリャイダ枠を消すためレイヤーを変更
 		gameObject.layer = 24;
 
-		// ãƒ¢ãƒ‡ãƒ«æ›´æ–°ãƒ¢ãƒ‡ãƒ«ä½œæˆãŒå¿…è¦
+		// モデル更新モデル作成が必要
 		UpdateModel();
 
-		// ãƒ«ãƒ¼ãƒ—ãªã—ãƒ­ãƒ¼ãƒ‰ä¸­ãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³å†ç”Ÿ
+		// ループなしロード中モーション再生
 		GetMotion().Play("loading000");
 	}
 
-	/// <summary>ãƒ¢ãƒ‡ãƒ«ç”Ÿæˆç”¨ã®Playeræƒ…å ±ã‚»ãƒƒãƒˆã‚¢ãƒƒãƒ—</summary>
+	/// <summary>モデル生成用のPlayer情報セットアップ</summary>
 	public void SetModelPlayer(Player iPlayer)
 	{
 		mModelPlayer = iPlayer;
 	}
 
-	/// <summary>ãƒ¢ãƒ‡ãƒ«æ›´æ–°ï¼ˆãƒ‡ãƒ¼ã‚¿æ§‹æˆå®Œäº†ã‚’å‰æã«ã—ã¦ã„ã¾ã™ï¼‰</summary>
+	/// <summary>モデル更新（データ構成完了を前提にしています）</summary>
 	public void UpdateModel()
 	{
 		MotionController aMotionController = GetMotion();
 
-		//ãƒ¢ãƒ‡ãƒ«ãŒæ—¢ã«ã‚ã‚‹å ´åˆã¯æ¶ˆåŽ»
+		//モデルが既にある場合は消去
 		if (mModel != null)
 		{
-			//ä»Šã®ãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³çŠ¶æ…‹ã‚’ã‚»ãƒ¼ãƒ–ã—ã¦ãŠã
+			//今のモーション状態をセーブしておく
 			aMotionController.BackUp();
 
-			//ãƒ¢ãƒ‡ãƒ«æ¶ˆåŽ»
+			//モデル消去
 			Destroy(mModel.gameObject);
 			mModel = null;
 		}
 
-		//Playeræƒ…å ±
+		//Player情報
 		Grip aPlayerGrip = Player.GetMyself().GetGrip();
 
-		//ãƒ‘ãƒ¼ãƒ†ã‚£æ‰€å±žãƒ¦ãƒ‹ãƒƒãƒˆã®å ´åˆã¯ãƒ‘ãƒ¼ãƒ†ã‚£æ‰€å±žãƒ¦ãƒ‹ãƒƒãƒˆã®æƒ…å ±ã‹ã‚‰ç”Ÿæˆ
+		//パーティ所属ユニットの場合はパーティ所属ユニットの情報から生成
 		if (mUnitPlayer != null)
 		{
-			//ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼æŽ¥ç¶š
+			//プレイヤー接続
 			aPlayerGrip = mUnitPlayer.GetPlayer().GetGrip();
 		}
-		//Playeræƒ…å ±ã‚»ãƒƒãƒˆã‚¢ãƒƒãƒ—ãŒå®Ÿæ–½ã•ã‚Œã¦ã„ã‚‹å ´åˆã¯ãã®æƒ…å ±ã§è¡¨ç¤º
+		//Player情報セットアップが実施されている場合はその情報で表示
 		if (mModelPlayer != null)
 		{
 			aPlayerGrip = mModelPlayer.GetGrip();
 		}
 
-		//çŠ¬ãƒ¢ãƒ‡ãƒ«ã‚’ãƒ­ãƒ¼ãƒ‰
+		//犬モデルをロード
 		EL_ObjectLinker aLinker = GetComponent<EL_ObjectLinker>();
 		aLinker.Object = aPlayerGrip.GetDogResource<Transform>();
 		mModel = aLinker.Create();
         aLinker.Object = null;
 
-		//ãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³æƒ…å ±æ›´æ–°
+		//モーション情報更新
 		aMotionController.SetUp(mModel.GetComponentInChildren<Animation>());
 
-		//é¡”ã®ãƒ‡ãƒ¼ã‚¿ã¸ã®å‚ç…§ã‚’è¨­å®š
+		//顔のデータへの参照を設定
 		foreach (Transform aTransform in mModel.GetComponentsInChildren<Transform>())
 		{
 			if (aTransform.name == "Dog_Face")
@@ -122,19 +122,19 @@ public class DogController : UnitController
 		}
 	}
 
-	/// <summary>ãƒ¦ãƒ‹ãƒƒãƒˆå–å¾—</summary>
+	/// <summary>ユニット取得</summary>
 	public UnitDog GetUnit()
 	{
 		return mUnit;
 	}
 
-	/// <summary>ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³å–å¾—</summary>
+	/// <summary>ナビゲーション取得</summary>
 	public NavMeshAgent GetAgent()
 	{
 		return mAgent;
 	}
 
-	/// <summary>ãƒ€ãƒ¡ãƒ¼ã‚¸ã‚’å—ã‘ãŸæ™‚ï¼ˆãƒ€ãƒ¡ãƒ¼ã‚¸è¨ˆç®—æ¸ˆã¿ï¼‰</summary>
+	/// <summary>ダメージを受けた時（ダメージ計算済み）</summary>
 	public override bool OnDamage(out float oDamage, IAttack iAttack)
 	{
 		oDamage = 0;
@@ -142,38 +142,38 @@ public class DogController : UnitController
 		return false;
 	}
 
-	/// <summary>ç¾åœ¨ã®æ”»æ’ƒå¯¾è±¡ã¨ãªã‚‹æ•µã®å–å¾—</summary>
+	/// <summary>現在の攻撃対象となる敵の取得</summary>
 	public EnemyController GetTargetEnemy()
 	{
 		return mTargetEnemy;
 	}
 
-	/// <summary>ã‚¢ãƒ¯ãƒ¼ã‚¯æ™‚åˆºæ¿€</summary>
+	/// <summary>アワーク時刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
 
-		//ãƒ¢ãƒ‡ãƒ«äº‹å‰è¨­å®š
+		//モデル事前設定
 		mModel = null;
 
-		//ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³è¨­å®š
+		//ナビゲーション設定
 		mAgent = GetComponent<NavMeshAgent>();
 
-		//å¤‰æ•°åˆæœŸåŒ–
+		//変数初期化
 		mChain = null;
 		mUnit = null;
 		mUnitPlayer = null;
 		mTargetEnemy = null;
 		mModelPlayer = null;
 
-		//ã‚¢ãƒ‹ãƒ¡ãƒ¼ã‚·ãƒ§ãƒ³åˆ¶å¾¡åœæ­¢
+		//アニメーション制御停止
 		SetMoveControl(false);
 	}
 
-	/// <summary>ç ´æ£„æ™‚åˆºæ¿€</summary>
+	/// <summary>破棄時刺激</summary>
 	void OnDestroy()
 	{
-		//ãƒãƒ¼ãƒ³ã®ç ´æ£„
+		//チェーンの破棄
 		if (mChain != null)
 		{
 			Destroy(mChain.gameObject);
@@ -181,37 +181,37 @@ public class DogController : UnitController
 		}
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	protected override void Update()
 	{
 		if (mUnit == null) return;
 		if (BattleManager.IsPause()) return;
 
-		//ãƒˆãƒ©ãƒ³ã‚¹ãƒ•ã‚©ãƒ¼ãƒ å–å¾—
+		//トランスフォーム取得
 		Transform aTransform = GetTransform();
 
-		//ãƒ‘ãƒ¼ãƒ†ã‚£æƒ…å ±ã‚’å–å¾—
+		//パーティ情報を取得
 		Vector3 aPosition = aTransform.position;
 		PlayerController aPlayerController = mUnitPlayer.GetController();
 		Vector3 aPlayerPosition = (aPlayerController != null) ? aPlayerController.transform.position : Vector3.zero;
 		float aPlayerRange = mUnit.GetRange();
 		float aPlayerMoveRange = mUnit.GetMoveRange();
 
-		//æ•µå¯¾è±¡è¨ˆç®—
+		//敵対象計算
 		if (BattleManager.IsBattle() && !mUnit.IsState<DogState>(DogState.ATTACK))
 		{
-			//æ•µã®æ¤œç´¢ã‚’è¡Œã†
+			//敵の検索を行う
 			EnemyManager aEnemyManager = BattleManager.GetEnemyManager();
 			mTargetEnemy = aEnemyManager.GetNearestEnemy(aPlayerPosition);
 
-			//æ•µã‚’æ ¼ç´ã™ã‚‹ãŸã‚ã®å¤‰æ•°
+			//敵を格納するための変数
 			Vector3 aEnemyPosition = Vector3.zero;
 			if (mTargetEnemy !=  null)
 			{
-				//æ•µã‚’å–å¾—ã§ããŸã‚‰æ•°å€¤ã‚’å–å¾—
+				//敵を取得できたら数値を取得
 				aEnemyPosition = mTargetEnemy.transform.position;
 
-				//æ•µã‹ã‚‰ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼ã¸ã®å‘ãã‚’æ±‚ã‚ã¦è·é›¢ãŒäºˆå®šå€¤ä»¥ä¸Šãªã‚‰å¿˜ã‚Œã•ã›ã‚‹
+				//敵からプレイヤーへの向きを求めて距離が予定値以上なら忘れさせる
 				Vector3 aEnemyDistance = aEnemyPosition - aPlayerPosition;
 				aEnemyDistance.y = 0;
 				float aEnemyDispLength = aPlayerMoveRange + 2;
@@ -221,39 +221,39 @@ public class DogController : UnitController
 				}
 			}
 			
-			//AIä»¥å¤–ã¯å¼·åˆ¶çš„ã«å¿˜ã‚Œã•ã›ã‚‹
+			//AI以外は強制的に忘れさせる
 			if (!GetUnit().IsAI())
 			{
 				mTargetEnemy = null;
 			}
 
-			//æ•µãŒã„ã‚‹å ´åˆã®ã¿æ”»æ’ƒå‘½ä»¤ã€ã„ãªã‘ã‚Œã°ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼è¿½å°¾ã€æ”»æ’ƒç¯„å›²å†…ã«ã„ã‚Œã°æ”»æ’ƒãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³ã€ãã†ã§ãªã‘ã‚Œã°ç§»å‹•
+			//敵がいる場合のみ攻撃命令、いなければプレイヤー追尾、攻撃範囲内にいれば攻撃モーション、そうでなければ移動
 			if (mTargetEnemy != null)
 			{
-				//æ”»æ’ƒå¯¾è±¡ã«å¯¾ã—ç§»å‹•å§‹ã‚
+				//攻撃対象に対し移動始め
 				if (mAgent.enabled)
 				{
 					mAgent.SetDestination(aEnemyPosition);
 				}
 
-				//æ•µãŒæ”»æ’ƒç¯„å›²å†…ã‹ã®ãƒã‚§ãƒƒã‚¯
+				//敵が攻撃範囲内かのチェック
 				Vector3 aEnemyDistance = (aEnemyPosition - aPosition);
 				aEnemyDistance.y = 0;
 				float aEnemyDispRange = Mathf.Max(mTargetEnemy.GetSize() - 0.5f, 0) + aPlayerRange;
 				if (aEnemyDistance.sqrMagnitude <= aEnemyDispRange * aEnemyDispRange)
 				{
-					//æ”»æ’ƒçŠ¶æ…‹å¤‰æ›´
+					//攻撃状態変更
 					mUnit.ChangeState<DogState>(DogState.ATTACK);
 				}
 				else
 				{
-					//ç§»å‹•ãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³è¨­å®š
+					//移動モーション設定
 					mUnit.ChangeState<UnitState>(UnitState.RUN);
 				}
 			}
 			else
 			{
-				//ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼ã‚’è¿½ã„ã‹ã‘ã‚‹
+				//プレイヤーを追いかける
 				if (mAgent.enabled)
 				{
 					mAgent.SetDestination(aPlayerPosition);
@@ -271,7 +271,7 @@ public class DogController : UnitController
 			}
 		}
 
-		//åŸºåº•å‡¦ç†
+		//基底処理
 		base.Update();
 	}
 }

@@ -1,43 +1,43 @@
 using UnityEngine;
 
-/// <summary>ãƒ‰ãƒ¬ã‚¤ãƒ³ã‚¨ãƒ•ã‚§ã‚¯ãƒˆ</summary>
+/// <summary>ドレインエフェクト</summary>
 public class DrainController : Attack, AttackManagerConnector
 {
-	/// <summary>åˆ¤å®šã‚’æ›´æ–°ã™ã‚‹é–“éš”ï¼ˆç§’ï¼‰</summary>
+	/// <summary>判定を更新する間隔（秒）</summary>
 	public float DrainSpan;
 
-	/// <summary>å–å¾—æ™‚ã‚¨ãƒ•ã‚§ã‚¯ãƒˆ</summary>
+	/// <summary>取得時エフェクト</summary>
 	public Transform Hit;
 
-	/// <summary>ãƒ‰ãƒ¬ã‚¤ãƒ³ã‚¨ãƒ•ã‚§ã‚¯ãƒˆ</summary>
+	/// <summary>ドレインエフェクト</summary>
 	public Transform Drain;
 
-	/// <summary>æŽ¥è§¦æ”»æ’ƒç®¡ç†</summary>
+	/// <summary>接触攻撃管理</summary>
 	private AttackManager mManager;
 
-	/// <summary>ãƒ‰ãƒ¬ã‚¤ãƒ³æ™‚é–“ï¼ˆç§’ï¼‰</summary>
+	/// <summary>ドレイン時間（秒）</summary>
 	private float mDrainSeconds;
 
-	/// <summary>çµŒéŽæ™‚é–“ï¼ˆç§’ï¼‰</summary>
+	/// <summary>経過時間（秒）</summary>
 	private float mSeconds;
 
-	/// <summary>åˆ¤å®šæ›´æ–°çµŒéŽæ™‚é–“ï¼ˆç§’ï¼‰</summary>
+	/// <summary>判定更新経過時間（秒）</summary>
 	private float mDrainSpan;
 
-	/// <summary>æŽ¥è§¦æ”»æ’ƒç®¡ç†å–å¾—</summary>
+	/// <summary>接触攻撃管理取得</summary>
 	public AttackManager GetManager()
 	{
 		return mManager;
 	}
 
-	/// <summary>åˆæœŸè¨­å®š</summary>
+	/// <summary>初期設定</summary>
 	public void SetUp(UnitBase iUnit, float iSeconds, float iDrainRate)
 	{
 		mManager.SetUp(iUnit, 1, iDrainRate);
 		mDrainSeconds = iSeconds;
 	}
 
-	/// <summary>æ”»æ’ƒåˆºæ¿€</summary>
+	/// <summary>攻撃刺激</summary>
 	protected override bool OnAttack(UnitController iUnit)
 	{
 		if (base.OnAttack(iUnit))
@@ -52,7 +52,7 @@ public class DrainController : Attack, AttackManagerConnector
 		return false;
 	}
 
-	/// <summary>ã‚¢ãƒ¯ãƒ¼ã‚¯æ™‚åˆºæ¿€</summary>
+	/// <summary>アワーク時刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
@@ -62,7 +62,7 @@ public class DrainController : Attack, AttackManagerConnector
 		mDrainSpan = 0;
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	void Update()
 	{
 		if (mSeconds - mDrainSpan >= DrainSpan)

@@ -1,26 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// ã‚¨ãƒ•ã‚§ã‚¯ãƒˆ
+/// エフェクト
 /// </summary>
 [RequireComponent(typeof(EL_ObjectLinker))]
 public class EffectController : MonoBehaviour
 {
-	/// <summary>ãƒ¢ãƒ‡ãƒ«ã®ã‚¢ãƒ‹ãƒ¡ãƒ¼ã‚·ãƒ§ãƒ³</summary>
+	/// <summary>モデルのアニメーション</summary>
 	private Animation mAnimation;
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	void Update()
 	{
 		bool aIsPlay = false;
 
-		//ã‚¢ãƒ‹ãƒ¡ãƒ¼ã‚·ãƒ§ãƒ³ãŒçµ‚äº†ã—ã¦ã„ãªã„å ´åˆã¯ç¶šã‘ã‚‹
+		//アニメーションが終了していない場合は続ける
 		if (mAnimation!= null && mAnimation.isPlaying)
 		{
 			aIsPlay = true;
 		}
 
-		//ãƒ‘ãƒ¼ãƒ†ã‚£ã‚¯ãƒ«ãŒçµ‚äº†ã—ã¦ã„ãªã„å ´åˆã¯ç¶šã‘ã‚‹
+		//パーティクルが終了していない場合は続ける
 		if (!aIsPlay)
 		{
 			foreach (ParticleSystem aParticleSystem in GetComponentsInChildren<ParticleSystem>())
@@ -33,14 +33,14 @@ public class EffectController : MonoBehaviour
 			}
 		}
 
-		//ã„ãšã‚Œã®ã‚¨ãƒ•ã‚§ã‚¯ãƒˆã‚‚æµã‚Œã¦ã„ãªã„å ´åˆã¯ç ´æ£„
+		//いずれのエフェクトも流れていない場合は破棄
 		if (!aIsPlay)
 		{
 			Destroy(gameObject);
 		}
 	}
 
-	/// <summary>èµ·å‹•åˆºæ¿€</summary>
+	/// <summary>起動刺激</summary>
 	void Awake()
 	{
 		Transform aTransform = GetComponent<EL_ObjectLinker>().Create();

@@ -1,18 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// æ•µAIåŸºåº•
+/// 敵AI基底
 /// </summary>
 public class EnemyAI : UnitState_Base<UnitEnemy>
 {
 }
 
 /// <summary>
-/// æ•µAIï¼ˆãªã‚“ã‚‚è€ƒãˆãªã„ï¼‰
+/// 敵AI（なんも考えない）
 /// </summary>
 public class EnemyAI_Idiot : EnemyAI
 {
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	public override void Update()
 	{
 		UnitEnemy aThis = GetThis();
@@ -29,7 +29,7 @@ public class EnemyAI_Idiot : EnemyAI
 }
 
 /// <summary>
-/// æ•µAIï¼ˆæ”»æ’ƒå¯¾è±¡è€ƒãˆã‚‹ï¼‰
+/// 敵AI（攻撃対象考える）
 /// </summary>
 public class EnemyAI_Attack : EnemyAI_Idiot
 {
@@ -40,7 +40,7 @@ public class EnemyAI_Attack : EnemyAI_Idiot
 		mAttackState = iAttackState;
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	public override void Update()
 	{
 		base.Update();
@@ -61,7 +61,7 @@ public class EnemyAI_Attack : EnemyAI_Idiot
 }
 
 /// <summary>
-/// æ•µAIï¼ˆBossç”¨ï¼‰
+/// 敵AI（Boss用）
 /// </summary>
 public class EnemyAI_Boss : EnemyAI_Idiot
 {
@@ -102,21 +102,21 @@ public class EnemyAI_Boss : EnemyAI_Idiot
 
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	public override void Update()
 	{
 		UnitEnemy aThis = GetThis();
 
-		//å¾…æ©Ÿã‚‚ã—ãã¯ç§»å‹•å¾…æ©Ÿä¸­ã«æ¡ä»¶æ±ºå®š
+		//待機もしくは移動待機中に条件決定
 		if (aThis.IsState<UnitState>(UnitState.IDLE) || aThis.IsState<UnitState>(UnitState.RUN))
 		{
-			//æ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³ã‚’ãƒ©ãƒ³ãƒ€ãƒ ã«æ±ºå®š
+			//攻撃パターンをランダムに決定
 			if (mAttackIndex == -1)
 			{
-				//çµæžœã‚’æ±ºå®š
+				//結果を決定
 				int aIndex = UnityEngine.Random.Range(0, mAttackRateTotal);
 
-				//æ±ºå®šçµæžœã«å¯¾å¿œã™ã‚‹æ”»æ’ƒå‹•ä½œIDã‚’æ±ºå®š
+				//決定結果に対応する攻撃動作IDを決定
 				mAttackIndex = 0;
 				while (aIndex >= ATTACKS[mAttackIndex].Rate)
 				{
@@ -124,26 +124,26 @@ public class EnemyAI_Boss : EnemyAI_Idiot
 					mAttackIndex++;
 				}
 
-				//æŠ½é¸çµæžœãŒã‚¹ãƒˆãƒƒã‚¯ã•ã‚Œãªã„ã‚ˆã†ã«ã™ã‚‹ç”¨ã®ã‚¯ãƒ¼ãƒ«ã‚¿ã‚¤ãƒ 
+				//抽選結果がストックされないようにする用のクールタイム
 				mRethinkSeconds = 10;
 			}
 		}
 
-		//åŸºåº•ã®AIå‡¦ç†ã‚’è¡Œã†
+		//基底のAI処理を行う
 		base.Update();
 
-		//è¦ªã‚¯ãƒ©ã‚¹ã®å‡¦ç†ã®ç›´å¾Œã«æ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³å¤‰æ›´
+		//親クラスの処理の直後に攻撃パターン変更
 		if (mAttackIndex != -1)
 		{
-			//æ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³å¤‰æ›´
+			//攻撃パターン変更
 
-			//é¸æŠžã—ãŸæ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³ã‚’å–å¾—
+			//選択した攻撃パターンを取得
 			Attack aAttack = ATTACKS[mAttackIndex];
 
-			//ã‚³ãƒ³ãƒˆãƒ­ãƒ¼ãƒ©ãƒ¼å–å¾—
+			//コントローラー取得
 			EnemyController aEnemyController = aThis.GetController();
 
-			//ãƒ—ãƒ¬ã‚¤ãƒ¤ãƒ¼ã¨ã®è·é›¢ã‚’èª¿ã¹ã¦èª¿ã¹ã¦ã€æ”»æ’ƒå¯¾è±¡ãŒã„ãŸã‚‰æ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³å¤‰æ›´
+			//プレイヤーとの距離を調べて調べて、攻撃対象がいたら攻撃パターン変更
 			PlayerController aPlayerController = BattleManager.GetPlayer();
 			if (aPlayerController != null && !aPlayerController.GetUnit().IsDead() && !aPlayerController.GetUnit().IsNotTarget())
 			{
@@ -153,20 +153,20 @@ public class EnemyAI_Boss : EnemyAI_Idiot
 				{
 					if (aThis.ChangeState<EnemyState>(aAttack.State))
 					{
-						//æ”»æ’ƒãƒ‘ã‚¿ãƒ¼ãƒ³ã‚’æœªæ±ºå®šã«æˆ»ã™
+						//攻撃パターンを未決定に戻す
 						mAttackIndex = -1;
 					}
 				}
 			}
 		}
 
-		//ä¸€å®šæ™‚é–“çµŒéŽã—ãŸã‚‰ã‚‚ã†ä¸€å›žè€ƒãˆã‚‹ã‚ˆã†ã«ã™ã‚‹
+		//一定時間経過したらもう一回考えるようにする
 		if (mRethinkSeconds == 0)
 		{
 			mAttackIndex = -1;
 		}
 
-		//ã‚¯ãƒ¼ãƒ«ã‚¿ã‚¤ãƒ æ›´æ–°
+		//クールタイム更新
 		mRethinkSeconds = Mathf.Max(mRethinkSeconds - BattleManager.GetDeltaTime(), 0);
 	}
 }

@@ -1,77 +1,77 @@
 using UnityEngine;
 
 /// <summary>
-/// æ•µ
+/// 敵
 /// </summary>
 [RequireComponent(typeof(EL_ObjectLinker))]
 public class EnemyController : UnitController
 {
-	/// <summary>åŽç©«ç‰©ã‹ã©ã†ã‹</summary>
+	/// <summary>収穫物かどうか</summary>
 	private bool mIsSummoned;
 
-	/// <summary>ãƒ¢ãƒ‡ãƒ«</summary>
+	/// <summary>モデル</summary>
 	private Transform mModel;
 
-	/// <summary>ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³</summary>
+	/// <summary>ナビゲーション</summary>
 	private NavMeshAgent mAgent;
 
-	/// <summary>ãƒ¦ãƒ‹ãƒƒãƒˆ</summary>
+	/// <summary>ユニット</summary>
 	private UnitEnemy mUnit;
 
-	/// <summary>HPã‚²ãƒ¼ã‚¸è¡¨ç¤ºãƒ•ãƒ©ã‚°</summary>
+	/// <summary>HPゲージ表示フラグ</summary>
 	private bool mIsGauge;
 
-	/// <summary>HPã‚²ãƒ¼ã‚¸</summary>
+	/// <summary>HPゲージ</summary>
 	private GameObject mHPGauge;
 
-	/// <summary>æ•µãƒ’ãƒ³ãƒˆã‚¢ã‚¤ã‚³ãƒ³</summary>
+	/// <summary>敵ヒントアイコン</summary>
 	private GameObject mGuideIcon;
 
-	/// <summary>ã‚²ãƒ¼ã‚¸ã‚’è¡¨ç¤ºã—ã¦ã„ã‚‹æ™‚é–“</summary>
+	/// <summary>ゲージを表示している時間</summary>
 	private float mGaugeSeconds;
 
-	/// <summary>æŽ¥è§¦æ”»æ’ƒã™ã‚‹ã‹ã©ã†ã‹</summary>
+	/// <summary>接触攻撃するかどうか</summary>
 	private bool mIsContactAttack;
 
-	/// <summary>ã‚»ãƒƒãƒˆã‚¢ãƒƒãƒ—</summary>
+	/// <summary>セットアップ</summary>
 	public void SetUp(Enemy iEnemy, Transform iGauge, Transform iGuideIcon)
 	{
-		//ãƒ¦ãƒ‹ãƒƒãƒˆè¨­å®š
+		//ユニット設定
 		mUnit = new UnitEnemy(iEnemy, iGauge, iGuideIcon);
 		SetUp(mUnit, Game.GetLayerMask(Game.Layer.GROUND, Game.Layer.GROUND_ENEMY));
 
-		//ã‚²ãƒ¼ã‚¸è¨­å®š
+		//ゲージ設定
 		mIsGauge = false;
 		mHPGauge = iGauge.gameObject;
 		mGuideIcon = iGuideIcon.gameObject;
 		mHPGauge.SetActiveRecursively(mIsGauge);
 		mGaugeSeconds = 0;
 
-		//ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³OFF
+		//ナビゲーションOFF
 		mAgent.enabled = false;
 		mAgent.angularSpeed = DEFAULT_TURN_SPEED;
 
-		//ãƒ¢ãƒ¼ã‚·ãƒ§ãƒ³è¨­å®š
+		//モーション設定
 		GetMotion().SetUp(mModel.GetComponentInChildren<Animation>());
 
-		//ãƒ¦ãƒ‹ãƒƒãƒˆè¨­å®š
+		//ユニット設定
 		mUnit.SetUp(this);
 		mUnit.ChangeState<UnitState>(UnitState.IDLE);
 	}
 
-	/// <summary>ãƒ¦ãƒ‹ãƒƒãƒˆå–å¾—</summary>
+	/// <summary>ユニット取得</summary>
 	public UnitEnemy GetUnit()
 	{
 		return mUnit;
 	}
 
-	/// <summary>ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³å–å¾—</summary>
+	/// <summary>ナビゲーション取得</summary>
 	public NavMeshAgent GetAgent()
 	{
 		return mAgent;
 	}
 
-	/// <summary>ãƒ€ãƒ¡ãƒ¼ã‚¸ã‚’å—ã‘ãŸæ™‚ï¼ˆãƒ€ãƒ¡ãƒ¼ã‚¸è¨ˆç®—æ¸ˆã¿ï¼‰</summary>
+	/// <summary>ダメージを受けた時（ダメージ計算済み）</summary>
 	public override bool OnDamage(out float oDamage, IAttack iAttack)
 	{
 		bool aIsDamage = base.OnDamage(out oDamage, iAttack);
@@ -80,36 +80,36 @@ public class EnemyController : UnitController
 			ShowGauge(3);
 		}
 
-		//ã‚¹ãƒ†ãƒ¼ã‚¿ã‚¹æ›´æ–°
+		//ステータス更新
 		mUnit.UpdateStatus();
 
 		return aIsDamage;
 	}
 
-	/// <summary>æŽ¥è§¦æ”»æ’ƒåˆ¤å®šæœ‰åŠ¹ã‹ã†ã‹è¨­å®š</summary>
+	/// <summary>接触攻撃判定有効かうか設定</summary>
 	public void SetContactAttack(bool iIs)
 	{
 		mIsContactAttack = iIs;
 	}
 
-	/// <summary>HPã‚²ãƒ¼ã‚¸è¡¨ç¤ºã®æœ‰åŠ¹ã‚’è¨­å®š</summary>
+	/// <summary>HPゲージ表示の有効を設定</summary>
 	public void SetHPGauge(bool iIs)
 	{
 		mIsGauge = iIs;
 	}
 
-	/// <summary>èµ·å‹•åˆºæ¿€</summary>
+	/// <summary>起動刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
 
-		//ãƒ¢ãƒ‡ãƒ«ç”Ÿæˆ
+		//モデル生成
 		mModel = GetComponent<EL_ObjectLinker>().Create();
 
-		//ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³è¨­å®š
+		//ナビゲーション設定
 		mAgent = GetComponent<NavMeshAgent>();
 
-		//å¤‰æ•°åˆæœŸåŒ–
+		//変数初期化
 		mUnit = null;
 		mIsGauge = false;
 		mHPGauge = null;
@@ -117,20 +117,20 @@ public class EnemyController : UnitController
 		mGaugeSeconds = 0;
 		mIsContactAttack = true;
 
-		//ã‚¢ãƒ‹ãƒ¡ãƒ¼ã‚·ãƒ§ãƒ³åˆ¶å¾¡åœæ­¢
+		//アニメーション制御停止
 		SetMoveControl(false);
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	protected override void Update()
 	{
-		//ã‚¹ãƒˆãƒƒãƒ—åˆ¶å¾¡ä¸­
+		//ストップ制御中
 		if (BattleManager.IsPause()) return;
 
-		//åŽç©«ç‰©ã˜ã‚ƒãªã ã£ãŸã‚‰ AIå‡¦ç†
+		//収穫物じゃなだったら AI処理
 		if (!mUnit.IsSummoned())
 		{
-			//ã‚¿ãƒ¼ã‚²ãƒƒãƒˆã«å‘ã‹ã£ã¦ãƒŠãƒ“ã‚²ãƒ¼ã‚·ãƒ§ãƒ³è¨­å®šå¤‰æ›´
+			//ターゲットに向かってナビゲーション設定変更
 			PlayerController aPlayerController = BattleManager.GetPlayer();
 			if (!IsHitStop())
 			{
@@ -152,24 +152,24 @@ public class EnemyController : UnitController
 			}
 		}
 
-		//è¡çªã«ã‚ˆã£ã¦ç”Ÿã˜ãŸåŠ›ã§æ­£ã—ãå‹•ä½œã—ãªããªã‚‹ã®ã§ã‚­ãƒ£ãƒ³ã‚»ãƒ«
+		//衝突によって生じた力で正しく動作しなくなるのでキャンセル
 		if (mAgent.enabled)
 		{
 			GetRigidbody().velocity = Vector3.zero;
 		}
 
-		//ã‚²ãƒ¼ã‚¸è¡¨ç¤ºåˆ¶å¾¡
+		//ゲージ表示制御
 		mHPGauge.SetActiveRecursively(mIsGauge && mGaugeSeconds > 0);
 		mGuideIcon.SetActiveRecursively(!mIsGauge);
 
-		//è¡¨ç¤ºæ™‚é–“æ›´æ–°
+		//表示時間更新
 		mGaugeSeconds = Mathf.Max(mGaugeSeconds - BattleManager.GetDeltaTime(), 0);
 
-		//åŸºåº•å‡¦ç†
+		//基底処理
 		base.Update();
 	}
 
-	/// <summary>ç ´æ£„æ™‚åˆºæ¿€</summary>
+	/// <summary>破棄時刺激</summary>
 	void OnDestroy()
 	{
 		EnemyManager aManager = BattleManager.GetEnemyManager();
@@ -191,7 +191,7 @@ public class EnemyController : UnitController
 		}
 	}
 
-	/// <summary>HPã‚²ãƒ¼ã‚¸è¡¨ç¤ºåˆ¶å¾¡</summary>
+	/// <summary>HPゲージ表示制御</summary>
 	private void ShowGauge(float iSeconds)
 	{
 		mGaugeSeconds = Mathf.Max(iSeconds, mGaugeSeconds);

@@ -2,32 +2,32 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// æ•µç®¡ç†ã‚¯ãƒ©ã‚¹
+/// 敵管理クラス
 /// </summary>
 public class EnemyManager : MonoBehaviour
 {
-	/// <summary>ç™»éŒ²ã—ã¦ã„ã‚‹æ•µ</summary>
+	/// <summary>登録している敵</summary>
 	private HashSet<EnemyController> mEnemies;
 
-	/// <summary>å€’ã—ãŸæ•µã®æ•°</summary>
+	/// <summary>倒した敵の数</summary>
 	private int mRemoveCount;
 
-	/// <summary>ç™»éŒ²æ•°å–å¾—</summary>
+	/// <summary>登録数取得</summary>
 	public int GetEnemyCount()
 	{
 		return mEnemies.Count;
 	}
 
-	/// <summary>ç™»éŒ²å–å¾—</summary>
+	/// <summary>登録取得</summary>
 	public IEnumerable<EnemyController> GetEnemies()
 	{
 		return mEnemies;
 	}
 
-	/// <summary>æœ€ã‚‚è¿‘ã„æ•µã®å–å¾—</summary>
+	/// <summary>最も近い敵の取得</summary>
 	public EnemyController GetNearestEnemy(Vector3 iPosition)
 	{
-		//æœ€ã‚‚è¿‘ã„æ•µã‚’æ¢ã™
+		//最も近い敵を探す
 		EnemyController aNearestEnemy = null;
 		float aDistance = float.PositiveInfinity;
 		foreach (EnemyController aEnemyController in mEnemies)
@@ -35,16 +35,16 @@ public class EnemyManager : MonoBehaviour
 			UnitEnemy aUnit = aEnemyController.GetUnit();
 			if (aUnit.IsDead())
 			{
-				//ã™ã§ã«å€’ã—ã¦ã„ã‚‹ãªã‚‰ç„¡è¦–
+				//すでに倒しているなら無視
 				continue;
 			}
 			else if (aUnit.IsInvincible())
 			{
-				//ç„¡æ•µãªã‚‰ç„¡è¦–
+				//無敵なら無視
 				continue;
 			}
 
-			//åˆ¤å®š
+			//判定
 			float aCompare = (aEnemyController.transform.position - iPosition).sqrMagnitude;
 			if (aCompare < aDistance)
 			{
@@ -55,38 +55,38 @@ public class EnemyManager : MonoBehaviour
 		return aNearestEnemy;
 	}
 
-	/// <summary>æ•µã®ç”Ÿæˆ</summary>
+	/// <summary>敵の生成</summary>
 	public EnemyController CreateEnemy(int iEnemyID, bool iFromWave, int iAreaID)
 	{
 		return CreateEnemy(iEnemyID, iFromWave, MapManager.GetEnemyPosition(iAreaID));
 	}
 
-	/// <summary>æ•µã®ç”Ÿæˆ</summary>
+	/// <summary>敵の生成</summary>
 	public EnemyController CreateEnemy(int iEnemyID, bool iFromWave, Vector3 iPosition)
 	{
 		Enemy aEnemy = Enemies.GetEnemy(iEnemyID);
 		Transform aPrefab = aEnemy.GetResource<Transform>();
 		Transform aEnemyTransform = SceneManager.Instantiate(aPrefab, iPosition, Quaternion.identity);
 
-		//HPã‚²ãƒ¼ã‚¸è¨­å®š
+		//HPゲージ設定
 		Transform aGauge = UI_Manager.CreateUI<Transform>("UI_HPGauge_002");
 		aGauge.GetComponentInChildren<ELEZ_Gauge>().SetUp();
 
-		//HPã‚¢ã‚¤ã‚³ãƒ³è¨­å®š
+		//HPアイコン設定
 		Transform aGuideIcon = UI_Manager.CreateUI<Transform>("UI_EnemyGuideIcon");
 
-		//ç®¡ç†ãƒªã‚¹ãƒˆã«è¿½åŠ 
+		//管理リストに追加
 		EnemyController aEnemyController = aEnemyTransform.GetComponent<EnemyController>();
 		aEnemyController.SetUp(aEnemy, aGauge, aGuideIcon);
 		mEnemies.Add(aEnemyController);
 
-		//æ’ƒç ´æ•°ã«ã‚«ã‚¦ãƒ³ãƒˆã•ã‚Œã‚‹ã‹ã©ã†ã‹
+		//撃破数にカウントされるかどうか
 		aEnemyController.GetUnit().SetFromWave(iFromWave);
 
 		return aEnemyController;
 	}
 
-	/// <summary>ç™»éŒ²æ¶ˆåŽ»</summary>
+	/// <summary>登録消去</summary>
 	public void RemoveEnemy(EnemyController iController)
 	{
 		if (mEnemies.Contains(iController))
@@ -101,7 +101,7 @@ public class EnemyManager : MonoBehaviour
 		UpdateRemoveCount();
 	}
 
-	/// <summary>èµ·å‹•åˆºæ¿€</summary>
+	/// <summary>起動刺激</summary>
 	private void Awake()
 	{
 		mEnemies = new HashSet<EnemyController>();
@@ -110,10 +110,10 @@ public class EnemyManager : MonoBehaviour
 		UpdateRemoveCount();
 	}
 
-	/// <summary>æ’ƒç ´æ•°ã‚’æ›´æ–°ã™ã‚‹</summary>
+	/// <summary>撃破数を更新する</summary>
 	private void UpdateRemoveCount()
 	{
-		//æ’ƒç ´æ•°ã‚’æ›´æ–°ã™ã‚‹
+		//撃破数を更新する
 		Menu_Battle aBattleMenu = BattleManager.GetBattleMenu();
 		if (aBattleMenu != null)
 		{

@@ -4,105 +4,105 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹å‡¦ç†ç”¨ã‚¯ãƒ©ã‚¹
+/// デイリーボーナス処理用クラス
 /// </summary>
 public class DailyBonuses : XMLImportSingleton<DailyBonuses>
 {
-	private const int BONUS_COUNT_MAX = 1;		//ãƒœãƒ¼ãƒŠã‚¹å—é ˜å¯èƒ½æ•°MAX
+	private const int BONUS_COUNT_MAX = 1;		//ボーナス受領可能数MAX
 
-	private const string BONUS_MENU_NAME = "Menu_DailyBonus";		//å—ã‘å–ã‚Šãƒ¡ãƒ‹ãƒ¥ãƒ¼å
+	private const string BONUS_MENU_NAME = "Menu_DailyBonus";		//受け取りメニュー名
 
-	/// <summary>ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹ãƒªã‚¹ãƒˆ</summary>
+	/// <summary>デイリーボーナスリスト</summary>
 	public DailyBonus[] List;
 
-	/// <summary>åˆå›åˆºæ¿€</summary>
+	/// <summary>初回刺激</summary>
 	protected override void Initialize()
 	{
 		sDailyBonuses = List;
 
-		sLastBonusDate = GetNowDate();		//ç¾åœ¨æ—¥ä»˜ã«åˆæœŸåŒ–
-		sPayableBonusCount = BONUS_COUNT_MAX;		//æœ€å¤§æ•°å—ã‘å–ã‚ŠOKã«
+		sLastBonusDate = GetNowDate();		//現在日付に初期化
+		sPayableBonusCount = BONUS_COUNT_MAX;		//最大数受け取りOKに
 		sPayableBonusIndex = 0;
 	}
 
-	/// <summary>æ¯Žãƒ•ãƒ¬ãƒ¼ãƒ åˆºæ¿€</summary>
+	/// <summary>毎フレーム刺激</summary>
 	private void Update()
 	{
 		DateTime aNow = GetNowDate();
-		int aPassedDays = (int)(aNow - sLastBonusDate).TotalDays;		//çµŒéŽæ—¥æ•°è¨ˆç®—
+		int aPassedDays = (int)(aNow - sLastBonusDate).TotalDays;		//経過日数計算
 		if (0 >= aPassedDays)
 		{
-			return;		//çµŒéŽæ—¥ãŒãªã‘ã‚Œã°ä½•ã‚‚ã—ãªã„
+			return;		//経過日がなければ何もしない
 		}
 
 		if (1 == aPassedDays)
 		{
-			sPayableBonusCount = Mathf.Min(sPayableBonusCount + 1, BONUS_COUNT_MAX);		//çµŒéŽæ—¥æ•°åŠ ç®—ã—ã¦å—ã‘å–ã‚Šå¯èƒ½æ•°åŠ ç®—
+			sPayableBonusCount = Mathf.Min(sPayableBonusCount + 1, BONUS_COUNT_MAX);		//経過日数加算して受け取り可能数加算
 		}
 		else
 		{
-			sPayableBonusCount = BONUS_COUNT_MAX;		//å—ã‘å–ã‚Šå¯èƒ½æ•°ã‚’MAXå€¤ã«ã‚»ãƒƒãƒˆ
-			sPayableBonusIndex = 0;		//å—ã‘å–ã‚Šæ—¥æ•°ã‚’1æ—¥ç›®ã«æˆ»ã™
+			sPayableBonusCount = BONUS_COUNT_MAX;		//受け取り可能数をMAX値にセット
+			sPayableBonusIndex = 0;		//受け取り日数を1日目に戻す
 		}
 
-		sLastBonusDate = aNow;		//ä»Šæ—¥ã‚’å‰å›žå—ã‘å–ã£ãŸæ—¥ä»˜ã«è¨­å®š
+		sLastBonusDate = aNow;		//今日を前回受け取った日付に設定
 		
-		GameData.Save(false);		//ãƒ‡ãƒ¼ã‚¿ã‚»ãƒ¼ãƒ–
+		GameData.Save(false);		//データセーブ
 	}
 
-	/// <summary>ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹ä¸€è¦§å–å¾—</summary>
+	/// <summary>デイリーボーナス一覧取得</summary>
 	private static DailyBonus[] sDailyBonuses = null;
 	public static DailyBonus[] GetDailyBonuses()
 	{
 		return sDailyBonuses;
 	}
 
-	/// <summary>æŒ‡å®šãƒ‡ãƒ¼ã‚¿å–å¾—</summary>
+	/// <summary>指定データ取得</summary>
 	public static DailyBonus GetDailyBonus(int iIndex)
 	{
 		return (0 <= iIndex && iIndex < sDailyBonuses.Length) ? sDailyBonuses[iIndex] : null;
 	}
 
-	/// <summary>å‰å›žãƒœãƒ¼ãƒŠã‚¹å—ã‘å–ã‚Šæ—¥ã‚»ãƒƒãƒˆ</summary>
+	/// <summary>前回ボーナス受け取り日セット</summary>
 	private static DateTime sLastBonusDate = DateTime.Now;
 	public static void SetLastBonusDate(DateTime iDate)
 	{
 		sLastBonusDate = iDate;
 	}
 
-	/// <summary>å‰å›žãƒœãƒ¼ãƒŠã‚¹å—ã‘å–ã‚Šæ—¥å–å¾—</summary>
+	/// <summary>前回ボーナス受け取り日取得</summary>
 	public static DateTime GetLastBonusDate()
 	{
 		return sLastBonusDate;
 	}
 
-	/// <summary>ç¾åœ¨ã®å—ã‘å–ã‚Šå¯èƒ½ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹æ•°ã‚»ãƒƒãƒˆ</summary>
+	/// <summary>現在の受け取り可能デイリーボーナス数セット</summary>
 	private static int sPayableBonusCount = 0;
 	public static void SetPayableBonusCount(int iCount)
 	{
 		sPayableBonusCount = Mathf.Clamp(iCount, 0, BONUS_COUNT_MAX);
 	}
 
-	/// <summary>ç¾åœ¨ã®å—ã‘å–ã‚Šå¯èƒ½ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹æ•°å–å¾—</summary>
+	/// <summary>現在の受け取り可能デイリーボーナス数取得</summary>
 	public static int GetPayableBonusCount()
 	{
 		return sPayableBonusCount;
 	}
 
-	/// <summary>ç¾åœ¨ã®å—ã‘å–ã‚Šå¯ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹indexã‚»ãƒƒãƒˆ</summary>
+	/// <summary>現在の受け取り可デイリーボーナスindexセット</summary>
 	private static int sPayableBonusIndex = 0;
 	public static void SetPayableBonusIndex(int iIndex)
 	{
 		sPayableBonusIndex = Mathf.Clamp(iIndex, 0, sDailyBonuses.Length - 1);
 	}
 
-	// <summary>ç¾åœ¨ã®å—ã‘å–ã‚Šå¯ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹indexå–å¾—</summary>
+	// <summary>現在の受け取り可デイリーボーナスindex取得</summary>
 	public static int GetPayableBonusIndex()
 	{
 		return sPayableBonusIndex;
 	}
 
-	/// <summary>ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹å—ã‘å–ã‚Šãƒ€ã‚¤ã‚¢ãƒ­ã‚°èµ·å‹•</summary>
+	/// <summary>デイリーボーナス受け取りダイアログ起動</summary>
 	public static bool BootDailyBonusMenu(GameObject iCaller)
 	{
 		if (GetPayableBonusCount() <= 0)
@@ -113,10 +113,10 @@ public class DailyBonuses : XMLImportSingleton<DailyBonuses>
 		return UI_Manager.BootMenu(iCaller, BONUS_MENU_NAME);
 	}
 
-	/// <summary>ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹åŽå¾—å‡¦ç†</summary>
+	/// <summary>デイリーボーナス収得処理</summary>
 	public static DailyBonus PayDailyBonus()
 	{
-		//ãƒœãƒ¼ãƒŠã‚¹è¨­å®š
+		//ボーナス設定
 		DailyBonus aPayableBonus = GetDailyBonus(GetPayableBonusIndex());
 		if (aPayableBonus != null)
 		{
@@ -144,16 +144,16 @@ public class DailyBonuses : XMLImportSingleton<DailyBonuses>
 			}
 		}
 
-		//ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹å—ã‘å–ã‚Šå¯èƒ½æ•°ã‚’æ›´æ–°ã€1å€‹æ¸›ã‚‰ã™
+		//デイリーボーナス受け取り可能数を更新、1個減らす
 		sPayableBonusCount = Mathf.Max(-- sPayableBonusCount, 0);
 
-		//å—ã‘å–ã‚Šå—ã‘ä»˜ã‘Idxã‚’æ›´æ–°
+		//受け取り受け付けIdxを更新
 		sPayableBonusIndex = ++ sPayableBonusIndex % sDailyBonuses.Length;
 
 		return aPayableBonus;
 	}
 
-	/// <summary>å½“æ—¥ãƒ‡ã‚¤ãƒªãƒ¼ãƒœãƒ¼ãƒŠã‚¹å—ã‘å–ã‚Šæ—¥å–å¾—</summary>
+	/// <summary>当日デイリーボーナス受け取り日取得</summary>
 	private static DateTime GetNowDate()
 	{
 		return DateTime.Now.Date;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// åˆ—æŒ™ãƒ‡ãƒ¼ã‚¿
+/// 列挙データ
 /// </summary>
 [Serializable]
 public class Enemy : EL_IDMapValue<int>
@@ -31,13 +31,13 @@ public class Enemy : EL_IDMapValue<int>
 		return ID;
 	}
 
-	/// <summary>ãƒªã‚½ãƒ¼ã‚¹ãƒ‡ãƒ¼ã‚¿å–å¾—</summary>
+	/// <summary>リソースデータ取得</summary>
 	public T_TYPE GetResource<T_TYPE>() where T_TYPE : UnityEngine.Object
 	{
 		return Enemies.GetResource<T_TYPE>(ID);
 	}
 
-	/// <summary>ã‚¢ã‚¤ã‚³ãƒ³ãƒªã‚½ãƒ¼ã‚¹ãƒ‡ãƒ¼ã‚¿å–å¾—</summary>
+	/// <summary>アイコンリソースデータ取得</summary>
 	public T_TYPE GetIconResource<T_TYPE>() where T_TYPE : UnityEngine.Object
 	{
 		return Enemies.GetIconResource<T_TYPE>(ID);

@@ -1,23 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// ã‚³ãƒ¢ãƒ³ãƒ€ã‚¤ã‚¢ãƒ­ã‚°å‹•ä½œã‚¯ãƒ©ã‚¹
+/// コモンダイアログ動作クラス
 /// </summary>
 public class Dialog_Common : UI_Dialog
 {
-	/// <summary>ã‚¢ãƒ¯ãƒ¼ã‚¯æ™‚åˆºæ¿€</summary>
+	/// <summary>アワーク時刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
 
-		//ãƒœã‚¿ãƒ³æ–‡å­—åˆ—ã‚’å¤‰æ›´
+		//ボタン文字列を変更
 		if(Buttons.Length > 0) SetLabel(Buttons[0], "Dialog_Cancel");
 		if(Buttons.Length > 1) SetLabel(Buttons[1], "Dialog_OK");
 		if(Buttons.Length > 2) SetLabel(Buttons[2], "Dialog_Yes");
 		if(Buttons.Length > 3) SetLabel(Buttons[3], "Dialog_No");
 	}
 
-	/// <summary>ãƒœã‚¿ãƒ³ãƒ©ãƒ™ãƒ«ã‚’æ–‡å­—åˆ—IDã‹ã‚‰èª­ã¿ã“ã¿ã€SpriteTextã«ã‚»ãƒƒãƒˆ</summary>
+	/// <summary>ボタンラベルを文字列IDから読みこみ、SpriteTextにセット</summary>
 	private void SetLabel(Transform iButton, string iStringID)
 	{
 		if (iButton == null) return;

@@ -1,32 +1,32 @@
 using UnityEngine;
 
 /// <summary>
-/// ã‚²ãƒ¼ãƒ çµ‚äº†é€²è¡Œãƒ€ã‚¤ã‚¢ãƒ­ã‚°å‹•ä½œã‚¯ãƒ©ã‚¹
+/// ゲーム終了進行ダイアログ動作クラス
 /// </summary>
 public class Dialog_Quit : UI_Dialog
 {
-	/// <summary>çµ‚äº†å‡¦ç†</summary>
+	/// <summary>終了処理</summary>
 	public override void Terminate()
 	{
-		//ã‚ˆã½ã‚‹ï¼Ÿãƒœã‚¿ãƒ³ãŒäº†æ‰¿ï¼ˆOKï¼‰ãƒœã‚¿ãƒ³ãªã®ã§ã€ã‚‚ã—YESãƒœã‚¿ãƒ³ã ã£ãŸã‚‰ã‚²ãƒ¼ãƒ çµ‚äº†
+		//よぽる？ボタンが了承（OK）ボタンなので、もしYESボタンだったらゲーム終了
 		if(GetResult() == 2) Application.Quit();
 
 		base.Terminate();
 	}
 		
-	/// <summary>ã‚¢ãƒ¯ãƒ¼ã‚¯æ™‚åˆºæ¿€</summary>
+	/// <summary>アワーク時刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
 
-		//ãƒœã‚¿ãƒ³æ–‡å­—åˆ—ã‚’å¤‰æ›´
+		//ボタン文字列を変更
 		if(Buttons.Length > 0) SetLabel(Buttons[0], "Dialog_Cancel");
 		if(Buttons.Length > 1) SetLabel(Buttons[1], "Dialog_OK");
 		if(Buttons.Length > 2) SetLabel(Buttons[2], "Dialog_Yes");
 		if(Buttons.Length > 3) SetLabel(Buttons[3], "Dialog_No");
 	}
 
-	/// <summary>ãƒœã‚¿ãƒ³ãƒ©ãƒ™ãƒ«ã‚’æ–‡å­—åˆ—IDã‹ã‚‰èª­ã¿ã“ã¿ã€SpriteTextã«ã‚»ãƒƒãƒˆ</summary>
+	/// <summary>ボタンラベルを文字列IDから読みこみ、SpriteTextにセット</summary>
 	private void SetLabel(Transform iButton, string iStringID)
 	{
 		if (iButton == null) return;

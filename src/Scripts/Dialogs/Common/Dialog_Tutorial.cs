@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// ã‚³ãƒ¢ãƒ³ãƒ€ã‚¤ã‚¢ãƒ­ã‚°å‹•ä½œã‚¯ãƒ©ã‚¹
+/// コモンダイアログ動作クラス
 /// </summary>
 public class Dialog_Tutorial : UI_Dialog
 {
@@ -33,7 +33,7 @@ public class Dialog_Tutorial : UI_Dialog
 		return base.OnButtonPressed(iButton);
 	}
 
-	/// <summary>èµ·å‹•çµ‚äº†æ™‚å‡¦ç†</summary>
+	/// <summary>起動終了時処理</summary>
 	protected override void OnBootFinish()
 	{
 		base.OnBootFinish();
