@@ -1,42 +1,42 @@
 using UnityEngine;
 
 /// <summary>
-/// ã‚¹ã‚­ãƒ«ãƒ©ãƒ³ã‚¯ã‚¢ãƒƒãƒ—ãƒ€ã‚¤ã‚¢ãƒ­ã‚°å‡¦ç†
+/// スキルランクアップダイアログ処理
 /// </summary>
 public class Dialog_UnlockSkill : UI_Dialog
 {
-	/// <summary>ã‚¹ã‚­ãƒ«ã‚¢ã‚¤ã‚³ãƒ³</summary>
+	/// <summary>スキルアイコン</summary>
 	public UI_Resource	Icon;
-	/// <summary>ã‚¹ã‚­ãƒ«å</summary>
+	/// <summary>スキル名</summary>
 	public SpriteText	Name;
-	/// <summary>ã‚¹ã‚­ãƒ«èª¬æ˜Ž</summary>
+	/// <summary>スキル説明</summary>
 	public SpriteText	Description;
-	/// <summary>é­‚æ•°</summary>
+	/// <summary>魂数</summary>
 	public SpriteText	Soul;
 
-	/// <summary>ç”Ÿæˆã™ã‚‹ã‚¹ã‚­ãƒ«ãƒ©ãƒ³ã‚¯</summary>
+	/// <summary>生成するスキルランク</summary>
 	private Skill	mSkill;
 
-	/// <summary>é©ç”¨ã™ã‚‹ã‚¹ã‚­ãƒ«é–‹æ”¾æƒ…å ±ã‚’å–å¾—</summary>
+	/// <summary>適用するスキル開放情報を取得</summary>
 	public Skill	GetSkill()
 	{
 		return mSkill;
 	}
 
-    /// <summary>é©ç”¨ã™ã‚‹ã‚¹ã‚­ãƒ«ã‚’è¨­å®šã—ã¦SetUp</summary>
+    /// <summary>適用するスキルを設定してSetUp</summary>
 	public bool		SetUp(Skill iSkill)
 	{
 		mSkill = iSkill;
 		
-		//æ¬¡ã®ãƒ¬ãƒ™ãƒ«ãƒ‡ãƒ¼ã‚¿å–å¾—
+		//次のレベルデータ取得
 		Skill.Level aNextLevel = mSkill.GetNextLevel();
 		if (aNextLevel == null)
 		{
-			//æ¬¡ã®ãƒ¬ãƒ™ãƒ«ãƒ‡ãƒ¼ã‚¿ãŒãªã„å ´åˆã¯å¤±æ•—
+			//次のレベルデータがない場合は失敗
 			return false;
 		}
 
-		//è¡¨ç¤ºæƒ…å ±è¨­å®š
+		//表示情報設定
 		string aMessage = GameStrings.GetString("Dialog_SkillUnlock_Message");
 		if (!base.SetUp(aMessage, new int[] { 2, 3 }))
 		{
@@ -52,21 +52,21 @@ public class Dialog_UnlockSkill : UI_Dialog
 		return true;
 	}
 
-	/// <summary>ã‚¢ãƒ¯ãƒ¼ã‚¯æ™‚åˆºæ¿€</summary>
+	/// <summary>アワーク時刺激</summary>
 	protected override void Awake()
 	{
 		base.Awake();
 
 		mSkill = null;
 		
-		//ãƒœã‚¿ãƒ³æ–‡å­—åˆ—ã‚’å¤‰æ›´
+		//ボタン文字列を変更
 		if(Buttons.Length > 0) SetLabel(Buttons[0], "Dialog_Cancel");
 		if(Buttons.Length > 1) SetLabel(Buttons[1], "Dialog_OK");
 		if(Buttons.Length > 2) SetLabel(Buttons[2], "Dialog_Yes");
 		if(Buttons.Length > 3) SetLabel(Buttons[3], "Dialog_No");
 	}
 
-	/// <summary>ãƒœã‚¿ãƒ³ãƒ©ãƒ™ãƒ«ã‚’æ–‡å­—åˆ—IDã‹ã‚‰èª­ã¿ã“ã¿ã€SpriteTextã«ã‚»ãƒƒãƒˆ</summary>
+	/// <summary>ボタンラベルを文字列IDから読みこみ、SpriteTextにセット</summary>
 	private void SetLabel(Transform iButton, string iStringID)
 	{
 		if (iButton == null) return;
