@@ -6,7 +6,7 @@ using System.Text;
 /// <summary>
 /// ステージセレクトメニュークラス
 /// </summary>
-public class Menu_StageSelect : GARRILIX_Menu
+public class Menu_StageSelect : ELEZ_Menu
 {
 	public GameObject Back;
 	/// <summary>
@@ -45,7 +45,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 	/// <summary>
 	/// サブメニュー
 	/// </summary>
-	GARRILIX_Menu mSubMenu;
+	ELEZ_Menu mSubMenu;
 	/// <summary>
 	/// 起動リクエストフラグ
 	/// </summary>
@@ -69,7 +69,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 		Menu_ItemSelect aMenu = UI_Manager.GetMenu<Menu_ItemSelect>("Menu_ItemSelect", true);
 		aMenu.SetStageSelectMenu(this);
 		
-		GARRILIX_Menu aBeforeMenu = mSubMenu;
+		ELEZ_Menu aBeforeMenu = mSubMenu;
 		mSubMenu = aMenu;
 		mIsBootRequest = true;
 		
@@ -91,7 +91,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 		aMenu.SetStageSelectMenu(this);
 		aMenu.SetStage(mSelectedStage);
 		
-		GARRILIX_Menu aBeforeMenu = mSubMenu;
+		ELEZ_Menu aBeforeMenu = mSubMenu;
 		mSubMenu = aMenu;
 		mIsBootRequest = true;
 		
@@ -104,7 +104,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 	/// <param name='iPreviousMenu'>
 	/// E previous menu.
 	/// </param>
-	public IEnumerator BootSubMenu(GARRILIX_Menu iPreviousMenu)
+	public IEnumerator BootSubMenu(ELEZ_Menu iPreviousMenu)
 	{
 		/* 立ち上がりフレームが変だからちょっと待つ */
 		yield return null;
@@ -190,7 +190,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 	/// ボタン押下時処理
 	/// </summary>
 	/// <param name='iButton'>ボタンの参照が渡ってきます</param>
-	public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+	public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
 	{
 		if (SceneManager.IsChangeScene())
 		{
@@ -356,7 +356,7 @@ public class Menu_StageSelect : GARRILIX_Menu
 	/// <param name='iDialog'>
 	/// I dialog.
 	/// </param>
-	void OnDialogFinish(GARRILIX_Dialog iDialog)
+	void OnDialogFinish(ELEZ_Dialog iDialog)
 	{
 		if (iDialog.name == "Dialog_Common" && mIsReviewRequest)
 		{

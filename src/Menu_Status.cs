@@ -5,7 +5,7 @@ using System.Text;
 /// <summary>
 /// ステータスメニュークラス
 /// </summary>
-public class Menu_Status : GARRILIX_Menu
+public class Menu_Status : ELEZ_Menu
 {
 	/// <summary>
 	/// タブ
@@ -329,7 +329,7 @@ public class Menu_Status : GARRILIX_Menu
 	/// ボタン押下時処理
 	/// </summary>
 	/// <param name='iButton'>ボタンの参照</param>
-	public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+	public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
 	{
 		if (SceneManager.IsChangeScene())
 		{
@@ -370,14 +370,14 @@ public class Menu_Status : GARRILIX_Menu
 		if (aEquipUI != null)
 		{
 			BuildItem aItem = aEquipUI.GetItem();
-			GARRILIX_ButtonAction aCaller= aEquipUI.GetCaller();
+			ELEZ_ButtonAction aCaller= aEquipUI.GetCaller();
 			if (aItem == mSelectedItem)
 			{
 				if (aCaller.name == "Create")
 				{
 					if (aItem.IsCreatable())
 					{
-						GARRILIX_ButtonGroup aGroup = aCaller as GARRILIX_ButtonGroup;
+						ELEZ_ButtonGroup aGroup = aCaller as ELEZ_ButtonGroup;
 						aCaller = aGroup.GetCaller();
 						if (aCaller.name == "Soul")
 						{
@@ -421,17 +421,17 @@ public class Menu_Status : GARRILIX_Menu
 		UI_Material aMaterialUI = iButton as UI_Material;
 		if (aMaterialUI != null)
 		{
-			GARRILIX_ButtonAction aCaller = aMaterialUI.GetCaller();
+			ELEZ_ButtonAction aCaller = aMaterialUI.GetCaller();
 			if (aCaller.name == "Add")
 			{
-				GARRILIX_Button aButton = aCaller as GARRILIX_Button;
+				ELEZ_Button aButton = aCaller as ELEZ_Button;
 				float aNumber = aButton.GetRepeatSeconds();
 				aMaterialUI.AddCount((1 + (int)(aNumber / 0.5f)));
 				UpdateStatus();
 			}
 			else if (aCaller.name == "Sub")
 			{
-				GARRILIX_Button aButton = aCaller as GARRILIX_Button;
+				ELEZ_Button aButton = aCaller as ELEZ_Button;
 				float aNumber = aButton.GetRepeatSeconds();
 				aMaterialUI.AddCount(-(1 + (int)(aNumber / 0.5f)));
 				UpdateStatus();
@@ -533,7 +533,7 @@ public class Menu_Status : GARRILIX_Menu
 		if (mDialogRequest && mEquipTarget != null && !mEquipTarget.IsCreateProcess())
 		{
 			Transform aDialog = TutorialManager.GetTransform(mEquipTarget, "Equip");
-			if (aDialog.GetComponentInChildren<GARRILIX_Button>().IsEnable())
+			if (aDialog.GetComponentInChildren<ELEZ_Button>().IsEnable())
 			{
 				string aText = GameStrings.GetString("Status_EquipQuestion");
 				UI_Manager.BootCommonDialogYesNo(gameObject, aText);
@@ -555,7 +555,7 @@ public class Menu_Status : GARRILIX_Menu
 	/// ダイアログ終了コールバック
 	/// </summary>
 	/// <param name="iDialog">ダイアログの参照</param>
-	void OnDialogFinish(GARRILIX_Dialog iDialog)
+	void OnDialogFinish(ELEZ_Dialog iDialog)
 	{
 		if (mCreateTarget != null)
 		{

@@ -11,7 +11,7 @@ using System.Collections;
 /*****************************************************************************************
  * UIアニメーションデータ
  *****************************************************************************************/
-public class UITween_StageSelect : GARRILIX_Tween
+public class UITween_StageSelect : ELEZ_Tween
 {
    protected override bool Execute(out float oSeconds, string iActionID, object iParameter)
     {

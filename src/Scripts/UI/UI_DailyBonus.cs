@@ -10,7 +10,7 @@ using System.Collections;
 /*****************************************************************************************
  * デイリーボーナス
  *****************************************************************************************/
-public class UI_DailyBonus : GARRILIX_ButtonGroup {
+public class UI_DailyBonus : ELEZ_ButtonGroup {
 
     //-------------------------------------------------------------
     /* 公開変数 */
@@ -54,8 +54,8 @@ public void SetDailyBonus(DailyBonus iBonus)
      TreasureBox.Treasure.Type = UI_ResourceType.DAILY_SKULL;
 	 TreasureBox.Treasure.SetResource(iBonus.TreasureBoxID) ;
      Selected.SetActiveRecursively(false) ;
-     GARRILIX_Button[] aColors = Background.GetComponentsInChildren<GARRILIX_Button>() ;
-     foreach (GARRILIX_Button aButton in aColors) {
+     ELEZ_Button[] aColors = Background.GetComponentsInChildren<ELEZ_Button>() ;
+     foreach (ELEZ_Button aButton in aColors) {
           aButton.IsDisableColor = true;///>　ボタンの色を無効にする 
      }
     }

@@ -17,7 +17,7 @@ public class UI_DraggableSkill : UI_DraggableHome
 	 public UI_Resource		Icon;
 	 private static readonly Vector3	SELECTED_POSITION = new Vector3(0.0f, 0.0f, 1.0f);
      public Vector3  SelectedScale = Vector3.one;
-	GARRILIX_ButtonGroupButton	mGroup;
+	ELEZ_Button	mGroup;
 		bool					mIsSelected;	/// 選択
 		Transform				mSelectedUI;	/// 選択中UI
 
@@ -122,7 +122,7 @@ protected override void Awake()
 	base.Awake();
 
 	
-	mGroup = GetComponent<GARRILIX_ButtonGroupButton>();
+	mGroup = GetComponent<ELEZ_Button>();
 	mIsSelected = false;
 	mSelectedUI = null;
 

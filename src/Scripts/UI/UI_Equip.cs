@@ -9,7 +9,7 @@ using UnityEngine;
 /*****************************************************************************************
  * 装備リスト要素
  *****************************************************************************************/
-public class UI_Equip : GARRILIX_ButtonGroup
+public class UI_Equip : ELEZ_ButtonGroup
 {
 	public SpriteText	Name;			//>	設計図名
 	public UI_Resource	Icon;			//>	アイコン

@@ -313,7 +313,7 @@ public class UnitPlayer : UnitBase
         // HP ゲージ
         if( mHPGauge != null )
         {
-            GARRILIX_Gauge      gauge   = mHPGauge.GetComponentInChildren<GARRILIX_Gauge>();
+            ELEZ_Gauge      gauge   = mHPGauge.GetComponentInChildren<ELEZ_Gauge>();
             gauge.SetValue(GetHP() / GetMaxHP());
         }
     }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class Menu_Debug : GARRILIX_Menu
+public class Menu_Debug : ELEZ_Menu
 {
-    public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+    public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
     {
         if(iButton.name == "HideDebugButton")
         {
@@ -96,12 +96,12 @@ public class Menu_Debug : GARRILIX_Menu
             Application.Quit();
             return true;
         }
-        GARRILIX_ButtonGroup prm_group = iButton as GARRILIX_ButtonGroup;
+        ELEZ_ButtonGroup prm_group = iButton as ELEZ_ButtonGroup;
         if(prm_group != null)
         {
             if(prm_group.name == "TimeScale")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     float prm_value = Mathf.Min(GameDebug.GetTimeScale() + 0.1f, 10.0f);
@@ -120,7 +120,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Soul")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player.GetMyself().AddSoul(sSoulAdd);
@@ -135,7 +135,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "SoulAdd")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 int prm_step;
                 for(prm_step = 1;sSoulAdd >= prm_step * 10;prm_step *= 10){}
                 
@@ -154,7 +154,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "ItemID")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Item[] items = Items.GetItems();
@@ -185,7 +185,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "ItemCount")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Items.GetItem(sItemID).AddPossessCount(1);
@@ -200,7 +200,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "ClassMax")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -239,7 +239,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Class")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -278,7 +278,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Mask")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -313,7 +313,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Robe")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -348,7 +348,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Grip")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -385,7 +385,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "Blade")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     Player player = Player.GetMyself();
@@ -420,7 +420,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "EnemyArea")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     sEnemyArea++;
@@ -436,7 +436,7 @@ public class Menu_Debug : GARRILIX_Menu
             if(prm_group.name == "EnemyID")
             {
                 Enemy[] enemies = Enemies.GetEnemies();
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     for(int i = 0;i < enemies.Length-1;i++)
@@ -465,7 +465,7 @@ public class Menu_Debug : GARRILIX_Menu
             }
             if(prm_group.name == "SkillID")
             {
-                GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                ELEZ_ButtonAction caller = prm_group.GetCaller();
                 if(caller.name == "Add")
                 {
                     int id_next = SearchSkillID(sSkillID,1);
@@ -491,7 +491,7 @@ public class Menu_Debug : GARRILIX_Menu
                 Skill skill = Skills.GetSkill(sSkillID);
                 if(skill != null)
                 {
-                    GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                    ELEZ_ButtonAction caller = prm_group.GetCaller();
                     if(caller.name == "Add")
                     {
                         skill.AddLevel(1);
@@ -513,7 +513,7 @@ public class Menu_Debug : GARRILIX_Menu
             {
                 if(BattleManager.IsBattle())
                 {
-                    GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                    ELEZ_ButtonAction caller = prm_group.GetCaller();
                     if(caller.name == "Win")
                     {
                         BattleManager.Victory();
@@ -533,7 +533,7 @@ public class Menu_Debug : GARRILIX_Menu
                 if(prm_group.name == prm_group_name)
                 {
                     Player player = Player.GetMyself();
-                    GARRILIX_ButtonAction caller = prm_group.GetCaller();
+                    ELEZ_ButtonAction caller = prm_group.GetCaller();
                     if(caller.name == "Add")
                     {
                         int id = player.GetSkillID(i);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Menu_DebugRender : GARRILIX_Menu
+public class Menu_DebugRender : ELEZ_Menu
 {   
     protected override void OnBack(){}
     

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class Menu_Help : GARRILIX_Menu
+public class Menu_Help : ELEZ_Menu
 {
     public override void Terminate()
     {
@@ -15,7 +15,7 @@ public class Menu_Help : GARRILIX_Menu
         iTween.ValueTo(this.gameObject,prm_table);
     }
     
-    public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+    public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
     {
         if(SceneManager.IsChangeScene()) return false;
         if(!IsEnable()) return false;
@@ -116,7 +116,7 @@ public class Menu_Help : GARRILIX_Menu
         prm_col.SetAlpha(iAlpha);
     }
     
-    public GARRILIX_ButtonGroup[] Groups;
+    public ELEZ_ButtonGroup[] Groups;
     public UI_PagingList Pages;
     public UI_PagingDots Dots;
     public Transform TopPage;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class Menu_Store : GARRILIX_Menu
+public class Menu_Store : ELEZ_Menu
 {
   private const string PRODUCT_PREFIX = "Product_";
   
@@ -11,7 +11,7 @@ public class Menu_Store : GARRILIX_Menu
   private string mRequestProductID;
   private bool mRestoreRequest;
   
-  public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+  public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
   {
     if (SceneManager.IsChangeScene())
     {
@@ -139,7 +139,7 @@ public class Menu_Store : GARRILIX_Menu
   }
   
   #region Callback
-  private void OnDialogFinish(GARRILIX_Dialog iDialog)
+  private void OnDialogFinish(ELEZ_Dialog iDialog)
   {
     if (mRestoreRequest)
     {

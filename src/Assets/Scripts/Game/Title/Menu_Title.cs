@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Menu_Title : GARRILIX_Menu
+public class Menu_Title : ELEZ_Menu
 {
   private const string MENU_NAME_OPTION = "Menu_Option";
   private const string MENU_NAME_HELP = "Menu_Help";
@@ -19,7 +19,7 @@ public class Menu_Title : GARRILIX_Menu
     Game.SetHideAd(false);
   }
 
-  public override bool OnButtonPressed(GARRILIX_ButtonAction iButton)
+  public override bool OnButtonPressed(ELEZ_ButtonAction iButton)
   {
     if (SceneManager.IsChangeScene())
     {
@@ -93,7 +93,7 @@ public class Menu_Title : GARRILIX_Menu
   }
   
   #region Callback -----
-  private void OnDialogFinish(GARRILIX_Dialog iDialog)
+  private void OnDialogFinish(ELEZ_Dialog iDialog)
   {
     if (mIsTutorialQuestion)
     {

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// 言語設定画面のメニュー
 /// </summary>
-public class Menu_Language : GARRILIX_Menu
+public class Menu_Language : ELEZ_Menu
 {
 	/// <summary>
 	/// 選択されている日本語.
@@ -20,7 +20,7 @@ public class Menu_Language : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// 入力を受け付けない
 		if( SceneManager.IsChangeScene() )
@@ -33,7 +33,7 @@ public class Menu_Language : GARRILIX_Menu
 			return false;
 		}
 
-		GARRILIX_ButtonGroup group = iButton as GARRILIX_ButtonGroup;
+		ELEZ_ButtonGroup group = iButton as ELEZ_ButtonGroup;
 		if( group != null )
 		{
 			if( group.name == "Japanese" )

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// メイン画面のメニュー
 /// </summary>
-public class Menu_Main : GARRILIX_Menu
+public class Menu_Main : ELEZ_Menu
 {
 	public Transform PlayerLocator = null;
 	public Transform DogLocator = null;
@@ -166,7 +166,7 @@ public class Menu_Main : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// 入力を受け付けない
 		if( SceneManager.IsChangeScene() )
@@ -193,8 +193,8 @@ public class Menu_Main : GARRILIX_Menu
 		// ステータス
 		if( iButton.name == "UI_MainMenu" )
 		{
-			GARRILIX_ButtonGroup button = iButton as GARRILIX_ButtonGroup;
-			GARRILIX_ButtonAction caller = button.GetCaller();
+			ELEZ_ButtonGroup button = iButton as ELEZ_ButtonGroup;
+			ELEZ_ButtonAction caller = button.GetCaller();
 			if( caller.name == "Status" )
 			{
 				// ステータス画面へ
@@ -237,8 +237,8 @@ public class Menu_Main : GARRILIX_Menu
 		{
 			Player player = Player.GetMyself();
 
-			GARRILIX_ButtonGroup button = iButton as GARRILIX_ButtonGroup;
-			GARRILIX_ButtonAction caller = button.GetCaller();
+			ELEZ_ButtonGroup button = iButton as ELEZ_ButtonGroup;
+			ELEZ_ButtonAction caller = button.GetCaller();
 			if( caller.name == "Previous" )
 			{
 				int playerClass = (int)player.GetClass();
@@ -309,7 +309,7 @@ public class Menu_Main : GARRILIX_Menu
 		}
 	}
 
-	protected override void OnDismissFinish( GARRILIX_Menu iMenu )
+	protected override void OnDismissFinish( ELEZ_Menu iMenu )
 	{
 		base.OnDismissFinish( iMenu );
 
@@ -340,7 +340,7 @@ public class Menu_Main : GARRILIX_Menu
 		mSoulUI.SetUp();
 
 		Transform mainMenu = UI_Manager.CreateUI<Transform>( MainMenuLocator, "UI_MainMenu" );
-		mainMenu.GetComponent<GARRILIX_ButtonGroup>().SetUp();
+		mainMenu.GetComponent<ELEZ_ButtonGroup>().SetUp();
 		mMainMenu = mainMenu.GetComponent<Animation>();
 	}
 	

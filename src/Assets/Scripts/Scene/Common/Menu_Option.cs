@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// オプション画面のメニュー
 /// </summary>
-public class Menu_Option : GARRILIX_Menu
+public class Menu_Option : ELEZ_Menu
 {
 	/// <summary>
 	/// BGMのスライダー.
@@ -34,7 +34,7 @@ public class Menu_Option : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// 入力を受け付けない
 		if( SceneManager.IsChangeScene() )
@@ -47,13 +47,13 @@ public class Menu_Option : GARRILIX_Menu
 			return false;
 		}
 
-		GARRILIX_ButtonGroup group = iButton as GARRILIX_ButtonGroup;
+		ELEZ_ButtonGroup group = iButton as ELEZ_ButtonGroup;
 		if( group != null )
 		{
 			// BGM
 			if( group.name == "BGM" )
 			{
-				GARRILIX_ButtonAction caller = group.GetCaller();
+				ELEZ_ButtonAction caller = group.GetCaller();
 
 				if( caller.name == "On" )
 				{
@@ -67,8 +67,8 @@ public class Menu_Option : GARRILIX_Menu
 				}
 				else if( caller.name == "Slider" )
 				{
-					GARRILIX_ButtonGroup grp = caller as GARRILIX_ButtonGroup;
-					GARRILIX_ButtonAction cll = grp.GetCaller();
+					ELEZ_ButtonGroup grp = caller as ELEZ_ButtonGroup;
+					ELEZ_ButtonAction cll = grp.GetCaller();
 					BGMSlider.StartSampling( cll.name != "Cursor" );
 				}
 				return true;
@@ -76,7 +76,7 @@ public class Menu_Option : GARRILIX_Menu
 			// SE
 			else if( group.name == "SE" )
 			{
-				GARRILIX_ButtonAction caller = group.GetCaller();
+				ELEZ_ButtonAction caller = group.GetCaller();
 
 				if( caller.name == "On" )
 				{
@@ -92,8 +92,8 @@ public class Menu_Option : GARRILIX_Menu
 				}
 				else if( caller.name == "Slider" )
 				{
-					GARRILIX_ButtonGroup grp = caller as GARRILIX_ButtonGroup;
-					GARRILIX_ButtonAction cll = grp.GetCaller();
+					ELEZ_ButtonGroup grp = caller as ELEZ_ButtonGroup;
+					ELEZ_ButtonAction cll = grp.GetCaller();
 					SESlider.StartSampling( cll.name != "Cursor" );
 					mIsSamplingSE = true;
 				}
@@ -102,7 +102,7 @@ public class Menu_Option : GARRILIX_Menu
 			// 言語
 			else if( group.name == "Language" )
 			{
-				GARRILIX_ButtonAction caller = group.GetCaller();
+				ELEZ_ButtonAction caller = group.GetCaller();
 				
 				if( caller.name == "Previous" )
 				{
@@ -183,7 +183,7 @@ public class Menu_Option : GARRILIX_Menu
 		base.Start();
 
 		// すべてのゲージを初期化
-		foreach( var gauge in GetComponentsInChildren<GARRILIX_Gauge>() )
+		foreach( var gauge in GetComponentsInChildren<ELEZ_Gauge>() )
 		{
 			gauge.SetUp();
 		}
@@ -248,7 +248,7 @@ public class Menu_Option : GARRILIX_Menu
 	/// ダイアログを終了したときに実行されます.
 	/// </summary>
 	/// <param name="iDialog">終了したダイアログ.</param>
-	private void OnDialogFinish( GARRILIX_Dialog iDialog )
+	private void OnDialogFinish( ELEZ_Dialog iDialog )
 	{
 		// リセットの場合
 		if( mIsResetRequest )

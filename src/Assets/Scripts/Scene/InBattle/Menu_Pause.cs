@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// ポーズ画面のメニュー
 /// </summary>
-public class Menu_Pause : GARRILIX_Menu
+public class Menu_Pause : ELEZ_Menu
 {
 	/// <summary>
 	/// 終了要求.
@@ -16,7 +16,7 @@ public class Menu_Pause : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// 入力を受け付けない
 		if( SceneManager.IsChangeScene() )
@@ -98,7 +98,7 @@ public class Menu_Pause : GARRILIX_Menu
 	/// ダイアログを終了したときに実行されます.
 	/// </summary>
 	/// <param name="iDialog">終了したダイアログ.</param>
-	private void OnDialogFinish( GARRILIX_Dialog iDialog )
+	private void OnDialogFinish( ELEZ_Dialog iDialog )
 	{
 		// 終了の場合
 		if( mIsExitRequest )

@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// バトルでの敗北画面.
 /// </summary>
-public class Menu_ResultLose : GARRILIX_Menu
+public class Menu_ResultLose : ELEZ_Menu
 {
 	public Transform Locator = null;
 
@@ -29,7 +29,7 @@ public class Menu_ResultLose : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		if( SceneManager.IsChangeScene() )
 		{

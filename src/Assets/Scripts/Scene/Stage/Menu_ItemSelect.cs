@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// アイテム選択画面のメニュー.
 /// </summary>
-public class Menu_ItemSelect : GARRILIX_Menu
+public class Menu_ItemSelect : ELEZ_Menu
 {
 	/// <summary>
 	/// アイテム数説明ラベル.
@@ -88,7 +88,7 @@ public class Menu_ItemSelect : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// フェード中なら入力を受け付けない
 		if( SceneManager.IsChangeScene() )
@@ -235,7 +235,7 @@ public class Menu_ItemSelect : GARRILIX_Menu
 	/// ダイアログを終了したときに実行されます.
 	/// </summary>
 	/// <param name="iDialog">終了したダイアログ.</param>
-	private void OnDialogFinish( GARRILIX_Dialog iDialog )
+	private void OnDialogFinish( ELEZ_Dialog iDialog )
 	{
 		if( mPurchaseRequest )
 		{

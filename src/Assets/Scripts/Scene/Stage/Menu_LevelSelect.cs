@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// レベル選択画面のメニュー
 /// </summary>
-public class Menu_LevelSelect : GARRILIX_Menu
+public class Menu_LevelSelect : ELEZ_Menu
 {
 	/// <summary>
 	/// レベルリスト.
@@ -124,7 +124,7 @@ public class Menu_LevelSelect : GARRILIX_Menu
 	/// </summary>
 	/// <param name="iButton">押されたボタン.</param>
 	/// <returns>処理が受け付けられた場合は true を返します.</returns>
-	public override bool OnButtonPressed( GARRILIX_ButtonAction iButton )
+	public override bool OnButtonPressed( ELEZ_ButtonAction iButton )
 	{
 		// 入力を受け付けない
 		if( SceneManager.IsChangeScene() )

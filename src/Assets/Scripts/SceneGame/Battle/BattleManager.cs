@@ -465,7 +465,7 @@ public class BattleManager : MonoBehaviour
 		mMoveStick = mBattleMenu.MoveStick;
 		mFireStick = mBattleMenu.FireStick;
 		this.mPlayerHP = UI_Manager.CreateUI<Transform>("UI_HPGauge_001");
-		this.mPlayerHP.GetComponentInChildren<GARRILIX_Gauge>().SetUp();
+		this.mPlayerHP.GetComponentInChildren<ELEZ_Gauge>().SetUp();
 
 		Transform aResource_Player = PrepareResource("Objects/Player");
 
@@ -555,7 +555,7 @@ public class BattleManager : MonoBehaviour
 		mBattleMenu = null;
 		yield return null;
 
-		GARRILIX_Menu aMenu = UI_Manager.GetMenu<GARRILIX_Menu>("Menu_ResultVictory", false);
+		ELEZ_Menu aMenu = UI_Manager.GetMenu<ELEZ_Menu>("Menu_ResultVictory", false);
 		if(aMenu != null)
 		{
 			while(aMenu.IsBoot())
@@ -564,7 +564,7 @@ public class BattleManager : MonoBehaviour
 			}
 		}
 
-		aMenu = UI_Manager.GetMenu<GARRILIX_Menu>("Menu_ResultLose", false);
+		aMenu = UI_Manager.GetMenu<ELEZ_Menu>("Menu_ResultLose", false);
 		if(aMenu != null)
 		{
 			while(aMenu.IsBoot())
@@ -573,7 +573,7 @@ public class BattleManager : MonoBehaviour
 			}
 		}
 
-		aMenu = UI_Manager.GetMenu<GARRILIX_Menu>("Menu_Pause", false);
+		aMenu = UI_Manager.GetMenu<ELEZ_Menu>("Menu_Pause", false);
 		if(aMenu != null)
 		{
 			while(aMenu.IsBoot())

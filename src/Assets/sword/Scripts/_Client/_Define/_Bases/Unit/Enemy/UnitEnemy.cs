@@ -164,7 +164,7 @@ public class UnitEnemy : UnitBase
 		// HPゲージが存在するなら、ゲージを更新する
 		if (mHPGauge != null)
 		{
-			GARRILIX_Gauge gauge = mHPGauge.GetComponentInChildren<GARRILIX_Gauge>();
+			ELEZ_Gauge gauge = mHPGauge.GetComponentInChildren<ELEZ_Gauge>();
 			gauge.SetValue(GetHP() / GetMaxHP());
 		}
 	}

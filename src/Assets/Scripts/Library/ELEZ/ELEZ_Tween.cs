@@ -4,7 +4,7 @@ using UnityEngine;
 /// 名前付きのアクションで動く Tween.
 /// 派生先の Execute がアクションごとの動きを始め、その秒数を返す.
 /// </summary>
-public class GARRILIX_Tween : MonoBehaviour
+public class ELEZ_Tween : MonoBehaviour
 {
 	//============================================================
 	// VARIABLE
