@@ -13,7 +13,7 @@ using UnityEngine;
 public class GameHost
 {
 	/// <summary>
-	/// The boot prefabs (Resources/Boot/NAME), in the order they must initialise (survey of GameData.Load's needs).
+	/// The boot prefabs (Resources/Boot/NAME), in the order they must initialise (the master data before GameData, whose Load fills it with the saved values).
 	/// </summary>
 	private static readonly string[] BOOT_OBJECTS =
 	{
