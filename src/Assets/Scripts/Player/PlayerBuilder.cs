@@ -155,7 +155,7 @@ public class PlayerBuilder : MonoBehaviour {
 			return;
 		}
 		
-		mAura = SceneManager.Instantiate( tAuraResource ) as Transform;
+		mAura = SceneManager.Instantiate( tAuraResource );
 		
 		AttachTransform( mRobe, mAura );
 		
@@ -199,7 +199,7 @@ public class PlayerBuilder : MonoBehaviour {
 			return;
 		}
 		
-		mBlade = SceneManager.Instantiate( tBladeResource ) as Transform;
+		mBlade = SceneManager.Instantiate( tBladeResource );
 		
 		AttachTransform( mBladeLocator, mBlade );
 
@@ -242,7 +242,7 @@ public class PlayerBuilder : MonoBehaviour {
 			return;
 		}
 		
-		mGrip = SceneManager.Instantiate( tGripResource ) as Transform;
+		mGrip = SceneManager.Instantiate( tGripResource );
 		
 		AttachTransform( mGripLocator, mGrip );
 		
@@ -289,7 +289,7 @@ public class PlayerBuilder : MonoBehaviour {
 			return;
 		}
 		
-		mMask = SceneManager.Instantiate( tMaskResource ) as Transform;
+		mMask = SceneManager.Instantiate( tMaskResource );
 		
 		AttachTransform( mMaskLocator, mMask );
 		
@@ -346,7 +346,7 @@ public class PlayerBuilder : MonoBehaviour {
 			return;
 		}
 
-		mRobe = SceneManager.Instantiate( tRobeResource ) as Transform;
+		mRobe = SceneManager.Instantiate( tRobeResource );
 		
 		if ( mMotion != null ) {
 			mMotion.SetUp( mRobe.GetComponentInChildren<Animation>() );

@@ -95,7 +95,7 @@ public class Menu_Main : ELEZ_Menu
 		}
 
 		Transform trans = Resources.Load( "Objects/Player", typeof( Transform ) ) as Transform;
-		Transform clone = SceneManager.Instantiate( trans ) as Transform;
+		Transform clone = SceneManager.Instantiate( trans );
 
 		Vector3 scale = clone.localScale;
 		clone.parent = PlayerLocator;
@@ -114,7 +114,7 @@ public class Menu_Main : ELEZ_Menu
 		mPlayer.SetUp( Player.GetMyself(), PlayerState.MENU_MAIN );
 
 		Transform dog = Resources.Load( "Objects/Dog", typeof( Transform ) ) as Transform;
-		Transform dogClone = SceneManager.Instantiate( dog ) as Transform;
+		Transform dogClone = SceneManager.Instantiate( dog );
 		mDog = dogClone.GetComponent<DogController>();
 		mDog.SetUp( mPlayer.GetUnit(), false );
 		mDog.SetModelPlayer( Player.GetMyself() );
